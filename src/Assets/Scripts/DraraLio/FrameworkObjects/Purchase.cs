@@ -1,0 +1,30 @@
+[System.Serializable]
+public class Purchase
+{
+    public int id;
+    public int purchased;
+
+    public Purchase()
+    {
+
+    }
+
+    public Purchase(int id)
+    {
+        this.id = id;
+    }
+
+    public void BuyThis()
+    {
+        purchased++;
+    }
+
+    public void UndoBuy()
+    {
+        if (purchased > 0)
+        {
+            purchased--;
+        }
+    }
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public class EquippedSkillHolder
+{
+
+    public int id;
+    public Skill skill;
+
+
+}
