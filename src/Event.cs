@@ -148,7 +148,7 @@ public class Event
                             break;
                         case MapType.infinity:
                             GM.cheevMgr.CheckCheevProgress(1510, enemiesKilled);
-                            Portal infPortal = GM.adventureMgr.curMap.ConvertToInfinityPortal();
+                            InfinityMap infPortal = GM.adventureMgr.curMap.ConvertToInfinityPortal();
                             replayBoost = infPortal.GetEnemyPowerBoost(GM);
                             break;
                         case MapType.secret:

@@ -49,7 +49,7 @@ public class Expedition
         int maxCosts = 1;       //each expedition has a cost number - all costs are calibrated to that cost number, but randomness is added
         int topResTier = 2; //top resource tier you get
         int topResType = 2; //top resource type lets you pick basic, then gems, then runestones, then blueprints
-        float rarityMult = GM.GetGlobalModValue(GlobalModTypes.expedRarity, true, ModType.mult);
+        float rarityMult = (float)GM.GetGlobalModValue(GlobalModTypes.expedRarity, true, ModType.mult);
         float awesomeChance = (1 - 0.00025f * rarityMult);
         float mythicChance = (1 - 0.001f * rarityMult);
         float divineChance = (1 - 0.005f * rarityMult);
@@ -417,7 +417,7 @@ public class Expedition
         }
     }
 
-    public float CalcTimeRemaining(GameManager GM, ExpeditionTeam team, bool underway)
+    public float CalcTimeRemaining(GameManager GM, ExpeditionTeam team, bool underway = true)
     {
         team.UpdateSpeed(GM);
 

@@ -636,8 +636,8 @@ public class HeroManager : MonoBehaviour
         else
             maxHeroes = Convert.ToInt32(heroLockageUpgrade.effectAmount);
 
-        maxHeroes += GM.player.quester.GetQuestUpgrade((int)CustomEnums.QuestUpgrade.crazyLearner).level + Convert.ToInt32(GM.player.researchLab.GetResearchBonus((int)ResearchOptions.workspaceSize, GM)) + 
-            Convert.ToInt32(GM.player.researchLab.GetResearchBonus((int)ResearchOptions.recruitmentCenter, GM)) + 
+        maxHeroes += GM.player.quester.GetQuestUpgrade((int)CustomEnums.QuestUpgrade.crazyLearner).level + Convert.ToInt32(GM.player.researchLab.GetResearchBonus((int)EventsLookup.Research.HeroSlot, GM)) + 
+            Convert.ToInt32(GM.player.researchLab.GetResearchBonus((int)EventsLookup.Research.HeroSlot2, GM)) + 
             Convert.ToInt32(GM.player.computing.GetUpgradeValue((int)CustomEnums.ComputerTowerUpgrades.maxHeroesSoft)) + 
             GM.player.GetPurchase((int)CustomEnums.NetworthMilestones.extraHeroSlots).purchased;
     }

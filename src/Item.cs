@@ -14,7 +14,7 @@ public class Item
     [NonSerialized] ItemData data;
 
     public Item() {}
-    public Item(int id, int quantity)
+    public Item(int id, int quantity = 1)
     {
         this.id = id;
         this.quantity = quantity;

@@ -3,23 +3,7 @@ using System.Collections.Generic;
 
 public partial class ItemData
 {
-	public readonly int id;
-	public readonly ItemType type;
-	public readonly string name;
-	public readonly string desc;
-	public readonly EquipSlot slot;
-	public readonly int guaranteedPropertySlots;
-	public readonly double[] optionalSlotChance;
-	public readonly Element defaultElement;
-	public readonly float baseTriggerTime;
-	public readonly WeaponType weaponType;
-	public readonly float craftTimeRequired;
-	public readonly TargetType targetType;
-	public readonly float useSpeed;
-	public readonly float useCooldown;
 	public readonly List<EquipModData> baseStats;
-	public readonly List<SpecialProperty> mandatoryProperties;
-	public readonly List<SpecialProperty> optionalProperties;
 	public readonly List<ElementalProperty> elementalProperties;
 	public readonly DamageType damageType;
 	public readonly float attackSpeed;
@@ -28,7 +12,6 @@ public partial class ItemData
 	public readonly float variance;
 	public readonly float splashOrDeflectChance;
 	public readonly Rarity rarity;
-	public readonly List<CombatEffect> combatEffects;
 	public readonly float consumeChance;
 
 	//######################Functions#########################

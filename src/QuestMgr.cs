@@ -1,4 +1,3 @@
-using Assets.Scripts;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

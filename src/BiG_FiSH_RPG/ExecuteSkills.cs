@@ -118,7 +118,7 @@ public class ExecuteSkills : MonoBehaviour
             GM.combat.combatEffects.charTargetList = null;
 
 
-            if (character.type == CharacterType.Hero)
+            if (character.type == CombatantType.Hero)
             {
                 pendingSkill.cast++;
                 Hero heroCast = character.ConvertToHero();
@@ -183,7 +183,7 @@ public class ExecuteSkills : MonoBehaviour
         }
 
 
-        if (character.type == CharacterType.Hero)
+        if (character.type == CombatantType.Hero)
         {
             if (pendingSkill.id == 18)
             {

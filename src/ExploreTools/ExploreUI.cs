@@ -27,7 +27,7 @@ public class ExploreUI : MonoBehaviour
         BattleSlot slot = character.GetBattleSlot(this);
         slot.Canx();
     }
-    public void DamageCharacter(Character character, double damage, int crit, Element element)
+    public void DamageCharacter(Character character, double damage, int crit, Element element = Element.none)
     {
         if (crit >= 3)
         {

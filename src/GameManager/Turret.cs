@@ -196,7 +196,7 @@ public class Turret : Character
 		this.roundsLeft = this.roundsPerSalvo;
 	}
 
-	public void SetBattleTimer(bool startCombat)
+	public void SetBattleTimer(bool startCombat = true)
 	{
 		if (this.delayBetweenSalvos == 0) this.LoadData();
 		if (startCombat)

@@ -157,7 +157,7 @@ public class ComputeUpgrade
 		case 4957:
 		case 10000:
 			GM.computingMgr.UpdateBonuses();
-			GM.computingMgr.BuildMainframeValues(savegame: false);
+			GM.computingMgr.BuildMainframeValues(false);
 			break;
 		case 231:
 			GM.player.library.UnlockNextBook(GM, 0, notify: false);

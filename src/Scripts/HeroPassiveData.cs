@@ -109,7 +109,7 @@ public class HeroPassiveData
         }
 
 
-        if (rarity >= Rarity.Uncommon)
+        if (rarity >= Rarity.common)
         {
             output.Add(HeroPassiveType.tavernBoost);
 
@@ -151,7 +151,7 @@ public class HeroPassiveData
             }
         }
 
-        if (rarity >= Rarity.Rare) // add HeroPassiveTypes that are used for affinity attacks
+        if (rarity >= Rarity.uncommon) // add HeroPassiveTypes that are used for affinity attacks
         {
             output.Add(HeroPassiveType.attackAir);
             output.Add(HeroPassiveType.attackEarth);
@@ -186,7 +186,7 @@ public class HeroPassiveData
             }
         }
 
-        if (rarity >= Rarity.SuperRare) 
+        if (rarity >= Rarity.rare) 
         {
             output.Add(HeroPassiveType.attackHoly);
             output.Add(HeroPassiveType.attackVoid);
@@ -227,7 +227,7 @@ public class HeroPassiveData
             }
         }
 
-        if (rarity >= Rarity.Epic) // add HeroPassiveTypes that are used for affinity attacks
+        if (rarity >= Rarity.uber) // add HeroPassiveTypes that are used for affinity attacks
         {
             output.Add(HeroPassiveType.attackAwesome);
             output.Add(HeroPassiveType.attackStupid);
@@ -257,7 +257,7 @@ public class HeroPassiveData
             }
         }
 
-        if (rarity >= Rarity.Mythic) // add HeroPassiveTypes that are used for affinity attacks
+        if (rarity >= Rarity.epic) // add HeroPassiveTypes that are used for affinity attacks
         {
             output.Add(HeroPassiveType.attackPizza);
 
@@ -275,7 +275,7 @@ public class HeroPassiveData
             }
         }
 
-        if (rarity >= Rarity.Legendary)
+        if (rarity >= Rarity.legendary)
         {
             for (int i = 0; i < 2; i++) // here intentionally adds these HeroPassiveTypes 2 times
             {
@@ -294,7 +294,7 @@ public class HeroPassiveData
             }
         }
 
-        if (rarity >= Rarity.Quantum)
+        if (rarity >= Rarity.mythic)
         {
             for (int i = 0; i < 3; i++) // here intentionally adds these HeroPassiveTypes 3 times
             {
@@ -309,7 +309,7 @@ public class HeroPassiveData
             }
         }
 
-        if (rarity >= Rarity.Heroic)
+        if (rarity >= Rarity.divine)
         {
             for (int i = 0; i < 2; i++) // here intentionally adds these HeroPassiveTypes 2 times
             {
@@ -318,7 +318,7 @@ public class HeroPassiveData
             }
         }
 
-        if (rarity >= Rarity.Cerulean)
+        if (rarity >= Rarity.awesome)
         {
             for (int i = 0; i < 2; i++) // here intentionally adds these HeroPassiveTypes 2 times
             {

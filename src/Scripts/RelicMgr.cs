@@ -264,7 +264,7 @@ public class RelicMgr : MonoBehaviour
                 
                 foreach (int unlockNodeRequired in node.data.unlockNodeRequired)
                 {
-                    Feature_UpgradeData prereqNode = GM.player.reliquary.GetFeatureUpgrade(unlockNodeRequired);
+                    FeatureUpgrade prereqNode = GM.player.reliquary.GetFeatureUpgrade(unlockNodeRequired);
                     if (prereqNode.level < node.data.unlockLevelsRequired[counter])
                     {
                         upgradeUnlocked = false;

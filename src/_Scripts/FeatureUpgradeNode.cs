@@ -53,7 +53,7 @@ public class FeatureUpgradeNode : MonoBehaviour
         data = FeatureUpgradeData.GetFeatureUpgradeData(feature, upgradeID);
         
         if(upgrade.unlocked){
-            if(data.reqdUnlock != GlobalModTypes.none){
+            if(data.reqdUnlock != Unlocks.none){
             if(GM.player.IsUnlocked(data.reqdUnlock)){
                 ShowUnlocked();
             }else{
@@ -134,7 +134,7 @@ public class FeatureUpgradeNode : MonoBehaviour
             info = info + "\n\n<b>The bonus increase decays by "+ DisplayConversions.Percentage(1-data.perLevelDecay, 0) + " per level.  "+
             "Next level increase is: "+data.GetNextLevelDecayValue(upgrade.level).ToString("n3") + "</b>";  
         }
-        if(data.reqdUnlock != GlobalModTypes.none){
+        if(data.reqdUnlock != Unlocks.none){
             info = info + "\n\nThis upgrade requires something else to be unlocked before it will become available";
         }
         if(data.reqdFeature != Feature.none){

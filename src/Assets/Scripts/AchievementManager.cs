@@ -4,7 +4,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class AchievementManager : MonoBehaviour
+public partial class AchievementManager : MonoBehaviour
 {
     public GameManager GM;
 
@@ -863,7 +863,7 @@ public class AchievementManager : MonoBehaviour
                     shouldLoad = false;
                 }
 
-                if (achievement.unlockRequired != UnlockType.unassigned && !GM.player.IsUnlocked(achievement.unlockRequired))
+                if (achievement.unlockRequired != Unlocks.none && !GM.player.IsUnlocked(achievement.unlockRequired))
                 {
                     shouldLoad = false;
                 }

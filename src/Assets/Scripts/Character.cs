@@ -105,7 +105,7 @@ public class Character // this is the character class for enemy and hero on the 
         this.type = type;
     }
 
-    public void AddBuff(Buff newBuff, GameManager GM)
+    public void AddBuff(Buff newBuff, GameManager GM, bool showTrigger = true)
     {
         if(status == CombatStatus.dead || status == CombatStatus.fled) {
             return;
@@ -121,7 +121,7 @@ public class Character // this is the character class for enemy and hero on the 
 
         Buff buff = new Buff(newBuff.buff, newBuff.modAmount, newBuff.buffDuration, newBuff.battlesRemaining, newBuff.buffSource, newBuff.displayType);
         BattleSlot hs = GetBattleSlot(GM.exploreUI);
-        if(hs != null) {hs.BuffTrigger(buff.buff);}
+        if(hs != null && showTrigger) {hs.BuffTrigger(buff.buff);}
         if(CustomFunx.IsOverride(newBuff.buff))
         {
             foreach(Buff buff2 in buffs)
@@ -373,7 +373,7 @@ public class Character // this is the character class for enemy and hero on the 
         return UnityEngine.Random.Range(block * (1 - blockVariance), block * (1 + blockVariance)) * typeMod;
     }
 
-    public float CalcCombatChance(GlobalModTypes type, GameManager GM, bool inCombat, DamageType damType) // calculated during battle based on stats and buffs
+    public float CalcCombatChance(GlobalModTypes type, GameManager GM, bool inCombat, DamageType damType = DamageType.physical) // calculated during battle based on stats and buffs
     {
         if(this.type == CombatantType.Turret)
         {
@@ -1006,7 +1006,7 @@ public class Character // this is the character class for enemy and hero on the 
         }
     }
 
-    public void CooldownSkill(float percent, float flat, bool allSkills, bool randomSkill)
+    public void CooldownSkill(float percent, float flat = 0, bool allSkills = false, bool randomSkill = false)
     {
         // cooldown a skill based on percent or flat value0
         Skill skill;
@@ -1634,6 +1634,13 @@ public class Character // this is the character class for enemy and hero on the 
         return false;
     }
 
+    public bool NeedsHealed(bool tent)
+    {
+        if(this is Hero hero) { return hero.NeedsHealed(tent); }
+        if(status == CombatStatus.dead) { return false; }
+        return GetStat(Stats.maxHP).CurrentPercentage() <= 0.4f;
+    }
+
     public bool NeedsSkillCooldown()
     {
         foreach(Skill skill in equippedSkills)
@@ -1662,7 +1669,7 @@ public class Character // this is the character class for enemy and hero on the 
         return false;
     }
 
-    public StatusEffects RandomBattleStatusEffect(bool positive, double successChance, GameManager GM, float stacks)
+    public StatusEffects RandomBattleStatusEffect(bool positive, double successChance, GameManager GM, float stacks = 1)
     {
         if(successChance <= 0) {return StatusEffects.none;}
 
@@ -1958,7 +1965,7 @@ public class Character // this is the character class for enemy and hero on the 
         }
     }
 
-    public void TakeDamage(double damage, int crit, DamageSource damageSource, GameManager GM, Character damager)
+    public void TakeDamage(double damage, int crit, DamageSource damageSource, GameManager GM, Character damager = null)
     {
         if(damage <= 0) { return; }
         if(damageSource == DamageSource.attack)

@@ -777,7 +777,7 @@ public class GameManager : MonoBehaviour
         selectedUpgNode = null;
     }
 
-    public void TabSwitcher(CanvasGroup canvas, bool TurnOn, bool instant = false)
+    public void TabSwitcher(CanvasGroup canvas, bool TurnOn = false, bool instant = false)
     {
         if (canvas == null)
         {
@@ -1163,7 +1163,7 @@ public class GameManager : MonoBehaviour
         CustomFunx.ShowObject(plotBox.gameObject, 0.4f, player.settings.IsEnabled(SettingType.leanTween));
     }
 
-    public void GeneratePlotBox(int plot, bool pause, bool review = false, bool awardParticle = true)
+    public void GeneratePlotBox(int plot, bool pause = true, bool review = false, bool awardParticle = true)
     {
         plotBoxOpen = true;
         adventureMgr.roamer.StopRoamer();
@@ -1260,7 +1260,7 @@ public class GameManager : MonoBehaviour
         return .1 * GetGlobalModValue(GlobalModTypes.timeMulletPerHour, true, ModType.mult);
     }
 
-    public double GetGlobalModValue(GlobalModTypes mod, bool update, ModType modType)
+    public double GetGlobalModValue(GlobalModTypes mod, bool update = true, ModType modType = ModType.mult)
     {
         GlobalModifier modifier = globalMods.Find(mods => mods.modifier == mod);
         if (modifier == null)

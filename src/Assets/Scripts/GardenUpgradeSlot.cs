@@ -140,7 +140,7 @@ public class GardenUpgradeSlot : MonoBehaviour
 
         upgradeLevel.text = gardenUpgrade.level.ToString("n0");
         upgradeModImage.sprite = CustomFunx.GetGlobalModIcon(data.upgradeType);
-        if (data.ModType == StatMod.add)
+        if (data.ModType == ModType.add)
         {
             upgradeValueText.text = "+" + gardenUpgrade.GetBonusValue().ToString("n0");
         }

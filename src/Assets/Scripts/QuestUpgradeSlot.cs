@@ -33,7 +33,7 @@ public class QuestUpgradeSlot : MonoBehaviour
         questUpgradeData = data;
         bool unlocked = true;
 
-        if(data.featureReq != FeatureTypes.none)
+        if(data.featureReq != Feature.none)
         {
             unlocked = GM.player.GetFeature(data.featureReq).unlocked;
         }

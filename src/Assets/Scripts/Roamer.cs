@@ -391,7 +391,7 @@ public class Roamer : MonoBehaviour
 
         GM.player.metrics.UpdateMetric(MetricType.roamers, 1);
 
-        GM.cheevMgr.CheckCheevProgress(CheevCats.roamerClicks, 0);
+        GM.cheevMgr.CheckCheevProgress(100090, 0);
         GM.player.quester.ApplyQuestProgress(QuestType.clickRoamers, 1);
 
         StopRoamer();

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public partial class SkillData {
-    public readonly List<CombatEffect> skillEffects;
     public bool DealsDamage() {
         foreach(CombatEffect effect in skillEffects) {
             switch(effect.effectType) {

@@ -5,7 +5,7 @@
 
 [Serializable]
 public class Buff {
-        public Buff(GlobalModTypes type, double amount, float duration, int battles, EffectSource source, UpgradeDisplayType display = UpgradeDisplayType.xMultiplier)
+        public Buff(GlobalModTypes type, double amount, float duration, int battles, EffectSource source = EffectSource.Event, UpgradeDisplayType display = UpgradeDisplayType.xMultiplier)
         {
             this.buff = type;
             this.modAmount = amount;
@@ -19,7 +19,7 @@ public Buff()
 {
 }
 
-public void BoostDuration(float multBoost, float flatBoost)
+public void BoostDuration(float multBoost, float flatBoost = 0)
     {
         if (this.buffDuration > 0f)
         {

@@ -160,7 +160,7 @@ public class Building
             return this.buildingUpgrades.Find((BuildingUpgrade upgrade) => upgrade.upgradeID == upgradeID);
         }
 
-        public double GetUpgradeAmount(int upgradeID, bool flatBonus)
+        public double GetUpgradeAmount(int upgradeID, bool flatBonus = false)
         {
             BuildingUpgrade buildingUpgrade = this.GetBuildingUpgrade(upgradeID);
             if (buildingUpgrade == null && flatBonus)

@@ -15,7 +15,7 @@ public partial class MapData
 
 	public List<SpecialProperty> defaultHeroProperties = new List<SpecialProperty>();
 
-	public readonly List<SpecialProperty> defaultEnemyProperties = new List<SpecialProperty>();
+	public List<SpecialProperty> defaultEnemyProperties = new List<SpecialProperty>();
 
 	public float baseDamage;
 
@@ -46,6 +46,14 @@ public partial class MapData
 	public Droptables equipDrops = new Droptables();
 
 	public double baseMatDrop;
+
+	public Droptables matDrops = new Droptables();
+
+	public float baseUnlockChance;
+
+	public float effortRequiredToUnlock;
+
+	public List<Resource> standardDiveRewards = new List<Resource>();
 
 	public int dropStartID;
 

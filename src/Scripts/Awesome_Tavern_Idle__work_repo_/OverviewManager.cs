@@ -223,7 +223,7 @@ public class OverviewManager: MonoBehaviour
             StringBuilder builder = new();
             foreach (GlobalModifier modifier in GM.globalMods)
             {
-                if (modifier.modifier != GlobalModifierType.nullType)
+                if (modifier.modifier != GlobalModTypes.none)
                 {
                     string desc = CustomFunx.GetGlobalModDescription(modifier.modifier);
                     string thisBonus = "";

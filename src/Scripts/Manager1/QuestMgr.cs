@@ -66,7 +66,7 @@ public class Quester
         }
     }
 
-    public void ApplyTypeIdProgress(QuestType type, int typeID, double amount)
+    public void ApplyTypeIdProgress(QuestType type, int typeID, double amount = 1)
     {
         foreach (Quest quest in dailyQuests)
         {

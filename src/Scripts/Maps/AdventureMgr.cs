@@ -1211,10 +1211,10 @@ public class AdventureMgr : MonoBehaviour
                         {
                             if (GM.currentTab == GM.exploreGroup)
                             {
-                                Hint tempHint = GM.player.GetHint(90);
-                                if (!tempHint.completed)
+                                Hint tempHint90 = GM.player.GetHint(90);
+                                if (!tempHint90.completed)
                                 {
-                                    tempHint.CompleteHint();
+                                    tempHint90.CompleteHint();
                                     GM.GenHintBox(ArrowDir.left, -462f, -50f, "You can click anywhere along this strip to expand the menu.  Buttons will blink sometimes if that screen needs your attention", "Click\nHere!", 0);
                                 }
                             }
@@ -1852,7 +1852,7 @@ public class AdventureMgr : MonoBehaviour
         CheckShowHideBuffBoxes();
     }
 
-    public double GetDropChanceBonus(ItemType type, bool updateAllDrop, bool updateSpecDrop, bool incBuffs)
+    public double GetDropChanceBonus(ItemType type, bool updateAllDrop, bool updateSpecDrop, bool incBuffs = true)
     {
         double bonus = GM.GetGlobalModValue(GlobalModTypes.dropChanceAll, updateAllDrop) * adventureParty.RollUpEquipEffect(GlobalModTypes.dropChanceAll);
         if (incBuffs)

@@ -873,7 +873,7 @@ public class Faction
                 1, Feature.factions, "Icons/Factions/" + data.id);
         }
 
-        GM.cheevMgr.CheckCheevProgress(CheevType.factionLevels);
+        GM.cheevMgr.CheckCheevProgress(450);
     }
 
 }

@@ -936,7 +936,7 @@ public class BlacksmithMgr : MonoBehaviour
         ResourceType mat = CustomFunx.GetSalvageMatFromTier(Convert.ToInt32(Math.Pow(selectedEquip[0].GetData().level*selectedEquip[1].GetData().level,0.4)));
         AddResourceToCosts(new Resource(mat, selectedEquip[0].GetData().level * selectedEquip[1].GetData().level));
     }
-    public float CalculateFusionTime(Equipment equip1, Equipment equip2, bool includeSpeedBonus)
+    public float CalculateFusionTime(Equipment equip1, Equipment equip2, bool includeSpeedBonus = false)
     {
         return (equip1.GetData().CalcFusionTime(GM, includeSpeedBonus) + equip2.GetData().CalcFusionTime(GM, includeSpeedBonus))*0.69f;
     }

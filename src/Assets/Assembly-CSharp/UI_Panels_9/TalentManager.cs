@@ -113,7 +113,7 @@ public class TalentManager : MonoBehaviour
         {
             // determine which wedges are available based on level of professional knowledge
             int talentLevel = 0;
-            Research research = GM.player.researchLab.GetResearch((int)ResearchSpecificNames.ProfessionalKnowledge);
+            Research research = GM.player.researchLab.GetResearch((int)EventsLookup.Research.HybridTalents);
             if (research != null)
             {
                 talentLevel = research.level;

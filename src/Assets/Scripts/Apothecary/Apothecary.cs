@@ -411,7 +411,7 @@ public class ApothecaryManager : MonoBehaviour
         {
             ProcessHeroWorkerCreditPay(payTickTime);
             GM.player.GetResource(ResourceType.marketCredits).Spend(CalculateStorageCharge(payTickTime, false));
-            GM.cheevMgr.CheckCheevProgress(Achievements.mktcred_pay_bills, 0);
+            GM.cheevMgr.CheckCheevProgress(5150, 0);
             payTickTime = 0;
         }
     }
@@ -492,7 +492,7 @@ public class ApothecaryManager : MonoBehaviour
     {
         if (apothecaryMode == ApothecaryMode.donate) { GM.player.GainResource(new Resource(ResourceType.marketCredits, amount), GM); }
         else { GM.player.GainResource(new Resource(ResourceType.marketCredits, amount * apothecaryCreditBonus), GM); }
-        GM.cheevMgr.CheckCheevProgress(Achievements.mktcred_earned, 0);
+        GM.cheevMgr.CheckCheevProgress(5140, 0);
     }
 
     public void BrewStuff(float duration)
@@ -543,7 +543,7 @@ public class ApothecaryManager : MonoBehaviour
                 }
             }
         }
-        GM.cheevMgr.CheckCheevProgress(Achievements.mktcred_move_to_store, 0);
+        GM.cheevMgr.CheckCheevProgress(5190, 0);
         DisplayInventoryForStorage();
         DisplayStorageForRetrieval();
         UpdateStoragePerHourCost();
@@ -1080,7 +1080,7 @@ public class ApothecaryManager : MonoBehaviour
         if (distiller.targetItemID > distiller.sourceItemID)
         {
             GM.player.inv.GetItemMetrics(item.id).UpdateMetric(MetricType.concentrated, qty);
-            GM.cheevMgr.CheckCheevProgress(Achievements.mktcred_concentr, 0);
+            GM.cheevMgr.CheckCheevProgress(5210, 0);
         }
         else
         {
@@ -1145,7 +1145,7 @@ public class ApothecaryManager : MonoBehaviour
         GM.player.inv.GetItemMetrics(item.GetData().id).UpdateMetric(MetricType.brewed, qty);
         if (!stillRemains) {brewer.ResetAfterColleciton(); } //may still be some left to brew, so deal with that if some left in 'to' slot
         else {brewer.Brew(0);}
-        GM.cheevMgr.CheckCheevProgress(Achievements.mktcred_brewer, 0);
+        GM.cheevMgr.CheckCheevProgress(5230, 0);
         apothecaryFeature.GainXP(qty * item.GetData().level * 10, GM, apothecaryParty);
         GM.marketplaceMgr.CheckNotifications();
         GM.tooltipPopup.HideInfo();
@@ -1388,7 +1388,7 @@ public class ApothecaryManager : MonoBehaviour
             UpdateUpgradePoints();
         }
         GM.player.GainResource(new Resource(ResourceType.marketCredits, credits), GM);
-        GM.cheevMgr.CheckCheevProgress(Achievements.mktcred_earned, 0);
+        GM.cheevMgr.CheckCheevProgress(5140, 0);
         return credits;
     }
 
@@ -1404,7 +1404,7 @@ public class ApothecaryManager : MonoBehaviour
             UpdateUpgradePoints();
         }
         GM.player.GainResource(new Resource(ResourceType.marketCredits, credits), GM);
-        GM.cheevMgr.CheckCheevProgress(Achievements.mktcred_earned, 0);
+        GM.cheevMgr.CheckCheevProgress(5140, 0);
         GM.PopUpMessage(item.quantity.ToString() + " " + item.GetData().name + " " + CustomFunx.WasOrWere(item.quantity) + " donated!");
 
         if (fromBag)
@@ -1633,7 +1633,7 @@ public class ApothecaryManager : MonoBehaviour
 
         apothecaryFeature.GainXP(credPay, GM, apothecaryParty);
         GM.player.GainResource(ResourceType.marketCredits, credPay, GM);
-        GM.cheevMgr.CheckCheevProgress(Achievements.mktcred_earned, 0);
+        GM.cheevMgr.CheckCheevProgress(5140, 0);
         return 0;
     }
 
@@ -1665,7 +1665,7 @@ public class ApothecaryManager : MonoBehaviour
             selectedPurchaseGridSlot.DeselectItem();
             GM.PopUpMessage("You bought " + quantitySelectedForPurchase.ToString() + " " + selectedPurchaseItemSlot.data.name + " for " + DisplayConversions.ConvertNumberForDisplay(selectedItemTotalPurchaseCost.amount) + " mullets!");
             GM.player.inv.GetItemMetrics(item.id).UpdateMetric(MetricType.bought, item.quantity);
-            GM.cheevMgr.CheckCheevProgress(Achievements.mktcred_apothecary, 0);
+            GM.cheevMgr.CheckCheevProgress(5160, 0);
             GM.player.quester.ApplyQuestProgress(QuestType.marketplacePurchase, quantitySelectedForPurchase);
             selectedItemTotalPurchaseCost = null;
             discountCostContainer.gameObject.SetActive(false);
@@ -1808,7 +1808,7 @@ public class ApothecaryManager : MonoBehaviour
         if (howManyCanBeStored <= 0) storeRetrieveButton.interactable = false;
         else if (marketplaceCredits.amount <= 0) storeRetrieveButton.interactable = false;
         else { storeRetrieveButton.interactable = true; }
-        GM.cheevMgr.CheckCheevProgress(Achievements.mktcred_move_to_store, 0);
+        GM.cheevMgr.CheckCheevProgress(5190, 0);
     }
 
     public void SetConcentrateOrDilute()
@@ -2416,7 +2416,7 @@ public class ApothecaryManager : MonoBehaviour
             GM.inventoryMgr.GainItem(item, false, Feature.inventory, false);
             GM.player.apothecary.RemoveItemFromStorage(item.id, item.quantity);
         }
-        GM.cheevMgr.CheckCheevProgress(Achievements.mktcred_move_to_store, 0);
+        GM.cheevMgr.CheckCheevProgress(5190, 0);
         ConsolidateStorage();
         DisplayInventoryForStorage();
         DisplayStorageForRetrieval();

@@ -548,7 +548,7 @@ public class FortressMgr : MonoBehaviour
         GM.headerMgr.UpdateWorkerHeaderText();
     }
 
-    public double GetConstructionSpeedBonus(Foreman foreman, int whichMode, bool newConstr)
+    public double GetConstructionSpeedBonus(Foreman foreman, int whichMode, bool newConstr = false)
     {
         //whichMode = 0 - new building, 1 renovate, 2 upgrade.  Using ints to avoid *creating* parameters or having to define whether a new construction, or a repeat construction.
         //newConstruction determines how to do the math.. when updating the construction bar %, use false.  For actually starting a construction, use true
@@ -2947,7 +2947,7 @@ public class FortressMgr : MonoBehaviour
         }
     }
 
-    public void UpdateForemanBox(bool fresh)
+    public void UpdateForemanBox(bool fresh = false)
     {
         foreach (ForemanSlot slot in foremanSlot)
             slot.LoadForeman(null, fresh);

@@ -5,6 +5,164 @@ using System;
 [Serializable]
 public class DungeonEvent
 {
+    public DungeonEventType dungeonEventType;
+    public string eventDescription;
+    public Hero choosingHero;
+    public List<DungeonChoice> choices = new List<DungeonChoice>();
+    public EventResult eventResult;
+
+    public Resource resCost;
+    public Resource resAward;
+    public Item itemAward;
+
+    public DungeonEvent()
+    {
+    }
+
+    public DungeonEvent(DungeonEventType type, GameManager GM, bool automation)
+    {
+        dungeonEventType = type;
+        eventDescription = GetEventDescription(type);
+        choosingHero = GM.adventureMgr.adventureParty.RandomPartyHero(false, false);
+
+        while (choices.Count < 3)
+        {
+            DungeonChoice choice = GetDungeonChoice(type, choices, GM, choosingHero, automation);
+            if (choice == null) //No choice left with a new stat check, so allow a repeat
+            {
+                choice = GetDungeonChoice(type, new List<DungeonChoice>(), GM, choosingHero, automation);
+            }
+            choices.Add(choice);
+        }
+
+        GM.dungeonMgr.currentEvent = this; //The stat ratio is read from the current event's choosing hero
+        Map map = GM.adventureMgr.curMap;
+        double successBonus = GM.dungeonMgr.currentDungeon.CalcEventSuccessIncrease() * map.GetData().GetMilestoneValue(ExploreMilestoneType.dungeonSuccess, map.explore)
+            * GM.GetGlobalModValue(GlobalModTypes.dungeonEventSuccess, true, ModType.mult);
+        double failRedux = GM.dungeonMgr.currentDungeon.CalcEventFailReduction() * map.data.GetMilestoneValue(ExploreMilestoneType.dungeonFailRedux, map.explore)
+            * GM.GetGlobalModValue(GlobalModTypes.dungeonEventFailRedux, true, ModType.mult);
+        foreach (DungeonChoice choice in choices)
+        {
+            double statRatio = GM.dungeonEventMgr.GetEventStatRatio(choice.statCheck);
+            choice.calcSuccessChance = Math.Min(1, choice.successChance * statRatio * successBonus);
+            choice.calcFailChance = Math.Min(1, choice.failChance / statRatio / failRedux);
+            choice.trueFailChance = (float)((1 - choice.calcSuccessChance) * choice.calcFailChance);
+        }
+
+        switch (type)
+        {
+            case DungeonEventType.equipmentVendor:
+                GenerateEquipmentAward(map.mapLevel + 1, GM, true);
+                break;
+            case DungeonEventType.resourceTrader:
+                GenerateResourceAward(map.mapLevel, 1, 2, GM, true, false);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Picks a piece of equipment from the current map's drops as the event's item award, and optionally a mullet price for it
+    /// </summary>
+    public void GenerateEquipmentAward(int level, GameManager GM, bool withCost)
+    {
+        Droptables equipDrops = GM.adventureMgr.curMap.GetEquipmentDroptable();
+        if (equipDrops.drops.Count == 0) //Trials drop no equipment
+        {
+            return;
+        }
+        itemAward = new Equipment(equipDrops.GetRandomDrop(), GM, Feature.adventure, level);
+        if (withCost)
+        {
+            resCost = new Resource(ResourceType.mullets, Math.Round(200 * level * CustomFunx.GetRandomNumber(0.8, 1.2)));
+        }
+    }
+
+    /// <summary>
+    /// Picks one of the current map's reward resources as the event's resource award, and optionally a mullet price for it
+    /// </summary>
+    public void GenerateResourceAward(double level, double minMult, double maxMult, GameManager GM, bool withCost, bool uniqueReward)
+    {
+        MapData mapData = GM.adventureMgr.curMap.GetData();
+        List<Resource> options = uniqueReward ? mapData.uniqueDiveRewards : mapData.completionRewards;
+        Resource baseReward = options.Count > 0 ? CustomFunx.GetRandomItemInList(options) : new Resource(ResourceType.mullets, 1000);
+        double mult = CustomFunx.GetRandomNumber(minMult, maxMult);
+        resAward = new Resource(baseReward.type, Math.Round(baseReward.amount * 0.1 * level * mult));
+        if (withCost)
+        {
+            resCost = new Resource(ResourceType.mullets, Math.Round(50 * level * mult));
+        }
+    }
+
+    /// <summary>
+    /// The choice automation has to make whatever its odds - a boss has to be fought for the dungeon to be finished
+    /// </summary>
+    public DungeonChoice GetRequiredAutomationChoice()
+    {
+        if (dungeonEventType != DungeonEventType.finalBoss)
+        {
+            return null;
+        }
+        foreach (DungeonChoice choice in choices)
+        {
+            if (!choice.posConsequence.Contains(Consequences.retreat) && !choice.neutralConsequence.Contains(Consequences.retreat))
+            {
+                return choice;
+            }
+        }
+        return null;
+    }
+
+    public static string GetEventDescription(DungeonEventType type)
+    {
+        switch (type)
+        {
+            case DungeonEventType.finalBoss:
+                return "The big bad of this place is right in front of you, and it does not look happy to have visitors.";
+            case DungeonEventType.miniBoss:
+                return "A nasty looking brute blocks the way.  Not the boss, but it clearly wants to be.";
+            case DungeonEventType.normalEnemies:
+                return "A group of monsters is hanging around in here, picking their noses.";
+            case DungeonEventType.secretPassage:
+                return "One of the walls here looks a little off.  There might be a hidden passage behind it.";
+            case DungeonEventType.statue:
+                return "A creepy old statue stands in the middle of the room.  Its eyes seem to follow you around.";
+            case DungeonEventType.orb:
+                return "A glowing orb floats above a pedestal, humming quietly to itself.";
+            case DungeonEventType.lair:
+                return "You stumble into a monster lair full of bones, filth and something that might have been a sandwich.";
+            case DungeonEventType.ticket:
+                return "You found a dungeon ticket lying on the floor!  Finders keepers.";
+            case DungeonEventType.cursedChest:
+                return "A treasure chest sits here all alone, radiating a very cursed looking aura.";
+            case DungeonEventType.resourceTrader:
+                return "A shady trader has set up shop down here and wants to make a deal.";
+            case DungeonEventType.equipmentVendor:
+                return "A traveling merchant offers you a piece of equipment - for a price, of course.";
+            case DungeonEventType.crystal:
+                return "A huge crystal juts out of the wall, pulsing with a strange energy.";
+            case DungeonEventType.mysteryDude:
+                return "A mysterious stranger in a hooded cloak is waiting for you, as if they knew you were coming.";
+            case DungeonEventType.teleport:
+                return "Strange runes on the floor glow brightly - it looks like some kind of teleporter.";
+            case DungeonEventType.campsite:
+                return "You find an abandoned campsite with a fire pit that is still warm.";
+            case DungeonEventType.sarcophagus:
+                return "An ornate sarcophagus rests here.  Something inside it is scratching at the lid.";
+            case DungeonEventType.distractedEnemies:
+                return "Some enemies are here, but they are too busy arguing with each other to notice you.";
+            case DungeonEventType.trap:
+                return "This hallway is just a little too clean.  It is almost certainly trapped.";
+            case DungeonEventType.investigateNoise:
+                return "You hear a weird noise coming from around the corner.";
+            case DungeonEventType.bridgeCrossing:
+                return "A rickety bridge crosses a deep chasm, and a brute guarding it demands a toll to cross.";
+            case DungeonEventType.randomMapEvent:
+                return "Something is happening here.";
+            default:
+                return "";
+        }
+    }
+
     public DungeonChoice GetDungeonChoice(DungeonEventType type, List<DungeonChoice> prevChoices, GameManager GM, Hero choosingHero, bool automation)
     {
         List<DungeonChoice> possibles = new List<DungeonChoice>();

@@ -1009,7 +1009,7 @@ public class DungeonMgr : MonoBehaviour
 
     public void InitializeNewDungeon(Map dungeon)
     {
-        DungeonData dungeonData = dungeon.GetData();
+        MapData dungeonData = dungeon.GetData();
         advBoostSetting = GM.player.settings.GetSetting(SettingType.timeMulletsActive);
         currentEvent = null;
         automationStatus = DungeonAutomationStatus.waitingToMove;

@@ -221,7 +221,7 @@ public class GardenMgr : MonoBehaviour
                 box.UpdateBox(tickTime);
             }
 
-            if (managePlotPanelOpen && (Transform)GM.currentTab == GM.gardenGroup)
+            if (managePlotPanelOpen && GM.currentTab == GM.gardenGroup)
                 UpdateManagePlotPanel();
 
             SetBioengineeringHeader();

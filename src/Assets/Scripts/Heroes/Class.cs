@@ -37,7 +37,7 @@ public class HeroClass
         return expNext - exp;
     }
 
-    public void GainClassExp(double _exp, Hero hero, GameManager GM, bool offline)
+    public void GainClassExp(double _exp, Hero hero, GameManager GM, bool offline = false)
     {
         if (expNext == 0)
         {

@@ -1,22 +1,145 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Reflection;
 
 [Serializable]
-public class MapData
+public partial class MapData
 {
+    public MapData()
+    {
+    }
 
-    public int mapLevel;
-    public MapType mapType;
-    public List<MapModifier> mapModifier;
-    public List<double> modifierValue;
-    public List<int> enemiesEncountered;
-    public List<int> miniBossesEncountered;
-    public List<int> boss;
-    public Droptables rareEnemies;
-    public Droptables usableDrops; 
-    public List<MapExploreMilestone> milestones;
-    public List<int> waveThresholds;
+    public MapData(int level, MapType type)
+    {
+        MapData dbData = MapDB.GetMapData(type, level);
+        if (dbData == null || dbData.mapName == "")
+        {
+            dbData = new MapData { mapLevel = level, mapType = type };
+            if (type == MapType.tunnel && level <= 20) //Tunnels past the database are known but not yet reachable
+            {
+                dbData.mapName = "Uncharted Tunnel " + level;
+                dbData.mapDesc = "A tunnel that leads deeper than anyone has managed to map.  Nobody knows what lives down there yet.";
+                dbData.terrainType = MapTerrainType.cave;
+                dbData.currentlyAvailable = false;
+            }
+        }
+        foreach (FieldInfo field in typeof(MapData).GetFields())
+        {
+            field.SetValue(this, field.GetValue(dbData));
+        }
+
+        if (mapModifier == null)
+        {
+            mapModifier = new List<MapModifier>();
+            modifierValue = new List<double>();
+        }
+        if (miniBossesEncountered.Count == 0)
+        {
+            miniBossesEncountered = enemiesEncountered; //Maps without minibosses (the trial) use their regular enemies as minibosses
+        }
+        if (matDrops.drops.Count > 0)
+        {
+            dropStartID = matDrops.drops[0].itemID;
+        }
+        else
+        {
+            dropStartID = 10000 + mapLevel * 100; //Material ids step by 100 per level, rarity in the last digits
+        }
+        if (completionRewards.Count == 0)
+        {
+            completionRewards = GetDefaultCompletionRewards();
+        }
+        if (milestones.Count == 0)
+        {
+            milestones = GetDefaultMilestones();
+        }
+        if (mapType == MapType.infinity && waveThresholds.Count == 0)
+        {
+            for (int i = 0; i < thresholdDescription.Count; i++)
+            {
+                waveThresholds.Add((i + 1) * 10);
+            }
+        }
+    }
+
+    List<Resource> GetDefaultCompletionRewards()
+    {
+        List<Resource> rewards = new List<Resource>();
+        double share;
+        switch (mapType)
+        {
+            case MapType.dungeon:
+                share = 1;
+                break;
+            case MapType.secret:
+                share = 0.25;
+                break;
+            case MapType.overworld:
+                share = 0.1;
+                break;
+            default:
+                return rewards;
+        }
+        MapData dungeonData = MapDB.GetMapData(MapType.dungeon, mapLevel);
+        if (dungeonData != null)
+        {
+            foreach (Resource res in dungeonData.standardDiveRewards)
+            {
+                rewards.Add(new Resource(res.type, res.amount * share));
+            }
+        }
+        return rewards;
+    }
+
+    List<MapExploreMilestone> GetDefaultMilestones()
+    {
+        switch (mapType)
+        {
+            case MapType.overworld:
+                return new List<MapExploreMilestone>
+                {
+                    new MapExploreMilestone { requiredExplore = 1, type = ExploreMilestoneType.unlockDungeon, value = 1 },
+                    new MapExploreMilestone { requiredExplore = 3, type = ExploreMilestoneType.dropChanceMat, value = 1.15 },
+                    new MapExploreMilestone { requiredExplore = 5, type = ExploreMilestoneType.unlockSecret, value = 1 },
+                    new MapExploreMilestone { requiredExplore = 8, type = ExploreMilestoneType.incCompRewards, value = 1.25 },
+                    new MapExploreMilestone { requiredExplore = 12, type = ExploreMilestoneType.unlockDropUber, value = 1 },
+                    new MapExploreMilestone { requiredExplore = 20, type = ExploreMilestoneType.portalKnowledge, value = 1.25 },
+                    new MapExploreMilestone { requiredExplore = 30, type = ExploreMilestoneType.dropChanceItem, value = 1.2 },
+                    new MapExploreMilestone { requiredExplore = 40, type = ExploreMilestoneType.unlockDropEpic, value = 1 },
+                    new MapExploreMilestone { requiredExplore = 60, type = ExploreMilestoneType.worldBoost, value = 1.15 },
+                    new MapExploreMilestone { requiredExplore = 80, type = ExploreMilestoneType.rareEnemyChance, value = 1.25 },
+                    new MapExploreMilestone { requiredExplore = 100, type = ExploreMilestoneType.unlockDropLeg, value = 1 },
+                };
+            case MapType.dungeon:
+                return new List<MapExploreMilestone>
+                {
+                    new MapExploreMilestone { requiredExplore = 2, type = ExploreMilestoneType.dungeonSuccess, value = 1.1 },
+                    new MapExploreMilestone { requiredExplore = 5, type = ExploreMilestoneType.incCompRewards, value = 1.25 },
+                    new MapExploreMilestone { requiredExplore = 10, type = ExploreMilestoneType.dungeonFailRedux, value = 1.1 },
+                    new MapExploreMilestone { requiredExplore = 20, type = ExploreMilestoneType.unlockDropUber, value = 1 },
+                    new MapExploreMilestone { requiredExplore = 40, type = ExploreMilestoneType.portalKnowledge, value = 1.25 },
+                };
+            case MapType.secret:
+                return new List<MapExploreMilestone>
+                {
+                    new MapExploreMilestone { requiredExplore = 2, type = ExploreMilestoneType.dropChanceEquip, value = 1.2 },
+                    new MapExploreMilestone { requiredExplore = 5, type = ExploreMilestoneType.incCompRewards, value = 1.25 },
+                    new MapExploreMilestone { requiredExplore = 10, type = ExploreMilestoneType.unlockDropUber, value = 1 },
+                    new MapExploreMilestone { requiredExplore = 20, type = ExploreMilestoneType.portalKnowledge, value = 1.25 },
+                };
+            case MapType.infinity:
+                return new List<MapExploreMilestone>
+                {
+                    new MapExploreMilestone { requiredExplore = 50, type = ExploreMilestoneType.perWaveRewards, value = 1.25 },
+                    new MapExploreMilestone { requiredExplore = 150, type = ExploreMilestoneType.slowEnemyGrowth, value = 1.25 },
+                    new MapExploreMilestone { requiredExplore = 300, type = ExploreMilestoneType.fasterCooldown, value = 1.5 },
+                    new MapExploreMilestone { requiredExplore = 500, type = ExploreMilestoneType.perWaveRewards, value = 1.5 },
+                };
+            default:
+                return new List<MapExploreMilestone>();
+        }
+    }
 
     public void AddMapModifier(MapModifier mod, double value)
     {

@@ -65,7 +65,7 @@ public class StoreSellSlot : MonoBehaviour
 
         if (equipment.GetData().slot == EquipSlot.weapon && elementImage != null)
         {
-            if(equipment.element == WeaponElement.none)
+            if(equipment.element == Element.none)
             {
                 elementImage.gameObject.SetActive(false);
             }

@@ -68,7 +68,7 @@ public class GameFeature
             alerts.Remove(alert);
     }    
 
-    public bool GainXP(double amount, GameManager GM, Party featureParty)
+    public bool GainXP(double amount, GameManager GM, Party featureParty = null)
     {
         if (level > 30)
             amount *= Math.Pow(0.97, (level - 30)); //3% XP loss for every level after 30

@@ -193,37 +193,37 @@ public class Map
         double baseMatDrop = GetData().baseMatDrop;
         double dropDiffRate = 1.9;
 
-        if (data.highestDefaultAvailableDrop == MaterialType.none)
+        if (data.highestDefaultAvailableDrop == Rarity.crappy)
         {
             return;
         }
 
         matDrops.AddDrop(GetData().dropStartID, baseMatDrop);
-        if (data.highestDefaultAvailableDrop >= MaterialType.uncommon)
+        if (data.highestDefaultAvailableDrop >= Rarity.uncommon)
         {
             matDrops.AddDrop(data.dropStartID + 1, baseMatDrop / dropDiffRate);
         }
-        if (data.highestDefaultAvailableDrop >= MaterialType.rare)
+        if (data.highestDefaultAvailableDrop >= Rarity.rare)
         {
             matDrops.AddDrop(data.dropStartID + 2, baseMatDrop / Math.Pow(dropDiffRate, 2));
         }
-        if (data.highestDefaultAvailableDrop >= MaterialType.Uber || data.GetMilestoneUnlock(ExploreMilestoneType.unlockDropUber, explore))
+        if (data.highestDefaultAvailableDrop >= Rarity.uber || data.GetMilestoneUnlock(ExploreMilestoneType.unlockDropUber, explore))
         {
             matDrops.AddDrop(data.dropStartID + 3, baseMatDrop / Math.Pow(dropDiffRate, 3));
         }
-        if (data.highestDefaultAvailableDrop >= MaterialType.epic || data.GetMilestoneUnlock(ExploreMilestoneType.unlockDropEpic, explore))
+        if (data.highestDefaultAvailableDrop >= Rarity.epic || data.GetMilestoneUnlock(ExploreMilestoneType.unlockDropEpic, explore))
         {
             matDrops.AddDrop(data.dropStartID + 4, baseMatDrop / Math.Pow(dropDiffRate, 4));
         }
-        if (data.highestDefaultAvailableDrop >= MaterialType.legendary || data.GetMilestoneUnlock(ExploreMilestoneType.unlockDropLeg, explore))
+        if (data.highestDefaultAvailableDrop >= Rarity.legendary || data.GetMilestoneUnlock(ExploreMilestoneType.unlockDropLeg, explore))
         {
             matDrops.AddDrop(data.dropStartID + 5, baseMatDrop / Math.Pow(dropDiffRate, 5));
         }
-        if (data.highestDefaultAvailableDrop >= MaterialType.mythic || data.GetMilestoneUnlock(ExploreMilestoneType.unlockDropMythic, explore))
+        if (data.highestDefaultAvailableDrop >= Rarity.mythic || data.GetMilestoneUnlock(ExploreMilestoneType.unlockDropMythic, explore))
         {
             matDrops.AddDrop(data.dropStartID + 6, baseMatDrop / Math.Pow(dropDiffRate, 6));
         }
-        if (data.highestDefaultAvailableDrop >= MaterialType.divine || data.GetMilestoneUnlock(ExploreMilestoneType.unlockDropDivine, explore))
+        if (data.highestDefaultAvailableDrop >= Rarity.divine || data.GetMilestoneUnlock(ExploreMilestoneType.unlockDropDivine, explore))
         {
             matDrops.AddDrop(data.dropStartID + 7, baseMatDrop / Math.Pow(dropDiffRate, 7));
         }
@@ -1328,7 +1328,7 @@ public class Map
         durationCurrent.UpdateAmount(0);
     }
 
-    public void Unlock(GameManager GM, bool message)
+    public void Unlock(GameManager GM, bool message = true)
     {
         if (!unlocked)
         {

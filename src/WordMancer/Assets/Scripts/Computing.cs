@@ -136,7 +136,7 @@ public class Computing
             highestEverCompute = effectiveCompute;
     }
 
-    public void GainComponent(int id, int qty)
+    public void GainComponent(int id, int qty = 1)
     {
         Component component = GetComponent(id);
         component.Gain(qty);

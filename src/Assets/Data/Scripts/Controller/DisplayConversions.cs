@@ -90,7 +90,7 @@ public static class DisplayConversions
         };
     }
 
-    public static string FormatBonusForDisplay(GlobalModTypes modType, double value, UpgradeDisplayType displayType, int decimalPlaces)
+    public static string FormatBonusForDisplay(GlobalModTypes modType, double value, UpgradeDisplayType displayType, int decimalPlaces = 2)
     {
         switch (modType)
         {
@@ -377,6 +377,8 @@ public static class DisplayConversions
         return "<smallcaps><size=22><b>" + header + "</b></size></smallcaps>" + "\n" + body;
     }
 
+    public static string FormatTime_D_H_M_S(double timeToDisplay, int numThingsToDisplay = 2) { return FormatTime_D_H_M_S((float)timeToDisplay, numThingsToDisplay); }
+
     public static string FormatTime_D_H_M_S(float timeToDisplay, int numThingsToDisplay = 2)
     {
         //convert time into years, days, hours, minutes, and seconds
@@ -434,7 +436,7 @@ public static class DisplayConversions
         }
     }
 
-    public static string FormatTimeInSeconds(float timeToDisplay)
+    public static string FormatTimeInSeconds(this float timeToDisplay)
     {
         timeToDisplay += 0.5f;  //when you want it to go up
         return timeToDisplay.ToString("n0");
@@ -513,7 +515,7 @@ public static class DisplayConversions
         return (value * 100d).ToString("n" + decimalPlaces.ToString()) + "%";
     }
 
-    public static string Production(double value, TimePerSettings setting)
+    public static string Production(double value, TimePerSettings setting = TimePerSettings.none)
     {
         if (value <= 0) { return "0"; }
         string unit = "/sec";

@@ -248,7 +248,7 @@ public class Hero : Character
             Stat affectedStat = GetStat(mod.stat);
             if (affectedStat != null)
             {
-                if (mod.type == EquipModType.baseStat)
+                if (mod.type == ModType.flat)
                     affectedStat.AddEquipmentStats(mod.amount);
                 else
                     affectedStat.AddEquipmentMult(mod.amount);                
@@ -738,7 +738,7 @@ public class Hero : Character
         }
     }
 
-    public double GainExp(double expGained, GameManager GM, bool offline)
+    public double GainExp(double expGained, GameManager GM, bool offline = false)
     {
         if (expGained <= 0)
         {
@@ -912,7 +912,7 @@ public class Hero : Character
         name = newName;
     }
 
-    public double GainActivityExp(Activities activity, double duration, GameManager GM, bool offline, bool checkingAmountOnly)
+    public double GainActivityExp(Activities activity, double duration, GameManager GM, bool offline = false, bool checkingAmountOnly = false)
     {
         if(activity == Activities.waitingForTrial)
         {
@@ -1190,7 +1190,7 @@ public class Hero : Character
         return c;
     }
 
-    public double GetCombatRating(GameManager GM, bool forDiving = true)
+    public double GetCombatRating(GameManager GM, bool forDiving = true, bool ignoreModeLimit = false)
     {
         double rating = 0;
         foreach(Stat s in this.stats)
@@ -1217,7 +1217,7 @@ public class Hero : Character
             }
         }
 
-        if(forDiving)
+        if(forDiving && !ignoreModeLimit)
         {
             return rating * GM.dungeonDiverMgr.diveCombatPowerBoost;
         }
@@ -1833,7 +1833,7 @@ public class Hero : Character
         }
     }
 
-    public void ReduceItemCooldownTimer(GameManager GM, float percentAmount, float flatAmount)
+    public void ReduceItemCooldownTimer(GameManager GM, float percentAmount, float flatAmount = 0)
     {
         if(percentAmount > 0)
         {

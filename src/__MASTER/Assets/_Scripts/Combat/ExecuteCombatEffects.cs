@@ -153,7 +153,7 @@ public class ExecuteCombatEffects : MonoBehaviour
         }
     }
 
-    public void ExececuteCombatEffect(Character character, CombatEffect effect, ItemData itemData, SkillData skillData)
+    public void ExececuteCombatEffect(Character character, CombatEffect effect, ItemData itemData = null, SkillData skillData = null)
     {
         if (character == null) { character = new Character(CombatantType.None); }
         Hero hero = character.ConvertToHero();
@@ -265,7 +265,7 @@ public class ExecuteCombatEffects : MonoBehaviour
                     dmgBonus *= hero.currentClassData.GetPassiveBonus(0, hero.currentClass, hero); ;
                 }
                 dmgBonus *= GM.player.TalentBonusRollUp(GM, GM.adventureMgr.adventureParty.heroes, TalentConstants.eidItemBasicFlatMult, 0);
-                if (hero.currentBattleStance == HeroBattleStance.item) { dmgBonus *= 1.2; }
+                if (hero.currentBattleStance == (int)BattleStance.utility) { dmgBonus *= 1.2; }
                 if (hero.passiveAbility.passiveType == HeroPassiveType.moreItemEffect) { dmgBonus *= (1 + hero.passiveAbility.value); }
                 break;
 

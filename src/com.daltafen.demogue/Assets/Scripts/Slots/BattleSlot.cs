@@ -492,7 +492,7 @@ public class BattleSlot : MonoBehaviour{
             fade.fadingText.text = DisplayConversions.ConvertNumberForDisplay(damage);
         }
         fade.StartFade(GM, false, FadeMode.hit, 0.1f);
-        if(element == Element.None)
+        if(element == Element.none)
         {
             fade.extraFadingImages[0].gameObject.SetActive(false);
         }
@@ -699,7 +699,7 @@ public class BattleSlot : MonoBehaviour{
         fade.StartFade(GM, false, FadeMode.dodge, 0.2f);
     }
 
-    public void PassiveTrigger(ClassData data, int which)
+    public void PassiveTrigger(ClassData data, int which = 0)
     {
         if (GM.currentTab != GM.exploreGroup)
         {

@@ -95,8 +95,8 @@ public class PurchaseBox : MonoBehaviour
         bool locked = true;
 
         if (data.requiredPurchase > 0 && GM.player.GetPurchase(data.requiredPurchase).purchased == 0) locked = false;
-        if (locked && data.requiredFeature != RequiredFeature.none) locked = GM.player.GetFeature(data.requiredFeature).unlocked;
-        if (locked && data.reqdUnlock != ReqdUnlock.none) locked = GM.player.IsUnlocked(data.reqdUnlock);
+        if (locked && data.requiredFeature != Feature.none) locked = GM.player.GetFeature(data.requiredFeature).unlocked;
+        if (locked && data.reqdUnlock != Unlocks.none) locked = GM.player.IsUnlocked(data.reqdUnlock);
 
         purchaseData = data;
         purchase = purch;

@@ -1,0 +1,4 @@
+public static class PlayerClassConstants
+{
+    public const int classIDMidgetWrestler = 15;
+}

@@ -1,0 +1,20 @@
+using System;
+
+[Serializable]
+public class Hint
+{
+    public int id;
+    public bool completed;
+
+    public Hint() { }
+
+    public Hint(int id)
+    {
+        this.id = id;
+    }
+
+    public void CompleteHint()
+    {
+        completed = true;
+    }
+}

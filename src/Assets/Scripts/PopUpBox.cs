@@ -1,0 +1,7 @@
+public static class PopUpBox
+{
+    public static class PopUpType
+    {
+        public const int none = 0;
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+
+[Serializable]
+public class Stance
+{
+    public int id;
+    public bool unlocked;
+    public float currentDuration;
+
+    public Stance()
+    {
+    }
+
+    public Stance(int id)
+    {
+        this.id = id;
+        unlocked = id <= 1; // smash and balanced are known from the start
+    }
+
+    public void AddDuration(float duration)
+    {
+        currentDuration += duration;
+    }
+
+    public void SwitchToStance()
+    {
+        currentDuration = 0;
+    }
+
+    public void Unlock()
+    {
+        unlocked = true;
+    }
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class Overworld : Map
+{
+    public float resupplyTimeLeft;
+}
