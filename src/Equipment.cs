@@ -113,8 +113,9 @@ public class Equipment : Item
             if (forceProperty || mandatory.ActivateCheck(1f))
                 AddCopyOf(mandatory);
         }
-        if (forceProperty && properties.Count == 0 && propertySlots == 0)
-            propertySlots = 1;
+        if (forceProperty)
+            propertySlots = Math.Max(propertySlots, 1);
+        propertySlots = Math.Max(propertySlots, properties.Count);
         while (properties.Count < propertySlots)
             AddProperty(GM, true);
     }

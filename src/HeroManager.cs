@@ -486,7 +486,7 @@ public class HeroManager : MonoBehaviour
         if (superLongTickTime >= superLongTickPeriod * GM.gameSpeed)
         {
             #region SUPER_LONG_TICK_TIMER
-            float xpMult = GM.GetGlobalModValue(GlobalModTypes.xpActivity, true, ModType.mult);
+            float xpMult = (float)GM.GetGlobalModValue(GlobalModTypes.xpActivity, true, ModType.mult);
 
             double lifeDeathBonus = 1;
 

@@ -50,7 +50,7 @@ public class Item
     }
     public void SetCooldown(GameManager GM)
     {
-        useCooldown = GetData().useCooldown / GM.GetGlobalModValue(GlobalModTypes.itemItemCooldown, false, ModType.mult);
+        useCooldown = GetData().useCooldown / (float)GM.GetGlobalModValue(GlobalModTypes.itemItemCooldown, false, ModType.mult);
     }
     public void Use(Inventory inventory, GameManager GM)
     {

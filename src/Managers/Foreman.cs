@@ -32,23 +32,26 @@ public class Foreman
     //returns the time not used up by the current mode, so the caller can carry it over to the next one
     public float ApplyTime(GameManager GM, float duration)
     {
-        TrainingTick(duration, GM);
-
         if (foremanMode != ForemanMode.Recovery)
+        {
+            TrainingTick(duration, GM);
             return 0f;
+        }
 
         float timeToRecover = activityTimer / GetUpgradeValue(6);
         if (timeToRecover > duration)
         {
+            TrainingTick(duration, GM);
             RecoveryTick(duration);
             return 0f;
         }
 
+        TrainingTick(timeToRecover, GM);
         RecoveryTick(timeToRecover);
         float leftover = duration - timeToRecover;
         if (queuedBuilds.Count > 0)
             return GM.fortressMgr.StartConstructionFromQueue(this, leftover);
-        return 0f;
+        return leftover;
     }
 
     public void FinishBuild()

@@ -8,6 +8,7 @@ public class PurchaseData
                 public string description;
                 public string descriptionLong;
                 public ResourceType costType;
+                public PurchaseType purchaseType;
                 public double cost;
                 public int costIncreasePerLevel;
 

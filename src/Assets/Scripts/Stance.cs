@@ -14,7 +14,7 @@ public class Stance
     public Stance(int id)
     {
         this.id = id;
-        unlocked = id <= 1; // smash and balanced are known from the start
+        unlocked = id <= 3; // the four basic stances are known from the start, the rest come from talents
     }
 
     public void AddDuration(float duration)

@@ -26,6 +26,12 @@ public class FeatureAlertBox : MonoBehaviour
 
     public void UpdateXpBar()
     {
+        if (!feature.unlocked)
+        {
+            levelText.text = "Locked";
+            xpBar.value = 0;
+            return;
+        }
         levelText.text = "Lvl " + feature.level.ToString();
         xpBar.value = feature.GetXpPercentage();
         GM.tooltipPopup.tooltips[gameObject.name + "xp"] = feature.GetXpString();
@@ -33,8 +39,7 @@ public class FeatureAlertBox : MonoBehaviour
 
     public void UpdateAlerts()
     {
-        gameObject.SetActive(feature.unlocked);
-        alertIcon.SetActive(feature.alerts.Count > 0);
+        alertIcon.SetActive(feature.unlocked && feature.alerts.Count > 0);
         alertCountText.text = feature.alerts.Count.ToString();
 
         StringBuilder alertList = new StringBuilder();

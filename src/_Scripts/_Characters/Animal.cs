@@ -27,7 +27,7 @@ public class Animal : Character
         type = CombatantType.Animal;
         owner = summoner;
         this.summonPower = summonPower * GM.adventureMgr.adventureParty.GetPassiveBonus(18, 2, null);
-        level = UnityEngine.Random.Range(1, Mathf.Clamp(summoner.currentClass.level, 1, 10) + 1);
+        level = UnityEngine.Random.Range(1, Math.Max(1, Math.Min(summoner.currentClass.level, 10)) + 1);
         name = GetAnimalName();
         damageType = DamageType.physical;
         attackElement = level >= 7 ? Element.earth : Element.none;

@@ -19,7 +19,7 @@ public class Banner : Character
     {
         id = summoner.id;
         type = CombatantType.Banner;
-        int classLevel = Mathf.Clamp(summoner.currentClass.level, 1, 10);
+        int classLevel = Math.Max(1, Math.Min(summoner.currentClass.level, 10));
         bonus *= GM.adventureMgr.adventureParty.GetPassiveBonus(18, 2, null);
 
         List<GlobalModTypes> possMods = new List<GlobalModTypes>() { GlobalModTypes.damageRegular, GlobalModTypes.defendRegular };

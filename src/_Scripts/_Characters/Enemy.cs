@@ -28,7 +28,12 @@ public class Enemy : Character
         this.enemyType = enemyType;
         status = CombatStatus.waitingForTurn;
 
-        baseStatValue = map.baseEnemyStats * difficultyBoost * map.GetMonsterStrengthMod() * CustomFunx.GetRandomNumber(0.95, 1.05);
+        double strengthMod = map.CheckForModifier(MapModifier.strongerEnemies);
+        if (strengthMod <= 0)
+        {
+            strengthMod = 1;
+        }
+        baseStatValue = map.baseEnemyStats * difficultyBoost * strengthMod * CustomFunx.GetRandomNumber(0.95, 1.05);
         if (enemyType == EnemyType.rare)
         {
             baseStatValue *= 1.5;

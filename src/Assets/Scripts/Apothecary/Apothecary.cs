@@ -639,7 +639,7 @@ public class ApothecaryManager : MonoBehaviour
         howMuchRoomForNewItems = howMuchRoom + (currentEmptyInvSlots * GM.inventoryMgr.maxConsumeStackSize);
         currentlyHeldAmount = howMuchItem;
     }
-    public double CalculateStorageCharge(float duration, bool checkingOnly)
+    public double CalculateStorageCharge(float duration, bool checkingOnly = false)
     {
         int number = GM.player.apothecary.HowManyInStorage();
         double basePayRate = 1 * apothecaryStorageCostBonus;

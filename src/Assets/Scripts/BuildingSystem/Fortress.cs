@@ -242,6 +242,9 @@ public class Fortress
                 continue;
 
             BuildingData data = GetBuildingDataById(slot.buildingId);
+            if (data == null)
+                continue;
+
             Building building = GetBuilding(slot.buildingId);
             if (building == null)
             {

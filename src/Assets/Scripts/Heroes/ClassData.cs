@@ -12,7 +12,7 @@ public class ClassData
     public List<ClassFamily> family = new List<ClassFamily>();
     public Stats damageStat = Stats.strength;
     public List<ElementalProperty> elementMods = new List<ElementalProperty>();
-    public double firstlevelXPneeded = 25;
+    public double firstlevelXPneeded = 10;
     public double perLevelXPMult = 1.6;
     public float itemCooldownMod = 1f;
     public int perLevelDamageInc = 1;
@@ -119,8 +119,8 @@ public class ClassData
                 Stat3(Stats.toughness, Stats.strength, Stats.agility);
                 perLevelBlockInc = 2;
                 Require(1, 5, 4, 5);
-                Passive("Twin Totems", 1, 1.1, 0.015, "[*] chance to raise a second totem", UpgradeDisplayType.percent);
-                Passive("Totem Burst", 3, 1.1, 0.015, "[*] chance for a totem to explode when it expires", UpgradeDisplayType.percent);
+                Passive("Totem Mastery", 1, 1.1, 0.015, "[*] chance to raise a second totem, or for an expiring totem to explode", UpgradeDisplayType.percent);
+                Passive("Totem Carver", 3, 1.1, 0.02, "[*] totem strength", UpgradeDisplayType.xMultiplier);
                 Passive("Artificer", 5, 1.1, 0.02, "[*] crafting speed while crafting", UpgradeDisplayType.xMultiplier);
                 Passive("Spirit Ward", 8, 1.05, 0.01, "[*] chance to rise again when falling, spending the totem", UpgradeDisplayType.percent);
                 break;
@@ -132,6 +132,7 @@ public class ClassData
                 damageStat = Stats.intelligence;
                 Stat3(Stats.intelligence, Stats.spirit, Stats.strength);
                 Require(2, 5, 4, 5);
+                skills = new List<int>() { 71, 160, 73, 74 };
                 Passive("Triage", 1, 1.1, 0.015, "[*] chance to heal the most hurt hero", UpgradeDisplayType.percent);
                 Passive("Bedside Manner", 3, 1.1, 0.02, "[*] healing done", UpgradeDisplayType.xMultiplier);
                 Passive("Smelling Salts", 5, 1.1, 0.02, "[*] faster resurrection for the party", UpgradeDisplayType.xMultiplier);
@@ -178,14 +179,14 @@ public class ClassData
                 Passive("Loyal Pet", 8, 1.1, 0.02, "[*] animal companion loyalty", UpgradeDisplayType.xMultiplier);
                 break;
             case 11:
-                className = "Midget Wrestler";
-                description = "Small, fast and extremely interested in butts.";
+                className = "Bill";
+                description = "Just a regular guy named Bill who helps his friends shake off whatever ails them.";
                 hint = "Reach level 5 as a Warrior and an Explorer";
                 Family(ClassFamily.Brawler, ClassFamily.Rogue);
                 Stat3(Stats.strength, Stats.agility, Stats.perception);
                 Require(1, 5, 3, 5);
-                Passive("Butt Slam", 1, 1.15, 0.02, "[*] damage to enemies with butts", UpgradeDisplayType.xMultiplier);
-                Passive("Tag Team", 3, 1.1, 0.015, "[*] chance to clear an affliction from a party member", UpgradeDisplayType.percent);
+                Passive("Helping Hand", 1, 1.1, 0.015, "[*] chance to clear an affliction from a party member", UpgradeDisplayType.percent);
+                Passive("Elbow Grease", 3, 1.1, 0.02, "[*] gathering speed", UpgradeDisplayType.xMultiplier);
                 Passive("Low Blow", 5, 1.1, 0.01, "[*] chance to daze", UpgradeDisplayType.percent);
                 Passive("Heel Turn", 8, 1.05, 0.01, "[*] dodge chance", UpgradeDisplayType.xMultiplier);
                 break;
@@ -228,16 +229,16 @@ public class ClassData
                 Passive("Last Stand", 8, 1.05, 0.01, "[*] max HP", UpgradeDisplayType.xMultiplier);
                 break;
             case 15:
-                className = "Pooper";
-                description = "Weaponized digestion.  Particularly effective against anything with a butt.";
+                className = "Midget Wrestler";
+                description = "Small, fast and extremely interested in butts.  Particularly effective against anything that has one.";
                 hint = "Unlocked through dungeon diving";
-                Family(ClassFamily.Rogue);
-                damageStat = Stats.mulletude;
-                skills = new List<int>() { 151, 152, 153, 150 };
+                Family(ClassFamily.Rogue, ClassFamily.Brawler);
+                damageStat = Stats.strength;
+                skills = new List<int>() { 152, 153, 154, 150 };
                 AddElement(Element.stupid, 0.05f);
-                Stat3(Stats.mulletude, Stats.toughness, Stats.intelligence);
-                Passive("Stinker", 1, 1.1, 0.02, "[*] damage to enemies with butts, [#] to their buffs", UpgradeDisplayType.xMultiplier);
-                Passive("Fertilizer", 3, 1.1, 0.02, "[*] garden growth while gardening", UpgradeDisplayType.xMultiplier);
+                Stat3(Stats.strength, Stats.mulletude, Stats.intelligence);
+                Passive("Butt Slam", 1, 1.1, 0.02, "[*] damage to enemies with butts", UpgradeDisplayType.xMultiplier);
+                Passive("Fertilizer", 3, 1.1, 0.02, "[*] garden growth while gardening, up to [#] with a full party", UpgradeDisplayType.xMultiplier);
                 Passive("Gas Cloud", 5, 1.1, 0.015, "[*] chance to poison all enemies", UpgradeDisplayType.percent);
                 Passive("Regular", 8, 1.05, 0.01, "[*] hp regeneration, lasting [#]", UpgradeDisplayType.xMultiplier);
                 break;
@@ -330,6 +331,7 @@ public class ClassData
                 AddElement(Element.fire, 0.05f);
                 Stat3(Stats.strength, Stats.toughness, Stats.luck);
                 perLevelDamageInc = 3;
+                skills = new List<int>() { 221, 222, 223, 158 };
                 Passive("Demolition", 1, 1.1, 0.02, "[*] area damage", UpgradeDisplayType.xMultiplier);
                 Passive("Collateral", 3, 1.1, 0.015, "[*] chance to splash", UpgradeDisplayType.percent);
                 Passive("Wrecking Ball", 5, 1.05, 0.01, "[*] damage to bosses", UpgradeDisplayType.xMultiplier);
@@ -343,6 +345,7 @@ public class ClassData
                 damageStat = Stats.aptitude;
                 AddElement(Element.lightning, 0.05f);
                 Stat3(Stats.aptitude, Stats.intelligence, Stats.mulletude);
+                skills = new List<int>() { 231, 161, 233, 234 };
                 Passive("Swarm", 1, 1.1, 0.02, "[*] turret damage", UpgradeDisplayType.xMultiplier);
                 Passive("Self Repair", 3, 1.1, 0.02, "[*] hp regeneration", UpgradeDisplayType.xMultiplier);
                 Passive("Overdrive", 5, 1.1, 0.015, "[*] chance to hasten on hit", UpgradeDisplayType.percent);
@@ -356,6 +359,7 @@ public class ClassData
                 damageStat = Stats.agility;
                 AddElement(Element.@void, 0.05f);
                 Stat3(Stats.agility, Stats.luck, Stats.toughness);
+                skills = new List<int>() { 241, 157, 243, 244 };
                 Passive("Backstab", 1, 1.1, 0.02, "[*] crit damage", UpgradeDisplayType.xMultiplier);
                 Passive("Shadowstep", 3, 1.05, 0.01, "[*] dodge chance", UpgradeDisplayType.xMultiplier);
                 Passive("Poisoned Blade", 5, 1.1, 0.015, "[*] chance to poison on hit", UpgradeDisplayType.percent);
@@ -407,6 +411,7 @@ public class ClassData
                 damageStat = Stats.luck;
                 AddElement(Element.pizza, 0.05f);
                 Stat3(Stats.luck, Stats.spirit, Stats.strength);
+                skills = new List<int>() { 281, 159, 283, 284 };
                 Passive("Improvise", 1, 1.1, 0.015, "[*] chance to inspire the party", UpgradeDisplayType.percent);
                 Passive("Lullaby", 3, 1.1, 0.015, "[*] chance to put an enemy to sleep", UpgradeDisplayType.percent);
                 Passive("Crowd Pleaser", 5, 1.1, 0.02, "[*] mullets from battle", UpgradeDisplayType.xMultiplier);
@@ -431,6 +436,15 @@ public class ClassData
                 hint = "";
                 skills = new List<int>();
                 break;
+        }
+
+        if (requiredClassID.Count > 0)
+        {
+            firstlevelXPneeded = 15; // advanced classes take longer to learn
+        }
+        else if (id >= 13)
+        {
+            firstlevelXPneeded = 20; // so do the classes unlocked by other means
         }
 
         foreach (SkillAlignment alignment in Enum.GetValues(typeof(SkillAlignment)))

@@ -8,7 +8,7 @@ public class Tower
     public double classXpAdjust = 1;
     public double activityXpAdjust = 1;
     public double resourceAdjust = 1;
-    public double advSpeedAdjust = 1;
+    public float advSpeedAdjust = 1;
     public double equipmentAdjust = 1;
     public double usableAdjust = 1;
     public double materialsAdjust = 1;

@@ -69,7 +69,7 @@ public partial class ItemData {
         int family = (id / 10) * 10;
         if (materialIds.Contains(id))
         {
-            // materials: 10LRR = level L, rarity RR above common; 1000X = emblems; 10050+ = weird finds; 999XX = awesome materials
+            // materials: 10000 + level * 100 + rarity steps above common; 1000X = emblems; 1005X = weird finds; 9990X = awesome materials
             this.id = id;
             type = ItemType.material;
             if (id <= 10009)
@@ -130,7 +130,7 @@ public partial class ItemData {
         }
         else if (PurchaseData.purchaseConsumableIdList.Contains(id))
         {
-            // dragon mullet shop consumables: 10000GT = group, tier
+            // dragon mullet shop consumables: 1000000 + group * 100 + tier
             int g = (id - 1000000) / 100;
             int t = id % 100;
             string[] groupNames = { "Dragon Healing Draught", "Dragon Firebomb", "Dragon Cleansing Mist", "Dragon Phoenix Feather" };
@@ -375,6 +375,7 @@ public partial class ItemData {
         craftable = id >= 8000 && id < 9000;
         // tier families: base id, metal; the offset within the family is the kind of piece
         int[] familyBases = { 110, 130, 160, 190, 210, 230, 250 };
+        int[] familySizes = { 10, 11, 11, 13, 13, 13, 13 };
         string[] familyMetals = { "Bronze", "Iron", "Steel", "Silver", "Mithril", "Adamant", "Dragonbone" };
         string[] kinds = { "Sword", "Bow", "Staff", "Shield", "Helm", "Breastplate", "Greaves", "Boots", "Ring", "Axe", "Crossbow", "Wand", "Amulet" };
         EquipSlot[] kindSlots = { EquipSlot.weapon, EquipSlot.weapon, EquipSlot.weapon, EquipSlot.shield, EquipSlot.head, EquipSlot.chest, EquipSlot.legs, EquipSlot.feet, EquipSlot.accessory, EquipSlot.weapon, EquipSlot.weapon, EquipSlot.weapon, EquipSlot.accessory };
@@ -382,7 +383,7 @@ public partial class ItemData {
         for (int f = 0; f < familyBases.Length; f++)
         {
             int offset = id - familyBases[f];
-            if (offset >= 0 && offset < kinds.Length)
+            if (offset >= 0 && offset < familySizes[f])
             {
                 name = familyMetals[f] + " " + kinds[offset];
                 slot = kindSlots[offset];

@@ -42,6 +42,13 @@ public partial class SkillData {
         }
 
         int classOf = id / 10;
+        switch (id) {
+            case 157: classOf = 24; break;
+            case 158: classOf = 22; break;
+            case 159: classOf = 28; break;
+            case 160: classOf = 7; break;
+            case 161: classOf = 23; break;
+        }
         ClassData classData = new ClassData(classOf);
         tier = classData.skills.IndexOf(id) + 1;
         if (tier <= 0) {
@@ -123,7 +130,7 @@ public partial class SkillData {
                 skillEffects.Clear();
                 skillEffects.Add(new CombatEffect(CombatEffectType.heal, TargetType.needsHealing, 0.3, 1));
                 break;
-            case 72:
+            case 160:
                 skillName = "Medical Tent";
                 skillEffects.Clear();
                 skillEffects.Add(new CombatEffect(CombatEffectType.summonMedical, TargetType.self, 0.15, 1));
@@ -138,13 +145,14 @@ public partial class SkillData {
                 skillEffects.Clear();
                 skillEffects.Add(new CombatEffect(CombatEffectType.summonAnimal, TargetType.self, 1, 1));
                 break;
-            case 112:
+            case 152:
                 skillName = "Speedy Butt";
                 cooldown = 12f;
                 skillEffects.Clear();
                 skillEffects.Add(new CombatEffect(CombatEffectType.damage, TargetType.adversary, 1.4, 2));
+                skillEffects.Add(new CombatEffect(CombatEffectType.inflictStatus, TargetType.adversary, 2, StatusEffects.unbalanced, 1.5f, 0.8f));
                 break;
-            case 113:
+            case 153:
                 skillName = "Zesty Butt Kick";
                 skillEffects.Clear();
                 skillEffects.Add(new CombatEffect(CombatEffectType.damage, TargetType.adversary, 2.5, 1));
@@ -160,18 +168,13 @@ public partial class SkillData {
                 skillEffects.Clear();
                 skillEffects.Add(new CombatEffect(CombatEffectType.instakill, TargetType.adversary, 0.05, 7));
                 break;
-            case 152:
-                skillName = "Stink Bomb";
-                skillEffects.Clear();
-                skillEffects.Add(new CombatEffect(CombatEffectType.inflictStatus, TargetType.adversary, 7, StatusEffects.poison, 2f, 0.9f));
-                break;
-            case 153:
+            case 154:
                 skillName = "The Cleaner";
                 skillEffects.Clear();
                 skillEffects.Add(new CombatEffect(CombatEffectType.damage, TargetType.adversary, 1.6, 3));
                 skillEffects.Add(new CombatEffect(CombatEffectType.inflictStatus, TargetType.adversary, 3, StatusEffects.stupidified, 2f, 0.8f));
                 break;
-            case 224:
+            case 158:
                 skillName = "Nuclear Holocaust";
                 cooldown = 90f;
                 skillEffects.Clear();
@@ -182,17 +185,17 @@ public partial class SkillData {
                 skillEffects.Clear();
                 skillEffects.Add(new CombatEffect(CombatEffectType.summonTurret, TargetType.self, 1, 1));
                 break;
-            case 232:
+            case 161:
                 skillName = "Drone Attack";
                 skillEffects.Clear();
                 skillEffects.Add(new CombatEffect(CombatEffectType.summonTurret, TargetType.self, 1, 1));
                 break;
-            case 242:
+            case 157:
                 skillName = "Danger Blade";
                 skillEffects.Clear();
                 skillEffects.Add(new CombatEffect(CombatEffectType.damage, TargetType.adversary, 2.5, 1));
                 break;
-            case 282:
+            case 159:
                 skillName = "Freestyle";
                 skillEffects.Clear();
                 skillEffects.Add(new CombatEffect(CombatEffectType.inflictStatus, TargetType.adversary, 3, StatusEffects.randomNegative, 1f, 0.9f));
