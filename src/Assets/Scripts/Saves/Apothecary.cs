@@ -179,7 +179,9 @@ public class Apothecary
     {
         itemStock.Clear();
 
-        double maxLevel = (5 + GM.apothecaryMgr.apothecaryFeature.level) * GM.apothecaryMgr.apothStockQuality;
+        double stockQuality = GM.GetGlobalModValue(GlobalModTypes.apothStockQty, true, ModType.mult) * GetUpgradeValue(1, false);
+        double stockQuantity = GM.GetGlobalModValue(GlobalModTypes.apothStockQty, false, ModType.mult) * GetUpgradeValue(0, false);
+        double maxLevel = (5 + GM.apothecaryMgr.apothecaryFeature.level) * stockQuality;
         List<int> ids = ItemData.GetUsableItemList(1, maxLevel);
         if (ids.Count > 0)
         {
@@ -187,7 +189,7 @@ public class Apothecary
             for (int i = 0; i < slots; i++)
             {
                 ItemData data = new ItemData(ids.GetRandomItemInList());
-                int qty = Convert.ToInt32(Math.Ceiling(CustomFunx.GetRandomNumber(5, 20) * GM.apothecaryMgr.apothStockQuantity));
+                int qty = Convert.ToInt32(Math.Ceiling(CustomFunx.GetRandomNumber(5, 20) * stockQuantity));
                 itemStock.Add(new ItemStock(data.id, qty, data.baseValue));
             }
         }
