@@ -38,10 +38,10 @@ public enum AdjusterType
 
 public enum AttackNames
 {
-    WisdomStrike,
-    CunningStrike,
-    DazzlingStrike,
-    SorcerousStrike
+    WisdomStrike = 4,
+    CunningStrike = 5,
+    DazzlingStrike = 6,
+    SorcerousStrike = 7
 }
 
 public enum BattleStance
@@ -66,14 +66,14 @@ public enum ClassFamily
 
 public enum ClassNames
 {
-    Destructor,
-    NanoBot,
-    Assassin,
-    Troubadour,
-    Valkyrie,
-    Prodigy,
-    Bard,
-    Enchanter
+    Destructor = 22,
+    NanoBot = 23,
+    Assassin = 24,
+    Troubadour = 25,
+    Valkyrie = 26,
+    Prodigy = 27,
+    Bard = 28,
+    Enchanter = 29
 }
 
 public enum classPassiveIndex
@@ -83,11 +83,11 @@ public enum classPassiveIndex
 
 public enum HeroClassName
 {
-    Torpor,
-    Lunatic,
-    Zealot,
-    Guardian,
-    Protector
+    Guardian = 6,
+    Lunatic = 10,
+    Protector = 14,
+    Zealot = 16,
+    Torpor = 19
 }
 
 public enum HeroPassiveType

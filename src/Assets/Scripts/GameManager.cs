@@ -1699,6 +1699,13 @@ public class GameManager : MonoBehaviour
             tavern.SetUpOnStartup(false);
             borkIndexText.text = "13";
         }
+        else
+        {
+            foreach (BuildingSlot slot in fortressMgr.buildingSlots)
+            {
+                slot.InitializeBuilding();
+            }
+        }
         mapSelectionMgr.SetupOnStartup();
         borkIndexText.text = "11";
         purchaseMgr.SetupOnStartup();

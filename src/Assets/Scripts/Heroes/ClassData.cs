@@ -250,6 +250,7 @@ public class ClassData
                 damageStat = Stats.spirit;
                 AddElement(Element.holy, 0.1f);
                 Stat3(Stats.spirit, Stats.strength, Stats.luck);
+                skills = new List<int>() { 162, 163, 164, 165 };
                 Require(2, 8, 1, 5);
                 Passive("Fervor", 1, 1.1, 0.02, "[*] defensive holy affinity from equipment", UpgradeDisplayType.xMultiplier);
                 Passive("Crusade", 3, 1.05, 0.01, "[*] damage", UpgradeDisplayType.xMultiplier);

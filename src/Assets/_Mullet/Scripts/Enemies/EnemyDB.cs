@@ -46,9 +46,9 @@ public static class EnemyDB
                 if (id == 5002) data.family = EnemyFamily.Mech;
                 return data;
             case 100000:
+                Boss(data, 10, 95);
                 data.name = "The ALPHA MULLET";
                 data.desc = "The mullet of all mullets.  Business in the front, party in the back, doom all around.";
-                Boss(data, 10, 95);
                 data.mulMult = 3;
                 data.minionID = new List<int>() { 100001, 100002, 100003, 100004, 100005 };
                 return data;
@@ -170,7 +170,7 @@ public static class EnemyDB
                 data.baseExpReward = 1.5;
                 break;
         }
-        if (level >= 11 && creature % 11 == 10)
+        if (level == 11 && creature % 11 == 10)
         {
             data.family = EnemyFamily.Mech; // the knights of the theme park and beyond are robots
         }

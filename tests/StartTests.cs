@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The start through the host's scenes: a new game, and a saved game loaded again.
+public class StartTests : IDisposable
+{
+    readonly string dataPath = Path.Combine(Path.GetTempPath(), "ati-start-" + Guid.NewGuid().ToString("N"));
+
+    public StartTests()
+    {
+        Environment.SetEnvironmentVariable("ATI_DATA_PATH", dataPath);
+    }
+
+    public void Dispose()
+    {
+        if (Directory.Exists(dataPath))
+            Directory.Delete(dataPath, true);
+    }
+
+    [Fact]
+    public void NewGameStartsAndTicks()
+    {
+        GameManager GM = Program.StartGame("newbie");
+
+        Assert.NotNull(GM);
+        Assert.Null(DataStorage.Save);
+        Assert.Equal("newbie", GM.player.username);
+        float gameTime = GM.player.gameTime;
+        double resources = GM.player.GetResource(ResourceType.mullets).amount;
+
+        // as the first hint asks: pick the first map and explore it
+        GM.mapSelectionMgr.mapNode.SelectMap((int)MapType.overworld);
+        GM.adventureMgr.ExploreMapButtonClick();
+        Program.Play(GM, 180f);
+
+        Assert.True(GM.gameIsRunning);
+        Assert.True(GM.player.gameTime >= gameTime + 179f);
+        Assert.True(GM.player.GetResource(ResourceType.mullets).amount > resources);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SavedGameLoadsWithTheSamePlayer()
+    {
+        GameManager GM = Program.StartGame("saver");
+        Program.Play(GM, 5f);
+        GM.SaveGame(1);
+        string heroName = GM.player.heroes[0].name;
+        float gameTime = GM.player.gameTime;
+
+        GameManager loaded = Program.StartGame("saver");
+
+        Assert.NotNull(DataStorage.Save);
+        Assert.Same(DataStorage.Save.player, loaded.player);
+        Assert.Equal("saver", loaded.player.username);
+        Assert.Equal(heroName, loaded.player.heroes[0].name);
+        Assert.True(loaded.player.gameTime >= gameTime);
+        Assert.True(loaded.gameIsRunning);
+    }
+}
