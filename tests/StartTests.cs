@@ -1,28 +1,14 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 // The start through the host's scenes: a new game, and a saved game loaded again.
-public class StartTests : IDisposable
+public class StartTests : GameTest
 {
-    readonly string dataPath = Path.Combine(Path.GetTempPath(), "ati-start-" + Guid.NewGuid().ToString("N"));
-
-    public StartTests()
-    {
-        Environment.SetEnvironmentVariable("ATI_DATA_PATH", dataPath);
-    }
-
-    public void Dispose()
-    {
-        if (Directory.Exists(dataPath))
-            Directory.Delete(dataPath, true);
-    }
-
     [Fact]
     public void NewGameStartsAndTicks()
     {
-        GameManager GM = Program.StartGame("newbie");
+        GameManager GM = NewGame("newbie");
 
         Assert.NotNull(GM);
         Assert.Null(DataStorage.Save);
@@ -44,7 +30,7 @@ public class StartTests : IDisposable
     [Fact]
     public void SavedGameLoadsWithTheSamePlayer()
     {
-        GameManager GM = Program.StartGame("saver");
+        GameManager GM = NewGame("saver");
         Program.Play(GM, 5f);
         GM.SaveGame(1);
         string heroName = GM.player.heroes[0].name;
