@@ -40,7 +40,7 @@ public static class Scenes
         { "TalentManager.plusOnePrefab", typeof(Fade) },
     };
 
-    // Components that the code takes from the same object as a field's ("Type.field"): what else it carries.
+    // Components that the code takes from the same object as a field's ("Type.field"): what else it carries (for a container, each child).
     static readonly Dictionary<string, Type[]> Extras = new Dictionary<string, Type[]>
     {
         { "Combat.combatRoamer", new[] { typeof(Image) } },
@@ -52,6 +52,8 @@ public static class Scenes
         { "BlacksmithMgr.rerollImage", new[] { typeof(ImageAnimation) } },
         { "BlacksmithMgr.salvageAnimation", new[] { typeof(ImageAnimation) } },
         { "BookSlot.bookImage", new[] { typeof(Button) } },
+        { "ArtifactSlot.icon", new[] { typeof(Button) } },
+        { "ComputingMgr.swapButton", new[] { typeof(TextMeshProUGUI) } },
         { "FortressMgr.superchargeButton", new[] { typeof(Button) } },
         { "FortressMgr.statusMessageText", new[] { typeof(TextMeshProUGUI) } },
         { "HeroManager.heroClassFrame", new[] { typeof(Button) } },
@@ -60,20 +62,79 @@ public static class Scenes
         { "AdventureMgr.combatStartGrower", new[] { typeof(Fade) } },
         { "AdventureMgr.exploreProgressSlider", new[] { typeof(ImageAnimation) } },
         { "BattleSlot.availableStanceImages", new[] { typeof(Button) } },
+        { "SkillManager.skillLoadoutEntry", new[] { typeof(Image) } },
+        { "AdventureMgr.ghostNinja", new[] { typeof(Image), typeof(Button) } },
+        { "DungeonMgr.confirmButton", new[] { typeof(TextMeshProUGUI) } },
+        { "DungeonMgr.revealBossButton", new[] { typeof(TextMeshProUGUI) } },
+        { "DungeonMgr.revealFloorButton", new[] { typeof(TextMeshProUGUI) } },
+        { "DungeonMgr.randomEncountersButton", new[] { typeof(TextMeshProUGUI) } },
+        { "DungeonMgr.enemyPowerButton", new[] { typeof(TextMeshProUGUI) } },
+        { "DungeonMgr.eventSuccessButton", new[] { typeof(TextMeshProUGUI) } },
+        { "DungeonMgr.eventFailButton", new[] { typeof(TextMeshProUGUI) } },
+        { "DungeonMgr.ticketChanceButton", new[] { typeof(TextMeshProUGUI) } },
+        { "DungeonMgr.restButton", new[] { typeof(TextMeshProUGUI) } },
+        { "DungeonMgr.explodeWallButton", new[] { typeof(TextMeshProUGUI) } },
+        { "DungeonMgr.teleportButton", new[] { typeof(TextMeshProUGUI) } },
+        { "FortressMgr.upgradeItem", new[] { typeof(Button) } },
+        { "FortressMgr.mulletBox", new[] { typeof(TextMeshProUGUI) } },
+        { "FortressMgr.oozeBox", new[] { typeof(TextMeshProUGUI) } },
+        { "FortressMgr.woodBox", new[] { typeof(TextMeshProUGUI) } },
+        { "FortressMgr.oreBox", new[] { typeof(TextMeshProUGUI) } },
+        { "FortressMgr.gemsBox", new[] { typeof(TextMeshProUGUI) } },
+        { "FortressMgr.runestoneBox", new[] { typeof(TextMeshProUGUI) } },
+        { "FortressMgr.printsBox", new[] { typeof(TextMeshProUGUI) } },
+        { "FortressMgr.turdsBox", new[] { typeof(TextMeshProUGUI) } },
+        { "ResearchManager.chooseResBtns", new[] { typeof(Image), typeof(TextMeshProUGUI) } },
+        { "ResearchManager.mulletFundingBtns", new[] { typeof(TextMeshProUGUI) } },
+        { "ExpeditionManager.resetPointsButton", new[] { typeof(TextMeshProUGUI) } },
+        { "AlchemyManager.resActualBtn", new[] { typeof(Image), typeof(TextMeshProUGUI) } },
+        { "AlchemyManager.resConvertToBtn", new[] { typeof(Image) } },
+        { "MarketplaceMgr.alchemistButton", new[] { typeof(TextMeshProUGUI) } },
+        { "MarketplaceMgr.apothecaryButton", new[] { typeof(TextMeshProUGUI) } },
+        { "MarketplaceMgr.bazaarButton", new[] { typeof(TextMeshProUGUI) } },
+        { "MarketplaceMgr.armoryButton", new[] { typeof(TextMeshProUGUI) } },
+        { "MarketplaceMgr.questsButton", new[] { typeof(TextMeshProUGUI) } },
+        { "MarketplaceMgr.acheivementsButton", new[] { typeof(TextMeshProUGUI) } },
+        { "MarketplaceMgr.bankerButton", new[] { typeof(TextMeshProUGUI) } },
+        { "BazaarMgr.oozeSelectionOptions", new[] { typeof(Toggle) } },
+        { "ApothecaryManager.distillButton", new[] { typeof(TextMeshProUGUI) } },
+        { "ApothecaryManager.distillButtonBig", new[] { typeof(TextMeshProUGUI) } },
+        { "ApothecaryManager.brewButton", new[] { typeof(TextMeshProUGUI) } },
+        { "ApothecaryManager.brewButtonBig", new[] { typeof(TextMeshProUGUI) } },
     };
+
+    // the interventions the intervention window shows, one slot each
+    static readonly int[] InterventionIds = { 1, 2, 3, 4, 5, 6, 8, 10 };
 
     // Containers whose children the code collects ("Type.field"): the children's component and how many.
     static readonly Dictionary<string, KeyValuePair<Type, int>> Containers = new Dictionary<string, KeyValuePair<Type, int>>
     {
         { "HeaderMgr.stdResContainer1", Slots<ResourceBox>(6) },
         { "HeaderMgr.stdResContainer2", Slots<ResourceBox>(6) },
+        { "HeaderMgr.milestoneBox", Slots<ParticleMilestoneRow>(ParticleMilestone.GetMilestoneList().Count) },
         { "OverviewManager.featureBoxesContainer", Slots<FeatureAlertBox>(18) },
         { "ForemanMgr.foremanSlotBox", Slots<ForemanSlot>(1) },
-        { "ForemanMgr.trainingBoxContainer", Slots<ForemanTrainingBox>(4) },
+        { "ForemanMgr.trainingBoxContainer", Slots<ForemanTrainingBox>(8) },
         { "GardenMgr.gardenPlotContainer", Slots<GardenPlotBox>(1) },
         { "GardenMgr.upgradeBoxContainer", Slots<GardenUpgradeSlot>(1) },
+        { "GardenMgr.plantBoxContainer", Slots<ResourceBox>(30) },
+        { "GardenMgr.selectPlantsButtonContainer", Slots<Button>(30) },
+        { "BlessingManager.offeringSlotContainer", Slots<OfferingSlot>(6) },
+        { "BlessingManager.blessingSlotContainer", Slots<BlessingSlot>(6) },
+        { "BlacksmithMgr.equipmentSlotsParent", Slots<InventorySlot>(12) },
+        { "BlacksmithMgr.costBoxContainer", Slots<CostBoxSimple>(6) },
+        { "BlacksmithMgr.forgeSlotContainer", Slots<ForgeSlot>(6) },
+        { "BlacksmithMgr.forgeQueueContainer", Slots<BlacksmithQueueSlot>(6) },
+        { "ArtifactMgr.artifactSlotContainer", Slots<ArtifactSlot>(ArtifactData.GetArtifactIdList(false, true).Count) },
+        { "ArtifactMgr.chargerSlotContainer", Slots<ArtifactChargerSlot>(8) },
+        { "ArtifactSlot.affinityBox", Slots<Image>(3) },
+        { "RelicMgr.activeSlotContainer", Slots<RelicSlot>(5) },
+        { "RelicMgr.inactiveSlotContainer", Slots<RelicSlot>(RelicDB.GetRelicDisplayList().Count) },
+        { "ComputingMgr.foundrySlotContainer", Slots<FoundrySlot>(5) },
+        { "ComputingMgr.upgradesContainer", Slots<ComputeUpgBox>(6) },
         { "Combat.combatRewardsBoxHolder", Slots<InventorySlot>(16) },
-        { "ExpeditionManager.rewardsBoxContainer", Slots<InventorySlot>(1) },
+        { "ExpeditionManager.rewardsBoxContainer", Slots<InventorySlot>(12) },
+        { "ExpeditionManager.costBoxContainer", Slots<InventorySlot>(12) },
         { "ExpeditionManager.preferredTypeBox", Slots<Image>(1) },
         { "HeroManager.heroPanel", Slots<HeroManagerSlot>(40) },
         { "GameManager.upgNodeContainer", Slots<FeatureUpgradeNode>(FeatureUpgradeData.GetIdList(Feature.none).Count) },
@@ -82,12 +143,96 @@ public static class Scenes
         { "ArtifactMgr.upgradeNodeContainer", Slots<FeatureUpgradeNode>(FeatureUpgradeData.GetIdList(Feature.artifacts).Count) },
         { "RelicMgr.upgradeNodeContainer", Slots<FeatureUpgradeNode>(FeatureUpgradeData.GetIdList(Feature.relics).Count) },
         { "PortalMaster.upgNodeContainer", Slots<PortalUpgNode>(FeatureUpgradeData.GetIdList(Feature.portalMaster).Count) },
+        { "DungeonMgr.scrollingMapGridContainer", Slots<DungeonMapCell>(225) },
+        { "DungeonMgr.bigMapGridContainer", Slots<DungeonMapCell>(225) },
+        { "Combat.interventionSlotBox", Slots<InterventionSlot>(InterventionIds.Length) },
+        { "HeroManager.activityBoxContainer", Slots<ActivityBox>(Enum.GetValues(typeof(Activities)).Length) },
+        { "HeroManager.NPCPanel", Slots<Button>(32) },
+        { "ClassMgr.classContainer", Slots<ClassSlot>(30) },
+        { "TalentManager.upgradesContainer", Slots<TalentSlot>(TalentIds().Count) },
+        { "SkillManager.AvailableSkillSlotsBox", Slots<SkillSlot>(8) },
+        { "SkillManager.UnequippableSkillSlotsBox", Slots<SkillSlot>(8) },
+        { "SkillManager.EquippedSkillSlotsBox", Slots<EquippedSkillSlot>(6) },
+        { "FortressMgr.upgradeBoxContainer", Slots<CostBoxSimple>(4) },
+        { "FortressMgr.resSlotContainer", Slots<ResProdSlot>(6) },
+        { "FortressMgr.producerIconBox", Slots<Image>(6) },
+        { "FortressMgr.upgradePointPurchaseContainer", Slots<CostBoxSimple>(8) },
+        { "FortressMgr.mulletBox", Slots<Image>(6) },
+        { "FortressMgr.oozeBox", Slots<Image>(6) },
+        { "FortressMgr.woodBox", Slots<Image>(6) },
+        { "FortressMgr.oreBox", Slots<Image>(6) },
+        { "FortressMgr.gemsBox", Slots<Image>(6) },
+        { "FortressMgr.runestoneBox", Slots<Image>(6) },
+        { "FortressMgr.printsBox", Slots<Image>(6) },
+        { "FortressMgr.turdsBox", Slots<Image>(6) },
+        { "ExpeditionManager.availStandardBox", Slots<ExpedSlotAvail>(7) },
+        { "ExpeditionManager.availRandomBox", Slots<ExpedSlotAvail>(13) },
+        { "ResearchManager.availableResearchBox", Slots<ResearchSlot>(8) },
+        { "ResearchManager.maxedResearchBox", Slots<ResearchSlot>(8) },
+        { "GameManager.dailyRewardBox", Slots<InventorySlot>(CustomFunx.CalcDailyRewards(1, 1, 1).Count) },
+        { "SettingsMagr.settingsBoxContainer", Slots<SettingsBox>(Enum.GetValues(typeof(SettingType)).Length - 1) },
+        { "AlchemyManager.alchemizerContainer", Slots<AlchemizerSlot>(5) },
+        { "QuestMgr.dailySlotBox", Slots<QuestSlot>(7) },
+        { "QuestMgr.weeklySlotBox", Slots<QuestSlot>(7) },
+        { "QuestMgr.monthlySlotBox", Slots<QuestSlot>(7) },
+        { "QuestMgr.upgradeSlotBox", Slots<QuestUpgradeSlot>(8) },
+        { "AchievementManager.achievementsBox", Slots<AchievementSlot>(12) },
+        { "ArmoryMgr.sellSlotBox", Slots<StoreSellSlot>(10) },
+        { "ArmoryMgr.storageBoxContainer", Slots<InventorySlot>(20) },
+        { "ArmoryMgr.equipmentDisplayContainer", Slots<InventorySlot>(20) },
+        { "ArmoryMgr.equipmentSellContainer", Slots<InventorySlot>(20) },
+        { "BazaarMgr.storeSellSlotContainer", Slots<StoreSellSlot>(18) },
+        { "BazaarMgr.donateSlotContainer", Slots<StoreSellSlot>(18) },
+        { "PurchaseManager.usablesBoxContainer", Slots<PurchaseBox>(8) },
+        { "PurchaseManager.resetBoxContainer", Slots<PurchaseBox>(8) },
+        { "PurchaseManager.automationBoxContainer", Slots<PurchaseBox>(8) },
+        { "PurchaseManager.unlocksBoxContainer", Slots<PurchaseBox>(8) },
+        { "ApothecaryManager.storeSellSlotContainer", Slots<StoreSellSlot>(18) },
+        { "ApothecaryManager.donateSlotContainer", Slots<StoreSellSlot>(18) },
+        { "ApothecaryManager.storageBoxContainer", Slots<InventorySlot>(20) },
+        { "ApothecaryManager.inventoryStorageDisplayContainer", Slots<InventorySlot>(20) },
+        { "ApothecaryManager.distillerInventoryContainer", Slots<InventorySlot>(20) },
+        { "ApothecaryManager.brewingItemSelectionContainer", Slots<InventorySlot>(50) },
+        { "ApothecaryManager.databaseItemContainer", Slots<InventorySlot>(50) },
+        { "DojoMgr.dojoSlotContainer", Slots<DojoSlot>(TrainingItemData.GetTrainingItemIdList().Count) },
+        { "DojoMgr.heroSlotContainer", Slots<DojoHeroSlot>(40) },
+        { "LibraryMgr.bookSlotContainer", Slots<BookSlot>(BookDB.GetBookIdList().Count) },
+        { "LibraryMgr.upgradeSlotContainer", Slots<LibraryUpgradeSlot>(10) },
+        { "FactionManager.availableFactionsPanel", Slots<FactionSlot>(18) },
+        { "BestiaryManager.enemyPanel", Slots<BeastiarySlot>(136) },
+        { "BestiaryManager.worldContainer", Slots<Image>(new Maps().highestMapAvailable) },
+        { "BestiaryManager.tunnelContainer", Slots<Image>(new Maps().highestMapAvailable) },
+        { "BestiaryManager.portalContainer", Slots<Image>(new Maps().highestMapAvailable) },
     };
 
     static KeyValuePair<Type, int> Slots<T>(int count)
     {
         return new KeyValuePair<Type, int>(typeof(T), count);
     }
+
+    // the talent wheel: a slot for each talent the talent data holds
+    static List<int> talentIds;
+    static List<int> TalentIds()
+    {
+        if (talentIds == null)
+        {
+            talentIds = new List<int>();
+            for (int id = 0; id < 9000; id++)
+                if (TalentDB.GetTalentData(id) != null)
+                    talentIds.Add(id);
+        }
+        return talentIds;
+    }
+
+    // The menu's tab buttons: the feature that unlocks each and the tab it opens.
+    static readonly KeyValuePair<Feature, string>[] MenuTabs =
+    {
+        Tab(Feature.special, "overviewGroup"), Tab(Feature.special, "heroesGroup"), Tab(Feature.special, "mapGroup"), Tab(Feature.adventure, "exploreGroup"),
+        Tab(Feature.inventory, "inventoryGroup"), Tab(Feature.fortress, "fortressGroup"), Tab(Feature.expedition, "expeditionGroup"), Tab(Feature.research, "researchGroup"),
+        Tab(Feature.blessings, "blessingsGroup"), Tab(Feature.blacksmith, "blacksmithGroup"), Tab(Feature.artifacts, "artifactsGroup"), Tab(Feature.dungeonDiving, "dungeonDiveGroup"),
+        Tab(Feature.library, "libraryGroup"), Tab(Feature.garden, "gardenGroup"), Tab(Feature.dojo, "dojoGroup"), Tab(Feature.relics, "relicGroup"),
+        Tab(Feature.computing, "computingGroup"), Tab(Feature.marketplace, "marketplaceGroup"), Tab(Feature.factions, "factionGroup"), Tab(Feature.special, "settingsGroup"),
+    };
 
     // Arrays of widgets the scene fills ("Type.field"): how many the code reaches.
     static readonly Dictionary<string, int> Arrays = new Dictionary<string, int>
@@ -111,13 +256,123 @@ public static class Scenes
         { "BattleSlot.skillImages", 6 },
         { "BattleSlot.cooldownOverlay", 6 },
         { "BattleSlot.skillCooldownText", 6 },
+        { "BlacksmithMgr.selectedEquipSlot", 2 },
+        { "BlacksmithMgr.minLevelDropdown", 2 },
+        { "BlacksmithMgr.fuseSlots", 2 },
+        { "ForgeSlot.fusionSlots", 2 },
         { "FortressMgr.buildingSlots", Fortress.GetBuildingIdList().Count },
+        { "AdventureMgr.resupplyRoamer", 3 },
+        { "Roamer.resupplyIcons", 3 },
+        { "SkillManager.skillLoadoutEntry", 5 },
+        { "SkillManager.loadoutSlotButtons", 5 },
+        { "ClassMgr.curClassPassiveImage", 4 },
+        { "ClassMgr.selClassPassiveImage", 4 },
+        { "ClassMgr.currentElementValues", 10 },
+        { "ClassMgr.selectedElementValues", 10 },
+        { "DungeonAnimation.walkNorth", 4 },
+        { "DungeonAnimation.walkEast", 4 },
+        { "DungeonAnimation.walkSouth", 4 },
+        { "DungeonAnimation.walkWest", 4 },
+        { "DungeonMgr.eventChoiceImage", 3 },
+        { "DungeonMgr.eventChoiceRiskImage", 3 },
+        { "DungeonMgr.eventChoiceText", 3 },
+        { "DungeonMgr.choiceStatModText", 3 },
+        { "DungeonMgr.eventChoiceButton", 3 },
+        { "BuildingSlot.productionImage", 6 },
+        { "BuildingSlot.productionAmount", 6 },
+        { "FortressMgr.upgradeEffectImage", 5 },
+        { "FortressMgr.upgradeEffectText", 5 },
+        { "FortressMgr.upgradeItem", 5 },
+        { "FortressMgr.upgradeImage", 5 },
+        { "FortressMgr.upgradeFrame", 5 },
+        { "FortressMgr.upgradeLevelText", 5 },
+        { "FortressMgr.resDisplayImage", 6 },
+        { "FortressMgr.resDisplayText", 6 },
+        { "FortressMgr.buildingHintBox", 8 },
+        { "FortressMgr.buildingHintBoxText", 8 },
+        { "ExpeditionManager.expeditionSlots", 10 },
+        { "ExpeditionManager.teamUpgradeLevelText", 9 },
+        { "ExpeditionManager.teamUpgradeButton", 9 },
+        { "ExpeditionManager.teamUpgradeValueText", 11 },
+        { "ResearchManager.currentResearchSlots", 6 },
+        { "ResearchManager.mulletFundingBtns", 4 },
+        { "ResearchManager.mulletFundingBtnsHighlight", 4 },
+        { "ResearchManager.teamUpgLvlText", 8 },
+        { "ResearchManager.teamUpgValueText", 8 },
+        { "ResearchManager.teamUpgButton", 8 },
+        { "ResearchManager.teamUpgCost", 8 },
+        { "ResearchManager.chooseResTypeBtns", 7 },
+        { "ResearchManager.chooseResTypeBtnsHighlight", 7 },
+        { "ResearchManager.chooseResBtns", 6 },
+        { "ResearchManager.chooseResBtnsHighlight", 6 },
+        { "MenuButtonController.menuButtons", MenuTabs.Length },
+        { "AlchemyManager.resTypeBtn", 7 },
+        { "AlchemyManager.resTypeBtnHighlight", 7 },
+        { "AlchemyManager.resActualBtn", 6 },
+        { "AlchemyManager.resActualBtnHighlight", 6 },
+        { "AlchemyManager.resConvertToBtn", 6 },
+        { "AlchemyManager.resConvertToBtnHighlight", 6 },
+        { "StoreSellSlot.specialPropertySlot", 4 },
+        { "BazaarMgr.tradeSlot", 6 },
+        { "BazaarMgr.tradeGiveSlot", 6 },
+        { "BazaarMgr.tradeReceiveSlot", 6 },
+        { "BazaarMgr.makeTradeButton", 6 },
+        { "BazaarMgr.resetTradeButton", 6 },
+        { "BazaarMgr.tradeSlotLockImage", 6 },
+        { "BazaarMgr.exhaustedStockLabel", 6 },
+        { "BazaarMgr.oozeSelectionOptions", 6 },
+        { "BazaarMgr.upgradeCostText", 8 },
+        { "BazaarMgr.upgradeBonusText", 8 },
+        { "BazaarMgr.upgradeButtons", 8 },
+        { "BankerMgr.upRates", 3 },
+        { "BankerMgr.downRates", 5 },
+        { "BankerMgr.sourceMulletBtn", 6 },
+        { "BankerMgr.targetMulletBtn", 6 },
+        { "ApothecaryManager.distillerSlots", 4 },
+        { "ApothecaryManager.brewingSlots", 2 },
+        { "ApothecaryManager.upgradeBonusText", 9 },
+        { "ApothecaryManager.upgradeCostText", 9 },
+        { "ApothecaryManager.upgradeButtons", 9 },
+        { "HeroManager.curClassPassive", 4 },
+        { "HeroManager.elementValues", 10 },
+        { "HeroManager.statusValues", 17 },
+        { "InventoryUI.equipmentSlots", 48 },
+        { "InventoryUI.consumableSlots", 20 },
+        { "InventoryUI.bagSlots", 10 },
+        { "InventoryUI.materialSlots", 40 },
+        { "InventoryUI.weirdSlots", 20 },
+        { "DojoSlot.trainingEffectImage", 2 },
+        { "DojoSlot.trainingProgressSlider", 2 },
+        { "DojoSlot.trainingEffectText", 2 },
+        { "DojoSlot.trainingLevelBG", 2 },
+        { "DojoSlot.trainingLevelText", 2 },
+        { "DojoSlot.trainingTimeLeftText", 2 },
+        { "FactionManager.curBenefitImage", 5 },
+        { "FactionManager.curBenefitText", 5 },
+        { "FactionManager.curDrawbackImage", 3 },
+        { "FactionManager.curDrawbackText", 3 },
+        { "FactionManager.newBenefitImage", 5 },
+        { "FactionManager.newBenefitText", 5 },
+        { "FactionManager.newDrawbackImage", 3 },
+        { "FactionManager.newDrawbackText", 3 },
+        { "BestiaryManager.elementValues", 10 },
+        { "BestiaryManager.propertyImage", 6 },
+        { "BestiaryManager.propertyChance", 6 },
+        { "BestiaryManager.statRanges", 12 },
+        { "BestiaryManager.materialImage", 6 },
+        { "BestiaryManager.materialChance", 6 },
+        { "BestiaryManager.skillImage", 4 },
+        { "BestiaryManager.skillName", 4 },
+        { "BestiaryManager.skillDescription", 4 },
     };
 
     // What the scene sets on each widget of such an array or list (its index given).
     static readonly Dictionary<string, Action<UnityEngine.Component, int>> Setups = new Dictionary<string, Action<UnityEngine.Component, int>>
     {
         { "FortressMgr.buildingSlots", (slot, i) => ((BuildingSlot)slot).buildingId = Fortress.GetBuildingIdList()[i] },
+        { "ClassMgr.classContainer", (slot, i) => ((ClassSlot)slot).slotID = i },
+        { "TalentManager.upgradesContainer", (slot, i) => ((TalentSlot)slot).slotID = TalentIds()[i] },
+        { "SkillManager.EquippedSkillSlotsBox", (slot, i) => ((EquippedSkillSlot)slot).slot = i },
         // an upgrade node's object is named after its upgrade id
         { "GameManager.upgNodeContainer", (node, i) => UpgradeNode(node, Feature.none, i) },
         { "BlacksmithMgr.upgradeNodeContainer", (node, i) => UpgradeNode(node, Feature.blacksmith, i) },
@@ -125,7 +380,40 @@ public static class Scenes
         { "ArtifactMgr.upgradeNodeContainer", (node, i) => UpgradeNode(node, Feature.artifacts, i) },
         { "RelicMgr.upgradeNodeContainer", (node, i) => UpgradeNode(node, Feature.relics, i) },
         { "PortalMaster.upgNodeContainer", (node, i) => UpgradeNode(node, Feature.portalMaster, i) },
+        { "Combat.interventionSlotBox", (slot, i) => ((InterventionSlot)slot).slot = InterventionIds[i] },
+        { "FortressMgr.resSlotContainer", (slot, i) => ((ResProdSlot)slot).slot = i },
+        { "ForemanMgr.trainingBoxContainer", (box, i) => ((ForemanTrainingBox)box).trainingID = i },
+        { "ResearchManager.currentResearchSlots", (slot, i) => ((ResearchSlot)slot).slotType = ResearchSlotType.team },
+        // a settings box for each setting, a menu button for each tab with the feature that unlocks it
+        { "SettingsMagr.settingsBoxContainer", (box, i) => ((SettingsBox)box).settingType = (SettingType)(i + 1) },
+        { "MenuButtonController.menuButtons", (button, i) => MenuTab((MenuButton)button, MenuTabs[i].Key, MenuTabs[i].Value) },
+        { "QuestMgr.weeklySlotBox", (slot, i) => ((QuestSlot)slot).tier = QuestTier.weekly },
+        { "QuestMgr.monthlySlotBox", (slot, i) => ((QuestSlot)slot).tier = QuestTier.monthly },
+        { "ArmoryMgr.sellSlotBox", (slot, i) => ((StoreSellSlot)slot).feature = Feature.armory },
+        { "BazaarMgr.storeSellSlotContainer", (slot, i) => ((StoreSellSlot)slot).feature = Feature.bazaar },
+        { "BazaarMgr.donateSlotContainer", (slot, i) => ((StoreSellSlot)slot).feature = Feature.bazaar },
+        { "ApothecaryManager.storeSellSlotContainer", (slot, i) => ((StoreSellSlot)slot).feature = Feature.apothecary },
+        { "ApothecaryManager.donateSlotContainer", (slot, i) => ((StoreSellSlot)slot).feature = Feature.apothecary },
+        // only the daily repeatable boxes show a purchase limit
+        { "PurchaseManager.automationBoxContainer", (box, i) => ((PurchaseBox)box).limitText = null },
+        { "PurchaseManager.unlocksBoxContainer", (box, i) => ((PurchaseBox)box).limitText = null },
+        { "LibraryMgr.upgradeSlotContainer", (slot, i) => ((LibraryUpgradeSlot)slot).upgrade = i },
+        // a map entry of the bestiary shows the map's name
+        { "BestiaryManager.worldContainer", (slot, i) => Child(slot, "Name").gameObject.AddComponent<TextMeshProUGUI>() },
+        { "BestiaryManager.tunnelContainer", (slot, i) => Child(slot, "Name").gameObject.AddComponent<TextMeshProUGUI>() },
+        { "BestiaryManager.portalContainer", (slot, i) => Child(slot, "Name").gameObject.AddComponent<TextMeshProUGUI>() },
     };
+
+    static KeyValuePair<Feature, string> Tab(Feature feature, string group)
+    {
+        return new KeyValuePair<Feature, string>(feature, group);
+    }
+
+    static void MenuTab(MenuButton button, Feature feature, string group)
+    {
+        button.requiredFeature = feature;
+        button.target = (CanvasGroup)typeof(GameManager).GetField(group).GetValue(gameManager);
+    }
 
     static void UpgradeNode(UnityEngine.Component node, Feature feature, int i)
     {
@@ -135,6 +423,14 @@ public static class Scenes
         else
             ((PortalUpgNode)node).feature = feature;
     }
+
+    // Widgets the code finds by their object's name ("Type.field"): that name.
+    static readonly Dictionary<string, string> Names = new Dictionary<string, string>
+    {
+        { "HeroManager.heroNameText", "Hero Name" },
+        { "HeroManager.heroImage", "Hero Detail Image" },
+        { "HeroManager.newAvatar", "ChangeAvatarImage" },
+    };
 
     // Fields the scene leaves empty (a selection made at run time).
     static readonly HashSet<string> Empty = new HashSet<string>
@@ -329,7 +625,7 @@ public static class Scenes
     {
         if (ft.Assembly == GameAssembly && depth >= MaxWidgetDepth)
             return null;
-        Transform child = Child(owner, name);
+        Transform child = Child(owner, Names.ContainsKey(key) ? Names[key] : name);
         AddExtras(key, child.gameObject, inPrefab, depth);
         if (typeof(Transform).IsAssignableFrom(ft) && ft != typeof(RectTransform))
             return child;
@@ -349,7 +645,9 @@ public static class Scenes
         Setups.TryGetValue(key, out setup);
         for (int i = 0; i < count; i++)
         {
-            object w = element == typeof(GameObject) ? Child(owner, name + " " + i).gameObject : (object)Widget(owner, name + " " + i, element, inPrefab, depth, key);
+            // frames of an animation: blank placeholders, as the art is not in the project
+            object w = element == typeof(Sprite) ? Resources.Load<Sprite>(key + " " + i)
+                : element == typeof(GameObject) ? AddExtras(key, Child(owner, name + " " + i).gameObject, inPrefab, depth) : (object)Widget(owner, name + " " + i, element, inPrefab, depth, key);
             if (setup != null)
                 setup((UnityEngine.Component)w, i);
             if (ft.IsArray)
@@ -388,6 +686,7 @@ public static class Scenes
             GameObject go = new GameObject(childType.Name + " " + i);
             go.transform.SetParent(container, false);
             UnityEngine.Component child = go.AddComponent(childType);
+            AddExtras(key, go, inPrefab, depth);
             Fill(child, inPrefab, depth + 1);
             if (setup != null)
                 setup(child, i);
@@ -399,10 +698,11 @@ public static class Scenes
 
     static Type Concrete(Type t)
     {
-        if (!t.IsAbstract)
-            return t;
+        // TMP_Text is abstract in TextMesh Pro: a scene's text is a TextMeshProUGUI
         if (t == typeof(TMP_Text))
             return typeof(TextMeshProUGUI);
+        if (!t.IsAbstract)
+            return t;
         if (t == typeof(Graphic))
             return typeof(Image);
         if (t == typeof(Selectable))

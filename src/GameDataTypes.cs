@@ -129,7 +129,7 @@ public class Expedition
             expedRarity = Rarity.common;
         }
 
-        if ((int)type == (int)ExpedType.mystery)
+        if ((int)type == (int)ExpedType.random)
             DetermineExpeditionType(GM);
         else
             expedType = type;

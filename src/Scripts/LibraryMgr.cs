@@ -35,9 +35,9 @@ public class LibraryMgr : MonoBehaviour
     public TMP_Text libraryXpText;
     public TMP_Text libraryLevelText;
 
-    public Book selectedBook;
-    public BookData selectedData;
-    public Hero selectedHero;
+    [NonSerialized] public Book selectedBook;
+    [NonSerialized] public BookData selectedData;
+    [NonSerialized] public Hero selectedHero;
 
     public double globalStudyEffectBonus = 1;
     public double globalStudySpeedBonus = 1;

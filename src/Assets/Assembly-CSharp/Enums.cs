@@ -1841,8 +1841,8 @@ public enum ArmoryMode
 
 public enum BlacksmithMode
 {
-    None,
     Craft,
+    None,
     Fusion,
     Database,
     RollAgain,
@@ -1944,7 +1944,7 @@ public enum BuildingNames
     tavern = 13,
     portalRoom = 15,
     tellTowers = 75,
-    embassy
+    embassy = 76
 }
 
 public enum BuildingType

@@ -1549,7 +1549,7 @@ public class ExpeditionManager : MonoBehaviour
             selectedTeam.expedition = selectedExpedition;
         }else
         {
-            selectedTeam.expedition = expedToStart;
+            selectedTeam.expedition = selectedExpedition = expedToStart;
         }
         selectedTeam.expedition.DetermineActualDistance(selectedTeam, true, GM); //final update of distance traveled, also update preptime
         selectedTeam.expedition.SetPrepTime(GM, selectedTeam);

@@ -93,6 +93,13 @@ public class Inventory : MonoBehaviour
                 return;
         }
 
+        //auto deposit: a drop that the adventure bag already holds goes into the bag first
+        if (!returning && fromWhere == Feature.adventure && GM.player.GetPurchase(50).purchased > 0 && GM.player.inv.advBag.Exists(stack => stack.id == item.id))
+        {
+            qty = AddToStacks(GM.player.inv.advBag, item.id, qty, maxBagStackSize, invBagSize);
+            if (!offline) GM.inventoryUI.UpdateUI(ItemType.item, true);
+        }
+
         int leftover = AddToStacks(GetList(data.type), item.id, qty, MaxStackSize(data.type), MaxSlots(data.type));
         if (leftover > 0 && !offline)
             GM.PopUpMessage("You had no room for " + leftover + " " + data.name + " so " + CustomFunx.WasOrWere(leftover) + " left behind!");
@@ -152,6 +159,14 @@ public class Inventory : MonoBehaviour
         if (fromBag)
             qty = RemoveFromStacks(GM.player.inv.advBag, id, qty);
         RemoveFromStacks(GM.player.inv.consumables, id, qty);
+        //auto refill: an item used up in the bag is topped up from the inventory, except in dungeons and infinity portals
+        Map map = GM.adventureMgr.curMap;
+        if (fromBag && GM.player.GetPurchase(51).purchased > 0 && !GM.player.inv.advBag.Exists(stack => stack.id == id) && (map == null || (map.mapType != MapType.dungeon && map.mapType != MapType.infinity)))
+        {
+            int refill = Math.Min(maxBagStackSize, GetItemCountFromInventory(id, ItemType.item));
+            RemoveFromStacks(GM.player.inv.consumables, id, refill - AddToStacks(GM.player.inv.advBag, id, refill, maxBagStackSize, invBagSize));
+            GM.inventoryUI.UpdateUI(ItemType.item);
+        }
         GM.inventoryUI.UpdateUI(ItemType.item, fromBag);
     }
 
@@ -321,8 +336,14 @@ public class Inventory : MonoBehaviour
     #endregion
 
     #region Compare and Equip
+    //the first click on a piece of gear compares it with what the hero wears, the second click equips it
     public void ShowCurrentCompareEquip(Equipment equip)
     {
+        if (currentCompareEquip == equip)
+        {
+            EquipCurrentCompare();
+            return;
+        }
         currentCompareEquip = equip;
         compareNewSlot.LoadEquippedEquipment(equip);
         Equipment equipped = selectedHero == null ? null : selectedHero.GetEquipped(equip.GetData().slot);
@@ -339,6 +360,14 @@ public class Inventory : MonoBehaviour
         selectedHero.UpdateModifiedStats(GM);
         ClearCurrentCompareEquip();
         GM.inventoryUI.UpdateUI(ItemType.equipment);
+    }
+
+    public void UnequipSlot(int slot)
+    {
+        if (selectedHero == null)
+            return;
+        selectedHero.Unequip(GM, (EquipSlot)slot);
+        selectedHero.UpdateModifiedStats(GM);
     }
 
     public void ClearCurrentCompareEquip()

@@ -48,7 +48,7 @@ public class Fortress
 
     public static List<int> GetBuildingIdList()
     {
-        return new List<int> { 1, 2, 3, 4, 5, 6, 7, 8, 13, 15, 20, 25, 30, 35, 40, 45, 48, 49, 50, 51, 52, 55, 60, 65, 67, 71, 75, 80, 500 };
+        return new List<int> { 1, 2, 3, 4, 5, 6, 7, 8, 13, 15, 20, 25, 30, 35, 40, 45, 48, 49, 50, 51, 52, 55, 60, 65, 67, 71, 75, 76, 80, 500 };
     }
 
     public static BuildingData GetBuildingDataById(int id)

@@ -185,13 +185,22 @@ public class Tavern : MonoBehaviour
         Hero hero = GM.player.availableHeroes[which];
         GM.player.availableHeroes.Remove(hero);
         hero.id = CustomFunx.GetUniqueHeroID(GM.player);
+        hero.activity = Activities.idle;
         GM.player.heroes.Add(hero);
+        GM.heroMgr.AddHeroToParty(hero);
 
         tavernFeature.GainXP(10 * GM.player.heroes.Count, GM);
         GM.PopUpBox("Hero Hired", hero.name + " joined your heroes!  " + RandGen.GetCongrats(), 2, Feature.tavern, "Icons/Resources/Hero");
 
         GM.heroMgr.RepopulateHeroSlots();
         UpdateHeroesAvailableForHirePanel();
+
+        //a second hero needs something to do
+        if (!GM.player.IsUnlocked(Unlocks.activities))
+        {
+            GM.player.Unlock(Unlocks.activities);
+            GM.GeneratePlotBox(18, true, false, true);
+        }
     }
 
     public void RefreshHeroesToHire(bool evicted)

@@ -111,7 +111,7 @@ public partial class BuildingDB2
             case 60:
                 return FeatureBuilding(60, "Storeroom", "Shelves, crates, and a lot of stuff nobody will throw away.", BuildingType.Special, 4, ResourceType.wood, ResourceType.ore, 3000f,
                     new UpgradeSpec(0, "Bigger Stacks", "Stack more of everything.", "Stack sizes", 20, 1, 1, UpgradeDisplayType.flat),
-                    new UpgradeSpec(1, "Resource Silos", "Store more resources.", "Resource cap", 25, 1, 0.1, UpgradeDisplayType.xMultiplier),
+                    new UpgradeSpec(1, "Resource Silos", "Store more resources.", "Resource cap", 25, 20000, 10000, UpgradeDisplayType.flat),
                     new UpgradeSpec(2, "Equipment Racks", "Room for more equipment.", "Equipment space", 20, 1, 2, UpgradeDisplayType.flat),
                     new UpgradeSpec(3, "Backpack Hooks", "Room for another adventure bag slot.", "Bag space", 10, 1, 1, UpgradeDisplayType.flat),
                     new UpgradeSpec(4, "More Shelves", "Room for more consumables and materials.", "Consumable and material space", 20, 1, 1, UpgradeDisplayType.flat));
@@ -143,6 +143,9 @@ public partial class BuildingDB2
                     new UpgradeSpec(2, "Tower Guards", "Guards keep the tower safer.", "Tower defense", 25, 1, 0.04, UpgradeDisplayType.xMultiplier),
                     new UpgradeSpec(3, "Tower Treasures", "More treasure on every floor.", "Tower rewards", 25, 1, 0.04, UpgradeDisplayType.xMultiplier),
                     new UpgradeSpec(4, "Tower Top", "The view from the top inspires everyone.", "Tower XP", 25, 1, 0.02, UpgradeDisplayType.xMultiplier));
+            case 76:
+                return FeatureBuilding(76, "Embassy", "Fancy rooms where envoys from the factions sip tea and exchange insults.", BuildingType.Special, 10, ResourceType.wood, ResourceType.gems, 18000f,
+                    new UpgradeSpec(0, "Guest Suites", "Comfier rooms keep the envoys around longer.", "Faction XP", 25, 1, 0.04, UpgradeDisplayType.xMultiplier));
             case 80:
                 return FeatureBuilding(80, "Training Grounds", "Open grounds for sparring, running laps and slipping on turds.", BuildingType.Special, 16, ResourceType.wood, ResourceType.turds, 43200f,
                     new UpgradeSpec(0, "Weight Racks", "Heavier weights, stronger heroes.", "All stats", 25, 1, 0.02, UpgradeDisplayType.xMultiplier),

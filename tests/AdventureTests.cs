@@ -1,0 +1,260 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The adventure: choosing a map, exploring it, battles, interventions, roamers, dungeons and the portal room.
+public class AdventureTests : GameTest
+{
+    static void Explore(GameManager GM, int world, MapType type = MapType.overworld)
+    {
+        GM.mapSelectionMgr.mapNode.LoadMaps(world);
+        GM.mapSelectionMgr.mapNode.SelectMap((int)type);
+        GM.adventureMgr.ExploreMapButtonClick();
+    }
+
+    // the starting hero after many battles' worth of experience
+    static void Veteran(GameManager GM)
+    {
+        for (int i = 0; i < 20; i++)
+            GM.player.heroes[0].GainExp(50000, GM);
+    }
+
+    // plays until the condition holds, at most maxSeconds of game time
+    static void PlayUntil(GameManager GM, Func<bool> done, float maxSeconds)
+    {
+        for (float t = 0; t < maxSeconds && !done(); t += 10f)
+            Program.Play(GM, 10f);
+    }
+
+    [Fact]
+    public void ChosenMapIsClearedWaveByWaveUntilCompleteThenResupplied()
+    {
+        GameManager GM = NewGame();
+        Veteran(GM);
+        Map world1 = GM.player.maps.GetMap(MapType.overworld, 1);
+        GM.mapSelectionMgr.ToggleAutoRunOverworld();
+
+        Explore(GM, 1);
+        Assert.Same(world1, GM.adventureMgr.curMap);
+        PlayUntil(GM, () => world1.IsComplete(), 1800f);
+
+        Assert.Equal(world1.GetData().waves, world1.highestWaveCompleted);
+        Assert.True(world1.explore >= 1);
+        // the explore milestone opens the world's dungeon, the portal knowledge gained opens the next world
+        Assert.True(GM.player.maps.GetMap(MapType.dungeon, 1).unlocked);
+        Assert.True(GM.player.maps.GetMap(MapType.overworld, 2).unlocked);
+
+        // auto-run: the heroes resupply (a clicked supply roamer speeds it up), then explore the world again
+        Assert.True(GM.adventureMgr.resupplyActive);
+        Overworld run = (Overworld)world1;
+        float left = run.resupplyTimeLeft;
+        GM.adventureMgr.resupplyRoamer[0].ClickRoamer();
+        Assert.True(run.resupplyTimeLeft <= left - 3f);
+        PlayUntil(GM, () => !GM.adventureMgr.resupplyActive, 600f);
+        Assert.Same(world1, GM.adventureMgr.curMap);
+        Assert.Equal(1, world1.currentWave);
+
+        // a completed world can be made the default
+        GM.mapSelectionMgr.mapNode.SetAsDefault();
+        Assert.Equal(1, GM.player.maps.defaultOverworld);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void LockedOrIncompleteMapsAreRefused()
+    {
+        GameManager GM = NewGame();
+        MapNode node = GM.mapSelectionMgr.mapNode;
+        node.LoadMaps(1);
+
+        // a locked dungeon can be looked at but not explored
+        node.SelectMap((int)MapType.dungeon);
+        Assert.False(GM.mapSelectionMgr.exploreButton.interactable);
+        node.SelectMap((int)MapType.overworld);
+        Assert.True(GM.mapSelectionMgr.exploreButton.interactable);
+
+        // a world not yet completed can't be the default
+        node.SetAsDefault();
+        Assert.Equal(0, GM.player.maps.defaultOverworld);
+        Assert.False(node.defaultButton.interactable);
+    }
+
+    [Fact]
+    public void BattlesAreFoughtWonAndDropLoot()
+    {
+        GameManager GM = NewGame();
+        Hero hero = GM.player.heroes[0];
+        double mullets = GM.player.GetResource(ResourceType.mullets).amount;
+
+        Explore(GM, 1);
+        PlayUntil(GM, () => GM.player.metrics.GetMetricValue(MetricType.kills) >= 15, 900f);
+
+        Assert.True(GM.player.metrics.GetMetricValue(MetricType.kills) >= 15);
+        Assert.True(GM.adventureMgr.curMap.metrics.GetMetricValue(MetricType.kills) >= 15);
+        Assert.True(hero.metrics.GetMetricValue(MetricType.damageDealt) > 0);
+        Assert.True(hero.metrics.GetMetricValue(MetricType.damageTaken) > 0);
+        Assert.True(hero.exp > 0 || hero.level > 1);
+        Assert.True(GM.player.GetResource(ResourceType.mullets).amount > mullets);
+        Assert.True(GM.player.inv.materials.Count + GM.player.inv.equipment.Count + GM.player.inv.consumables.Count > 0);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void InterventionCostsPointsHealsAndGoesOnCooldown()
+    {
+        GameManager GM = NewGame();
+        Stat hp = GM.player.heroes[0].GetStat(Stats.maxHP);
+        Explore(GM, 1);
+        PlayUntil(GM, () => hp.amountLeft < hp.calculatedValue && !GM.combat.inCombat, 600f);
+        GM.player.interventions.CheckUnlocks(GM);
+        GM.combat.ShowInterventionWindow();
+        InterventionSlot rescueSlot = GM.combat.interventionSlotBox.GetComponentsInChildren<InterventionSlot>(true).First(s => s.slot == 1);
+
+        // not enough intervention points: the button stays off
+        rescueSlot.SelectIntervention();
+        Assert.False(GM.combat.interveneButton.interactable);
+        GM.player.interventions.currentIP = GM.player.interventions.maxIP;
+        rescueSlot.SelectIntervention();
+        Assert.True(GM.combat.interveneButton.interactable);
+
+        GM.combat.QueueIntervention();
+        Intervention rescue = GM.player.interventions.GetIntervention(1);
+        for (int i = 0; i < 20 && rescue.cast == 0; i++)
+            Program.Play(GM, 0.5f);
+
+        Assert.Equal(1, rescue.cast);
+        Assert.Equal(hp.calculatedValue, hp.amountLeft, 3);
+        Assert.True(GM.player.interventions.currentIP < GM.player.interventions.maxIP - rescue.GetData().cost + 0.01);
+        Assert.True(rescue.cooldownTimer > 0);
+        Assert.False(rescue.CanCast(GM));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ClickedRoamerGivesItsReward()
+    {
+        GameManager GM = NewGame();
+        Explore(GM, 1);
+        double mullets = GM.player.GetResource(ResourceType.mullets).amount;
+
+        GM.adventureMgr.roamer.StartRoamer(RoamerType.mullets);
+        GM.adventureMgr.roamer.ClickRoamer();
+        Assert.False(GM.adventureMgr.roamer.gameObject.activeSelf);
+        Program.Play(GM, 1f);
+
+        Assert.True(GM.player.GetResource(ResourceType.mullets).amount > mullets);
+        Assert.Equal(1, GM.player.metrics.GetMetricValue(MetricType.roamers));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void GhostNinjasShortenTheWipeout()
+    {
+        GameManager GM = NewGame();
+        GM.player.maps.GetMap(MapType.overworld, 5).Unlock(GM);
+        Explore(GM, 5);
+        PlayUntil(GM, () => GM.adventureMgr.wipedOut, 600f);
+
+        // the ghosts fly by while the party is down: an angel takes 20 s off the wait
+        GhostNinja angel = null;
+        for (int i = 0; i < 120 && angel == null; i++)
+        {
+            Program.Play(GM, 1f);
+            angel = GM.adventureMgr.ghostNinjaSpawner.GetComponentsInChildren<GhostNinja>().FirstOrDefault(g => g.mode == "subtract");
+        }
+        Assert.NotNull(angel);
+        float timer = GM.player.wipeoutTimer;
+        angel.ClickMe();
+
+        Assert.Equal(timer - 20f, GM.player.wipeoutTimer, 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void DungeonIsWalkedThroughDoorsToItsBoss()
+    {
+        GameManager GM = NewGame();
+        Veteran(GM);
+        GM.player.maps.GetMap(MapType.dungeon, 1).Unlock(GM);
+        Explore(GM, 1, MapType.dungeon);
+        DungeonMgr dungeon = GM.dungeonMgr;
+        DungeonRoom start = dungeon.currentRoom;
+
+        // through the doors, to unvisited rooms first, until a room holds an event with choices
+        for (int i = 0; i < 20 && (dungeon.currentEvent == null || !dungeon.eventChoiceButton[0].interactable); i++)
+        {
+            if (!GM.combat.inCombat)
+                dungeon.MoveButtonPressed(new[] { 1, 2, 4, 8 }.Where(d => dungeon.currentRoom.HasDoor(d)).OrderBy(d => dungeon.currentDungeon.GetRoom(d).visited).First());
+            Program.Play(GM, 5f);
+        }
+        Assert.NotSame(start, dungeon.currentRoom);
+        GM.dungeonEventMgr.MakeDungeonChoice(0);
+        PlayUntil(GM, () => dungeon.currentDungeon.totalEvents > 0, 60f);
+        Assert.Equal(1, dungeon.currentDungeon.totalEvents);
+
+        // the automation explores the rest and fights the boss
+        dungeon.ToggleAutomation(1);
+        PlayUntil(GM, () => dungeon.currentDungeon.complete, 1800f);
+        Assert.True(dungeon.dungeon.bossDead);
+        Assert.Equal(1, dungeon.dungeon.metrics.GetMetricValue(MetricType.completions));
+        Assert.Equal(0, GM.player.fortress.GetBuilding(15).level);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void InfinityPortalIsOpenedFoughtInAndLeftForTheDefaultWorld()
+    {
+        GameManager GM = NewGame();
+        Veteran(GM);
+        Explore(GM, 1);
+        PlayUntil(GM, () => GM.player.maps.GetMap(MapType.overworld, 1).IsComplete(), 1800f);
+        GM.mapSelectionMgr.mapNode.SetAsDefault();
+        GM.player.GetFeature(Feature.portalMaster).Unlock(GM);
+        GM.player.GainResource(ResourceType.portalKnowledge, 1000, GM);
+        GM.portalMgr.ActivateTab();
+        GM.portalMgr.upgNodeContainer.GetComponentsInChildren<PortalUpgNode>(true).First(n => n.name == "1000").LevelUp();
+        Map portal = GM.player.maps.GetMap(MapType.infinity, 1);
+        Assert.True(portal.unlocked);
+        double particles = GM.player.GetResource(ResourceType.particles).amount;
+
+        GM.mapSelectionMgr.SelectInfinityPortal(1);
+        GM.adventureMgr.ExploreMapButtonClick();
+        Assert.Same(portal, GM.adventureMgr.curMap);
+        PlayUntil(GM, () => GM.adventureMgr.curMap != portal, 1800f);
+
+        // the party fights battle after battle until it falls, then heads back to the default world
+        Assert.True(GM.player.GetResource(ResourceType.particles).amount > particles);
+        Assert.Equal(1, portal.metrics.GetMetricValue(MetricType.completions));
+        Assert.Same(GM.player.maps.GetMap(MapType.overworld, 1), GM.adventureMgr.curMap);
+        Assert.True(GM.adventureMgr.resupplyActive);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void PortalUpgradeSpendsKnowledge()
+    {
+        GameManager GM = NewGame();
+        GM.player.GetFeature(Feature.portalMaster).Unlock(GM);
+        GM.player.GainResource(ResourceType.portalKnowledge, 100, GM);
+        GM.portalMgr.ActivateTab();
+        PortalUpgNode node = GM.portalMgr.upgNodeContainer.GetComponentsInChildren<PortalUpgNode>(true).First(n => n.name == "50");
+        float cost = node.upgCost;
+
+        node.LevelUp();
+
+        Assert.Equal(100 - cost, GM.player.GetResource(ResourceType.portalKnowledge).amount, 3);
+        Assert.Equal(1, GM.player.maps.GetFeatureUpgrade(50).level);
+        Assert.True(node.upgCost > cost);
+        // knowledge gained opens the worlds up to the fifth (100), not the sixth (300)
+        Assert.True(GM.player.maps.GetMap(MapType.overworld, 5).unlocked);
+        Assert.False(GM.player.maps.GetMap(MapType.overworld, 6).unlocked);
+
+        // can't afford: nothing is spent
+        PortalUpgNode portals = GM.portalMgr.upgNodeContainer.GetComponentsInChildren<PortalUpgNode>(true).First(n => n.name == "1000");
+        portals.LevelUp();
+        Assert.Equal(100 - cost, GM.player.GetResource(ResourceType.portalKnowledge).amount, 3);
+        Assert.Equal(0, GM.player.maps.GetFeatureUpgrade(1000).level);
+        Assert.False(GM.player.IsUnlocked(Unlocks.infinityPortals));
+    }
+}

@@ -1,0 +1,326 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The marketplace and its stores, played through the host's scenes as the player reaches them.
+public class MarketTests : GameTest
+{
+    // The market building is built: the market opens with the quests and the cheese mints (FortressMgr calls UnlockMarket).
+    static GameManager OpenMarket(string user)
+    {
+        GameManager GM = Program.StartGame(user);
+        Engine.SetRandomSeed(1);
+        GM.marketplaceMgr.UnlockMarket();
+        return GM;
+    }
+
+    // As Map.CompleteMap unlocks the alchemist.
+    static void UnlockAlchemy(GameManager GM)
+    {
+        GM.player.GetFeature(Feature.alchemy).Unlock(GM, false);
+        GM.player.alchemist.alchemyVats[0].contents = null;
+        GM.marketplaceMgr.SetupOnStartup();
+    }
+
+    // The player loads an alchemizer: transmute wood into wood2.
+    static void LoadWoodIntoVat(GameManager GM, AlchemizerSlot vat, string amount)
+    {
+        vat.SelectVat();
+        GM.alchemyMgr.SelectAlchemyMode(0);
+        GM.alchemyMgr.SelectSourceResType(0);
+        GM.alchemyMgr.SelectSourceRes(0);
+        GM.alchemyMgr.resLoadInputText.text = amount;
+        GM.alchemyMgr.ChangeAmountToLoadButton(0);
+        GM.alchemyMgr.SelectOutputRes(0);
+        GM.alchemyMgr.StartConversion();
+    }
+
+    [Fact]
+    public void MarketplaceDirectsToEachOpenStore()
+    {
+        GameManager GM = OpenMarket("hub");
+        UnlockAlchemy(GM);
+
+        Assert.True(GM.player.GetFeature(Feature.marketplace).unlocked);
+        Assert.True(GM.player.GetFeature(Feature.quests).unlocked);
+        Assert.True(GM.marketplaceMgr.alchemistButton.interactable);
+        Assert.False(GM.marketplaceMgr.armoryButton.interactable);
+        GM.marketplaceMgr.DirectToAlchemist();
+        Assert.Equal(GM.marketplaceGroup, GM.currentTab);
+        Assert.Equal(Feature.alchemy, GM.marketplaceMgr.openStore);
+        Assert.True(GM.marketplaceMgr.alchemyScreen.interactable);
+        GM.marketplaceMgr.DirectToQuestery();
+        Assert.Equal(Feature.quests, GM.marketplaceMgr.openStore);
+        Assert.False(GM.marketplaceMgr.alchemyScreen.interactable);
+        Assert.True(GM.marketplaceMgr.questScreen.interactable);
+        GM.marketplaceMgr.CloseStore("quests");
+        Assert.Equal(Feature.adventure, GM.marketplaceMgr.openStore);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AlchemistTransmutesWoodOverTime()
+    {
+        GameManager GM = OpenMarket("alchemist");
+        UnlockAlchemy(GM);
+        GM.marketplaceMgr.DirectToAlchemist();
+        GM.player.GainResource(ResourceType.wood, 1000, GM);
+        GM.player.GainResource(ResourceType.mullets, 1e6, GM);
+        AlchemizerSlot vat = GM.alchemyMgr.alchemizerSlot[0];
+
+        LoadWoodIntoVat(GM, vat, "100");
+        Assert.Equal(900, GM.player.GetResource(ResourceType.wood).amount, 3);
+        Assert.True(vat.alchemyVat.converting);
+        Program.Play(GM, 600);
+        Assert.False(vat.alchemyVat.converting);
+        vat.SelectVat();
+
+        Assert.True(GM.player.GetResource(ResourceType.wood2).amount > 5);
+        Assert.True(GM.player.GetFeature(Feature.alchemy).XP > 0);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ApothecarySellsUsablesAndTakesDonations()
+    {
+        GameManager GM = OpenMarket("apothecary");
+        GM.player.GetFeature(Feature.apothecary).Unlock(GM, false);
+        GM.apothecaryMgr.SetupOnStartup();
+        GM.player.apothecary.RestockStore(GM);
+        GM.marketplaceMgr.SetupOnStartup();
+        GM.marketplaceMgr.DirectToApothecary("store");
+        GM.player.GainResource(ResourceType.mullets, 1e9, GM);
+
+        GM.apothecaryMgr.storeSellSlotContainer.GetComponentsInChildren<StoreSellSlot>()[0].QuickBuy();
+        Assert.Single(GM.player.inv.consumables);
+        double credits = GM.player.GetResource(ResourceType.marketCredits).amount;
+        Assert.True(credits > 0);
+        GM.apothecaryMgr.EnterDonateMode();
+        GM.apothecaryMgr.donateInventorySlots[0].QuickBuy();
+
+        Assert.Empty(GM.player.inv.consumables);
+        Assert.True(GM.player.GetResource(ResourceType.marketCredits).amount > credits);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ArmoryBuysAndSellsEquipment()
+    {
+        GameManager GM = OpenMarket("armory");
+        GM.player.GetFeature(Feature.armory).Unlock(GM, false);
+        GM.player.armorer.ResetStoreStock(GM);
+        GM.armoryMgr.SetupOnStartup();
+        GM.marketplaceMgr.DirectToArmory();
+        GM.player.GainResource(ResourceType.mullets, 1e9, GM);
+        int stock = GM.player.armorer.equipmentForSale.Count;
+
+        GM.armoryMgr.armorySlots[0].QuickBuy();
+        Assert.Single(GM.player.inv.equipment);
+        Assert.Equal(stock - 1, GM.player.armorer.equipmentForSale.Count);
+        GM.armoryMgr.EnterSellMode();
+        GM.armoryMgr.SelectItemToSell(GM.armoryMgr.equipmentSellBoxes[0]);
+        GM.armoryMgr.SellItem();
+
+        Assert.Empty(GM.player.inv.equipment);
+        Assert.True(GM.player.GetFeature(Feature.armory).XP > 0);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BazaarSellsMaterials()
+    {
+        GameManager GM = OpenMarket("bazaar");
+        GM.player.bazaar.UnlockBazaar(GM);
+        GM.marketplaceMgr.SetupOnStartup();
+        GM.marketplaceMgr.DirectToBazaar("store");
+        GM.player.GainResource(ResourceType.mullets, 1e9, GM);
+        StoreSellSlot slot = GM.bazaarMgr.storeSellSlots[0];
+        int id = slot.data.id, stock = GM.player.bazaar.itemStock.Count;
+
+        slot.QuickBuy();
+
+        Assert.Equal(id, GM.player.inv.materials.Single().id);
+        Assert.Equal(stock - 1, GM.player.bazaar.itemStock.Count);
+        Assert.True(GM.player.GetResource(ResourceType.marketCredits).amount > 0);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BankerChangesMulletsIntoTheNextTier()
+    {
+        GameManager GM = OpenMarket("banker");
+        GM.player.GetFeature(Feature.banker).Unlock(GM, false);
+        GM.bankerMgr.SetupOnStartup();
+        GM.ChangeTabs(GM.marketplaceGroup);
+        GM.marketplaceMgr.OpenStore("banker");
+        GM.player.GainResource(ResourceType.mullets, 1000, GM);
+        double mullets = GM.player.GetResource(ResourceType.mullets).amount;
+
+        GM.bankerMgr.SelectSourceMullet(0);
+        GM.bankerMgr.SelectTargetMullet(1);
+        GM.bankerMgr.ChangeAmount(10);
+        GM.bankerMgr.ChangeAmount(10);
+        GM.bankerMgr.ConfirmConversion();
+
+        Assert.Equal(mullets - 100, GM.player.GetResource(ResourceType.mullets).amount, 3);
+        Assert.Equal(5, GM.player.GetResource(ResourceType.mullets2).amount, 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void QuestsAreClaimedFlushedAndUpgraded()
+    {
+        GameManager GM = OpenMarket("quester");
+        GM.marketplaceMgr.DirectToQuestery();
+        Quester quester = GM.player.quester;
+
+        GM.questMgr.dailyQuestSlot.First(s => s.quest != null && s.quest.type == QuestType.login).QuickClaim();
+        Assert.Equal(1, GM.player.GetResource(ResourceType.QuestCrest).amount);
+        quester.TimeTowardsFlush(37 * 3600, GM);
+        Assert.Equal(1, quester.flushes);
+        Quest old = GM.questMgr.weeklyQuestSlot[0].quest;
+        GM.questMgr.weeklyQuestSlot[0].ShowQuestDetails();
+        GM.questMgr.FlushQuest();
+        Assert.DoesNotContain(old, quester.weeklyQuests);
+        Assert.Equal(0, quester.flushes);
+
+        GM.player.GainResource(ResourceType.QuestCrest, 100, GM);
+        GM.questMgr.ShowUpgradePanel();
+        GM.questMgr.upgradeSlotBox.GetComponentsInChildren<QuestUpgradeSlot>()[0].Upgrade();
+        Assert.Equal(1, quester.GetQuestUpgrade(1).level);
+        Assert.Equal(4, quester.dailyQuests.Count);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void MulleteriaSellsUsablesForDragonMullets()
+    {
+        GameManager GM = OpenMarket("mulleteria");
+        GM.ChangeTabs(GM.marketplaceGroup);
+        GM.purchaseMgr.ShowDragonMulletStore();
+        GM.player.GainResource(ResourceType.mullets6, 100, GM);
+        double dragonMullets = GM.player.GetResource(ResourceType.mullets6).amount;
+        PurchaseBox box = GM.purchaseMgr.usablesBoxContainer.GetComponentsInChildren<PurchaseBox>()[0];
+        int stock = GM.player.purchase.stock[0];
+
+        box.ItemPurchase();
+        GM.purchaseMgr.ConfirmPurchaseButtonPressed();
+
+        Assert.Equal(box.itemData.id, GM.player.inv.consumables.Single().id);
+        Assert.Equal(dragonMullets - box.itemData.baseValue, GM.player.GetResource(ResourceType.mullets6).amount, 3);
+        Assert.Equal(stock - 1, GM.player.purchase.stock[0]);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ConvertingTenThousandMulletsEarnsACheeseMint()
+    {
+        GameManager GM = OpenMarket("cheeses");
+        GM.player.GetFeature(Feature.banker).Unlock(GM, false);
+        GM.bankerMgr.SetupOnStartup();
+        GM.ChangeTabs(GM.marketplaceGroup);
+        GM.marketplaceMgr.OpenStore("banker");
+        GM.player.GainResource(ResourceType.mullets, 20000, GM);
+        double dragonMullets = GM.player.GetResource(ResourceType.mullets6).amount;
+        Achievement cheev = GM.player.GetAchievement(GM.GetAchievementData(4100)).achievements[0];
+
+        GM.bankerMgr.SelectSourceMullet(0);
+        GM.bankerMgr.SelectTargetMullet(1);
+        for (int i = 0; i < 4; i++)
+            GM.bankerMgr.ChangeAmount(10);
+        GM.bankerMgr.ConfirmConversion();
+
+        Assert.True(cheev.completed > 0);
+        Assert.Equal(dragonMullets + 1, GM.player.GetResource(ResourceType.mullets6).amount, 3);
+        GM.cheevMgr.ChangePage(1);
+        Assert.Equal(1, GM.cheevMgr.currentPage);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AlchemizerLoadIsCappedAtTheVatSizeAndMustBePaidFor()
+    {
+        GameManager GM = OpenMarket("vats");
+        UnlockAlchemy(GM);
+        GM.marketplaceMgr.DirectToAlchemist();
+        GM.player.GainResource(ResourceType.wood, 100000, GM);
+        AlchemizerSlot vat = GM.alchemyMgr.alchemizerSlot[0];
+
+        LoadWoodIntoVat(GM, vat, "100000");
+        Assert.False(vat.alchemyVat.converting);
+        Assert.Equal(100000, GM.player.GetResource(ResourceType.wood).amount, 3);
+        GM.player.GainResource(ResourceType.mullets, 1e9, GM);
+        LoadWoodIntoVat(GM, vat, "100000");
+
+        Assert.True(vat.alchemyVat.converting);
+        Assert.Equal(GM.alchemyMgr.currentMaxVatSize, vat.alchemyVat.contents.amount, 3);
+        Assert.Equal(100000 - GM.alchemyMgr.currentMaxVatSize, GM.player.GetResource(ResourceType.wood).amount, 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BankerChangesDownAndNeverMoreThanTheWallet()
+    {
+        GameManager GM = OpenMarket("wallet");
+        GM.player.GetFeature(Feature.banker).Unlock(GM, false);
+        GM.bankerMgr.SetupOnStartup();
+        GM.ChangeTabs(GM.marketplaceGroup);
+        GM.marketplaceMgr.OpenStore("banker");
+
+        GM.bankerMgr.SelectSourceMullet(5);
+        GM.bankerMgr.SelectTargetMullet(4);
+        GM.bankerMgr.ChangeAmount(99);
+        GM.bankerMgr.ConfirmConversion();
+
+        Assert.Equal(0, GM.player.GetResource(ResourceType.mullets6).amount, 3);
+        Assert.Equal(1 + 4, GM.player.GetResource(ResourceType.mullets5).amount, 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ApothecaryStorageCostsCreditsOverTime()
+    {
+        GameManager GM = OpenMarket("storage");
+        GM.player.GetFeature(Feature.apothecary).Unlock(GM, false);
+        GM.apothecaryMgr.SetupOnStartup();
+        GM.player.apothecary.RestockStore(GM);
+        GM.marketplaceMgr.DirectToApothecary("store");
+        GM.player.GainResource(ResourceType.mullets, 1e9, GM);
+        GM.apothecaryMgr.storeSellSlotContainer.GetComponentsInChildren<StoreSellSlot>()[0].QuickBuy();
+        int bought = GM.player.inv.consumables[0].quantity;
+
+        GM.apothecaryMgr.EnterStorageMode();
+        GM.apothecaryMgr.SelectItemToSendToStorage(GM.apothecaryMgr.inventoryStorageDisplayBoxes[0]);
+        GM.apothecaryMgr.ChangeQuantityButton(99);
+        GM.apothecaryMgr.TransferItemToOrFromStorage();
+        Assert.Empty(GM.player.inv.consumables);
+        Assert.Equal(bought, GM.player.apothecary.HowManyInStorage());
+        double credits = GM.player.GetResource(ResourceType.marketCredits).amount;
+        Program.Play(GM, 301);
+
+        Assert.True(GM.player.GetResource(ResourceType.marketCredits).amount < credits);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void MulleteriaAlchemizerUnlockAddsAVat()
+    {
+        GameManager GM = OpenMarket("alchemizer");
+        UnlockAlchemy(GM);
+        GM.player.GainResource(ResourceType.mullets6, 1000, GM);
+        GM.ChangeTabs(GM.marketplaceGroup);
+        GM.purchaseMgr.ShowDragonMulletStore();
+        GM.purchaseMgr.SwitchTab(3);
+        GM.purchaseMgr.ChangePage(1);
+        PurchaseBox box = GM.purchaseMgr.unlocksBoxContainer.GetComponentsInChildren<PurchaseBox>().First(b => b.purchaseData.id == 156);
+
+        box.OneTimePurchase();
+        GM.purchaseMgr.ConfirmPurchaseButtonPressed();
+
+        Assert.Equal(2, GM.player.alchemist.alchemyVats.Count);
+        Assert.True(GM.alchemyMgr.alchemizerSlot[1].gameObject.activeSelf);
+        Assert.False(box.purchaseBtn.gameObject.activeSelf);
+        Assert.Equal(1001 - box.purchaseData.cost, GM.player.GetResource(ResourceType.mullets6).amount, 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
