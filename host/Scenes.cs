@@ -364,6 +364,11 @@ public static class Scenes
         { "BestiaryManager.skillImage", 4 },
         { "BestiaryManager.skillName", 4 },
         { "BestiaryManager.skillDescription", 4 },
+        { "GardenMgr.upgradeLevelText", 5 },
+        { "GardenMgr.upgradeCostText", 5 },
+        { "GardenMgr.upgradeImage", 5 },
+        { "GardenMgr.upgradeValueText", 5 },
+        { "GardenMgr.upgradeButton", 5 },
     };
 
     // What the scene sets on each widget of such an array or list (its index given).

@@ -943,19 +943,30 @@ public static class CustomFunx
 
     #region UI
 
+    //hidden objects stay active (shrunk to nothing), so their parts can still be found and set up
     public static void ShowObject(GameObject obj, float time = 0f, bool leanTween = false)
     {
         obj.SetActive(true);
         if (leanTween && time > 0f)
         {
-            obj.transform.localScale = new Vector3(0f, 0f, 1f);
             LeanTween.scale(obj, new Vector3(1f, 1f, 1f), time).setEase(LeanTweenType.easeInOutSine);
+        }
+        else
+        {
+            obj.transform.localScale = new Vector3(1f, 1f, 1f);
         }
     }
 
     public static void HideObject(GameObject obj, float time = 0f, bool leanTween = false)
     {
-        obj.SetActive(false);
+        if (leanTween && time > 0f)
+        {
+            LeanTween.scale(obj, new Vector3(0f, 0f, 1f), time).setEase(LeanTweenType.easeInOutSine);
+        }
+        else
+        {
+            obj.transform.localScale = new Vector3(0f, 0f, 1f);
+        }
     }
 
     public static void SetButtonColor(Button button, Color color)

@@ -1,0 +1,142 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The feature jobs: blessings, blacksmith, artifacts, dungeon diving, garden, relics, computing.
+public class FeatureTests : GameTest
+{
+    // The first recipe on the blacksmith's craft page, its costs given to the player.
+    static ItemData FirstRecipe(GameManager GM, bool pay)
+    {
+        GM.player.blacksmith.UnlockBlacksmithFeature(GM);
+        GM.ChangeTabs(GM.blacksmithGroup);
+        GM.blacksmithMgr.EnterCraftMode();
+        ItemData data = GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>()[0].data;
+        if (pay)
+        {
+            foreach (Resource r in data.craftingResourceCosts)
+                GM.player.GainResource(r.type, r.amount, GM, false, false, false);
+            foreach (Item i in data.craftingItemCosts)
+                GM.inventoryMgr.GainItem(new Item(i.id, i.quantity), false, Feature.none);
+        }
+        GM.blacksmithMgr.SelectCraftItem(data);
+        return data;
+    }
+
+    [Fact]
+    public void BlacksmithCraftsAnItemInTheForge()
+    {
+        GameManager GM = NewGame("smith");
+        ItemData data = FirstRecipe(GM, true);
+        GM.blacksmithMgr.ProcConfirmationBox();
+        GM.blacksmithMgr.ConfirmAction();
+
+        Assert.Equal(data.id, GM.player.blacksmith.blacksmithForges[0].itemId);
+        Assert.DoesNotContain(GM.player.inv.materials, m => m.id == data.craftingItemCosts[0].id && m.quantity > 0);
+        GM.ChangeTabs(GM.overviewGroup);
+        Program.Play(GM, data.CalcCraftTime(GM, true) + 5f);
+
+        Assert.Equal(0, GM.player.blacksmith.blacksmithForges[0].itemId);
+        Assert.Contains(GM.player.inv.equipment, e => e.id == data.id);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BlacksmithWontCraftWithoutTheMaterials()
+    {
+        GameManager GM = NewGame("poorsmith");
+        FirstRecipe(GM, false);
+        Assert.False(GM.blacksmithMgr.doItButton.interactable);
+        GM.blacksmithMgr.ProcConfirmationBox();
+        GM.blacksmithMgr.ConfirmAction();
+
+        Assert.Equal(0, GM.player.blacksmith.blacksmithForges[0].itemId);
+        Assert.Empty(GM.player.blacksmith.blacksmithQueues);
+        Assert.Equal(10, GM.player.GetResource(ResourceType.mullets).amount);
+    }
+
+    [Fact]
+    public void ArtifactChargesUpgradesAndTakesDischarge()
+    {
+        GameManager GM = NewGame("arty");
+        GM.player.artifactory.UnlockArtifactory(GM);
+        GM.ChangeTabs(GM.artifactsGroup);
+        ArtifactSlot slot = GM.artifactMgr.artifactSlotContainer.GetComponentsInChildren<ArtifactSlot>().First(s => s.artifact != null);
+        Artifact artifact = slot.artifact;
+        ArtifactChargerSlot charger = GM.artifactMgr.chargerSlotContainer.GetComponentsInChildren<ArtifactChargerSlot>()[0];
+        slot.ShowDetailsPanel();
+        charger.SelectChargingSlot();
+        GM.InstantOfflineProgress((float)artifact.chargeForLevel);
+        GM.CloseOfflineProgress();
+        Assert.True(artifact.ReadyToLevel());
+
+        GM.player.GainResource(ResourceType.mullets, 1e4, GM, false, false, false);
+        GM.player.GainResource(ResourceType.gems, 100, GM, false, false, false);
+        GM.artifactMgr.UpgradeSelectedArtifact();
+        Assert.Equal(1, artifact.level);
+        Assert.Equal(75, GM.player.GetResource(ResourceType.gems).amount, 3);
+
+        // with no artifact in it the gem stores its charge, to be discharged into one later
+        charger.EjectArtifact();
+        Program.Play(GM, 30f);
+        Assert.True(charger.charger.storedCharge >= 29f);
+        slot.ShowDetailsPanel();
+        charger.SelectChargingSlot();
+        charger.DischargeCharge();
+        Assert.Equal(0f, charger.charger.storedCharge);
+        Assert.True(artifact.charge > 0);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void RelicActivatedProducesThenDeactivatesOnCooldown()
+    {
+        GameManager GM = NewGame("relic");
+        GM.relicMgr.UnlockReliquary();
+        GM.ChangeTabs(GM.relicGroup);
+        RelicSlot shelf = GM.relicMgr.GetComponentsInChildren<RelicSlot>().First(s => s.transform.parent.name == "inactiveSlotContainer");
+        Relic relic = shelf.relic;
+        shelf.ActivateRelic();
+        GM.relicMgr.ConfirmAction();
+        Assert.True(relic.active);
+        Assert.Same(relic, GM.relicMgr.activeSlots[0].relic);
+
+        ResourceType produced = relic.GetData().productionRes[0];
+        double before = GM.player.GetResource(produced).amount;
+        GM.InstantOfflineProgress(relic.triggerTime + 60f);
+        GM.CloseOfflineProgress();
+        Assert.True(GM.player.GetResource(produced).amount > before);
+
+        GM.relicMgr.activeSlots[0].FastDeactivate();
+        GM.relicMgr.ConfirmAction();
+        Assert.False(relic.active);
+        Assert.Null(GM.relicMgr.activeSlots[0].relic);
+        // on its cooldown it can't be activated again
+        shelf = GM.relicMgr.GetComponentsInChildren<RelicSlot>().First(s => s.relic == relic);
+        shelf.ActivateRelic();
+        GM.relicMgr.ConfirmAction();
+        Assert.False(relic.active);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ComputingFoundryMakesChips()
+    {
+        GameManager GM = NewGame("compy");
+        GM.computingMgr.UnlockComputing();
+        GM.ChangeTabs(GM.computingGroup);
+        FoundrySlot slot = GM.computingMgr.GetComponentsInChildren<FoundrySlot>()[0];
+        ResourceType chip = slot.foundry.currentlyProducing;
+        double chips = GM.player.GetResource(chip).amount;
+        Program.Play(GM, CustomFunx.GetChipDuration(chip) + 5f);
+
+        Assert.Equal(chips + 1, GM.player.GetResource(chip).amount);
+        // a compute upgrade is refused while there is no compute to pay with
+        GM.computingMgr.SwapTab(4);
+        ComputeUpgBox box = GM.computingMgr.upgradesContainer.GetComponentsInChildren<ComputeUpgBox>()[0];
+        box.Upgrade();
+        Assert.Equal(0, box.computeUpgrade.level);
+        Assert.Empty(Engine.Exceptions);
+    }
+}

@@ -1,0 +1,258 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The fortress jobs played through the host's scenes: buildings, production tiers, the upgrade grid, foremen,
+// workers, expeditions and research.
+public class FortressTests : GameTest
+{
+    // A new game whose fortress the first miniboss has opened, on the fortress tab.
+    GameManager FortressGame(string user)
+    {
+        GameManager GM = NewGame(user);
+        GM.player.fortress.UnlockFortress(GM);
+        GM.ChangeTabs(GM.fortressGroup);
+        return GM;
+    }
+
+    // Picks the upgrade shown in the manage panel's slot (4 is the renovation until it is maxed), builds it with
+    // the free foreman and plays until it is done and the foreman has rested.
+    static void BuildUpgrade(GameManager GM, BuildingSlot slot, int upgradeSlot, float seconds)
+    {
+        slot.PressManageButton();
+        if (slot.building.level > 0)
+            GM.fortressMgr.UpdateUpgradeCosts(upgradeSlot);
+        Assert.True(GM.fortressMgr.upgradeButton.interactable);
+        GM.fortressMgr.ConstructButtonPressed();
+        Program.Play(GM, seconds);
+    }
+
+    [Fact]
+    public void ConstructAndUpgradeABuilding()
+    {
+        GameManager GM = FortressGame("builder");
+        BuildingSlot farm = GM.fortressMgr.GetBuildingSlot(1);
+        farm.UnlockBuilding();
+        GM.player.GainResource(ResourceType.wood, 1000, GM);
+        double wood = GM.player.GetResource(ResourceType.wood).amount;
+
+        BuildUpgrade(GM, farm, 5, 30f);
+        Assert.True(GM.player.GetResource(ResourceType.wood).amount < wood);
+        Assert.Equal(0, farm.building.level);
+        Assert.Equal(5, farm.building.currentlyUpgrading);
+
+        double mullets = GM.player.GetResource(ResourceType.mullets).amount;
+        Program.Play(GM, 335f);
+        Assert.Equal(1, farm.building.level);
+        Assert.True(GM.player.GetResource(ResourceType.mullets).amount >= mullets + 280);
+
+        BuildUpgrade(GM, farm, 0, 200f);
+        Assert.Equal(2, farm.building.GetBuildingUpgrade(0).level);
+        Assert.Equal(-1, farm.building.currentlyUpgrading);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SetResourceProductionTiers()
+    {
+        GameManager GM = FortressGame("tiers");
+        BuildingSlot farm = GM.fortressMgr.GetBuildingSlot(1);
+        farm.UnlockBuilding();
+        GM.player.GainResource(ResourceType.wood, 20000, GM);
+        GM.player.GainResource(ResourceType.mullets, 10000, GM);
+        BuildUpgrade(GM, farm, 5, 400f);
+        BuildUpgrade(GM, farm, 4, 500f);
+        BuildUpgrade(GM, farm, 4, 850f);
+        BuildUpgrade(GM, farm, 2, 2400f);
+
+        farm.PressManageButton();
+        ResProdSlot first = GM.fortressMgr.resSlotContainer.GetComponentsInChildren<ResProdSlot>(true)[0];
+        first.ResTierUp();
+        first.ResTierUp();
+        Assert.Equal(1, farm.building.currentlyProducing[0]);
+        first.ResTierDown();
+        Assert.Equal(0, farm.building.currentlyProducing[0]);
+
+        GM.fortressMgr.SetAllProduction(1);
+        Assert.All(farm.building.currentlyProducing, tier => Assert.Equal(1, tier));
+        double mullets2 = GM.player.GetResource(ResourceType.mullets2).amount;
+        Program.Play(GM, 60f);
+        Assert.True(GM.player.GetResource(ResourceType.mullets2).amount > mullets2);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BuyAndSpendAFortressUpgradePoint()
+    {
+        GameManager GM = FortressGame("grid");
+        GM.player.GainResource(ResourceType.mullets, 5000, GM);
+        double mullets = GM.player.GetResource(ResourceType.mullets).amount;
+
+        GM.fortressMgr.ShowUpgradePointPurchasePanel();
+        GM.fortressMgr.PurchaseUpgradePoint(0);
+        Assert.Equal(mullets - 1000, GM.player.GetResource(ResourceType.mullets).amount);
+        Assert.Equal(1, GM.fortressMgr.availableUpgPoints);
+
+        FeatureUpgradeNode node = GM.fortressMgr.upgradeNodeContainer.GetComponentsInChildren<FeatureUpgradeNode>(true).First(n => n.upgrade.unlocked);
+        node.UpgradeConfirmation();
+        GM.fortressMgr.ConfirmAction();
+        Assert.Equal(1, node.upgrade.level);
+        Assert.Equal(0, GM.fortressMgr.availableUpgPoints);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TrainAForeman()
+    {
+        GameManager GM = FortressGame("trainer");
+        Foreman gus = GM.player.fortress.GetForeman(0);
+
+        GM.foremanMgr.foremanSlotBox.GetComponentsInChildren<ForemanSlot>(true)[0].ShowForemanDetails();
+        GM.foremanMgr.trainingBoxContainer.GetComponentsInChildren<ForemanTrainingBox>(true)[1].StartTraining();
+        Assert.Equal(1, gus.currentlyTraining);
+        Program.Play(GM, 310f);
+
+        Assert.Equal(1, gus.GetForemanUpgrade(1).level);
+        Assert.True(gus.GetUpgradeValue(UpgradeEffect.reduceCost) > 1f);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AssignWorkers()
+    {
+        GameManager GM = FortressGame("workers");
+        GM.player.Unlock(Unlocks.workers);
+        GM.player.fortress.GainNewWorker(GM, 3);
+        BuildingSlot farm = GM.fortressMgr.GetBuildingSlot(1);
+        farm.UnlockBuilding();
+        GM.player.GainResource(ResourceType.wood, 1000, GM);
+        BuildUpgrade(GM, farm, 5, 70f);
+        double gain = farm.building.gainPerSecond[0].amount;
+
+        farm.PressManageButton();
+        GM.fortressMgr.BuildingAdjustWorker(1);
+        GM.fortressMgr.AdjustWorkers(1);
+        Assert.Equal(1, farm.building.workersAssigned);
+        Assert.Equal(1, GM.fortressMgr.fortressFeature.assignedWorkers);
+        Assert.True(farm.building.gainPerSecond[0].amount > gain);
+
+        GM.fortressMgr.AdjustWorkers(99);
+        GM.fortressMgr.BuildingAdjustWorker(1);
+        Assert.Equal(2, GM.fortressMgr.fortressFeature.assignedWorkers);
+        Assert.Equal(1, farm.building.workersAssigned);
+        GM.fortressMgr.AdjustWorkers(-99);
+        Assert.Equal(2, GM.player.fortress.GetAvailableWorkers(GM));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SendAnExpedition()
+    {
+        GameManager GM = FortressGame("explorer");
+        GM.player.GainResource(ResourceType.mullets, 5000, GM);
+        GM.player.GainResource(ResourceType.wood, 1000, GM);
+        GM.player.expeditions.UnlockExpeditionFeature(GM);
+        ExpeditionSlot slot = GM.expeditionMgr.expeditionSlots[0];
+        double mullets = GM.player.GetResource(ResourceType.mullets).amount;
+
+        slot.ShowAvailableExpedition();
+        ExpedSlotAvail offer = GM.expeditionMgr.availStandardBox.GetComponentsInChildren<ExpedSlotAvail>(true)[0];
+        Expedition expedition = offer.expedition;
+        offer.UndertakeExpedition();
+        Assert.Same(expedition, slot.expedTeam.expedition);
+        Assert.DoesNotContain(expedition, GM.player.expeditions.availableExpeditions);
+        Assert.True(GM.player.GetResource(ResourceType.mullets).amount < mullets);
+
+        float time = expedition.prepTimeLeft + expedition.CalcTimeRemaining(GM, slot.expedTeam) + 60f;
+        Program.Play(GM, time);
+        Assert.True(expedition.distanceRemaining <= 0);
+        double xp = GM.expeditionMgr.expedFeature.XP;
+        slot.ShowTeamDetails();
+        GM.expeditionMgr.ClaimRewardsFromTeamDetails();
+        Assert.Null(slot.expedTeam.expedition);
+        Assert.Equal(1, slot.expedTeam.completedExpeds + slot.expedTeam.failedExpeds);
+        Assert.True(GM.expeditionMgr.expedFeature.XP > xp);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ResearchAProject()
+    {
+        GameManager GM = FortressGame("scientist");
+        GM.player.GainResource(ResourceType.wood, 100000, GM);
+        GM.player.researchLab.UnlockResearchLab(GM);
+        ResearchSlot team = GM.researchMgr.currentResearchSlots[0];
+
+        team.ShowTeamDetailsPanel();
+        GM.researchMgr.ShowAvailableResearchPanel();
+        GM.researchMgr.availableResearchBox.GetComponentsInChildren<ResearchSlot>(true)[0].ShowResearchDetailsPanel();
+        GM.researchMgr.StartThisResearch();
+        Research research = team.GetTeam().research;
+        double bonus = GM.GetGlobalModValue(research.data.bonusType);
+
+        GM.researchMgr.SelectSourceResType(0);
+        GM.researchMgr.SelectSourceRes(0);
+        GM.researchMgr.ChangeAmountToLoadButton(99);
+        GM.researchMgr.LoadIntoResourcePools();
+        GM.researchMgr.ConfirmAction();
+        Assert.True(team.GetTeam().GetTotalSlurry() > 0);
+        GM.researchMgr.SelectFundingMullet(0);
+        GM.researchMgr.ChangeMulletAmountToLoadButton(99);
+        double funding = GM.player.researchLab.funding;
+        GM.researchMgr.LoadFunding();
+        GM.researchMgr.ConfirmAction();
+        Assert.True(GM.player.researchLab.funding > funding);
+
+        Program.Play(GM, 5400f);
+        Assert.Equal(1, research.level);
+        Assert.True(GM.GetGlobalModValue(research.data.bonusType) > bonus);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ConstructionNeedsResourcesAndAFreeForeman()
+    {
+        GameManager GM = FortressGame("broke");
+        BuildingSlot tavern = GM.fortressMgr.GetBuildingSlot(13);
+        tavern.PressManageButton();
+        Assert.False(GM.fortressMgr.upgradeButton.interactable);
+
+        GM.player.GainResource(ResourceType.mullets, 100, GM);
+        BuildUpgrade(GM, tavern, 5, 1f);
+        Assert.Equal(5, tavern.building.currentlyUpgrading);
+        BuildingSlot farm = GM.fortressMgr.GetBuildingSlot(1);
+        farm.UnlockBuilding();
+        GM.player.GainResource(ResourceType.wood, 1000, GM);
+        farm.PressManageButton();
+        Assert.False(GM.fortressMgr.upgradeButton.interactable);
+
+        Program.Play(GM, 400f);
+        Assert.Equal(1, tavern.building.level);
+        Assert.True(GM.player.GetFeature(Feature.tavern).unlocked);
+        farm.PressManageButton();
+        Assert.True(GM.fortressMgr.upgradeButton.interactable);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void UpgradePointsAndGridResetAreGuarded()
+    {
+        GameManager GM = FortressGame("guarded");
+        GM.fortressMgr.PurchaseUpgradePoint(0);
+        Assert.Equal(0, GM.fortressMgr.availableUpgPoints);
+        FeatureUpgradeNode node = GM.fortressMgr.upgradeNodeContainer.GetComponentsInChildren<FeatureUpgradeNode>(true).First(n => n.upgrade.unlocked);
+        node.UpgradeConfirmation();
+        Assert.Equal(0, node.upgrade.level);
+
+        GM.player.GainResource(ResourceType.mullets, 1000, GM);
+        GM.fortressMgr.PurchaseUpgradePoint(0);
+        node.UpgradeConfirmation();
+        GM.fortressMgr.ConfirmAction();
+        float timer = GM.player.fortress.upgradeGridResetTimer;
+        GM.fortressMgr.ResetUpgradeGrid();
+        Assert.Equal(1, node.upgrade.level);
+        Program.Play(GM, 60f);
+        Assert.InRange(GM.player.fortress.upgradeGridResetTimer, timer - 62f, timer - 58f);
+        Assert.Empty(Engine.Exceptions);
+    }
+}

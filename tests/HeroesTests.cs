@@ -1,0 +1,219 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The hero jobs: recruit in the tavern, manage, change class, talents, skills and loadouts, prestige.
+public class HeroesTests : GameTest
+{
+    // The tavern as the player gets it: the fortress opens, the first foreman builds the tavern.
+    GameManager TavernGame(string user)
+    {
+        GameManager GM = NewGame(user);
+        GM.player.fortress.UnlockFortress(GM);
+        GM.ChangeTabs(GM.fortressGroup);
+        GM.player.GainResource(ResourceType.mullets, 100, GM);
+        GM.fortressMgr.GetBuildingSlot(13).PressManageButton();
+        GM.fortressMgr.ConstructButtonPressed();
+        Program.Play(GM, 400f);
+        return GM;
+    }
+
+    static double Mullets(GameManager GM)
+    {
+        return GM.player.GetResource(ResourceType.mullets).amount;
+    }
+
+    // The hero's own details panel, as the player opens it from the hero list.
+    static Hero OpenHero(GameManager GM, int index, string panel)
+    {
+        GM.ChangeTabs(GM.heroesGroup);
+        HeroManagerSlot slot = GM.heroMgr.heroPanel.GetComponentsInChildren<HeroManagerSlot>()[index];
+        slot.ShowMyDetails();
+        GM.heroMgr.SwitchHeroDetailsPanel(panel);
+        return slot.hero;
+    }
+
+    // The starting dunce earns class levels (as from fights): level 3 opens the other classes and skills.
+    static Hero LevelDunce(GameManager GM)
+    {
+        Hero hero = GM.player.heroes[0];
+        for (int i = 0; i < 200; i++)
+            hero.currentClass.GainClassExp(5, hero, GM);
+        return hero;
+    }
+
+    [Fact]
+    public void RecruitAHeroInTheTavern()
+    {
+        GameManager GM = TavernGame("hirer");
+        Assert.True(GM.player.GetFeature(Feature.tavern).unlocked);
+        Assert.NotEmpty(GM.player.availableHeroes);
+        GM.ChangeTabs(GM.tavernGroup);
+        Hero recruit = GM.player.availableHeroes[0];
+        double cost = GM.tavern.GetHireCost();
+        GM.player.GainResource(ResourceType.mullets, cost, GM);
+        double mullets = Mullets(GM);
+
+        GM.tavern.HireHero(0);
+        Assert.Contains(recruit, GM.player.heroes);
+        Assert.DoesNotContain(recruit, GM.player.availableHeroes);
+        Assert.Equal(mullets - cost, Mullets(GM), 6);
+        Assert.Contains(recruit, GM.heroMgr.GetParty(Activities.idle).heroes);
+
+        // the pool is refilled when the tavern's timer runs out
+        Hero waiting = GM.player.availableHeroes[0];
+        Program.Play(GM, GM.player.fortress.GetBuilding(13).productionTimeLeft + 5f);
+        Assert.DoesNotContain(waiting, GM.player.availableHeroes);
+        Assert.NotEmpty(GM.player.availableHeroes);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void HiringNeedsMulletsAndRoom()
+    {
+        GameManager GM = TavernGame("crowded");
+        GM.player.SpendResource(ResourceType.mullets, Mullets(GM));
+        GM.tavern.HireHero(0);
+        Assert.Single(GM.player.heroes);
+
+        GM.player.GainResource(ResourceType.mullets, 1e9, GM, true);
+        for (int i = 0; i < 5 && GM.player.availableHeroes.Count > 0; i++)
+            GM.tavern.HireHero(0);
+        Assert.Equal(3, GM.heroMgr.maxHeroes);
+        Assert.Equal(3, GM.player.heroes.Count);
+        Assert.NotEmpty(GM.player.availableHeroes);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ManageHeroes()
+    {
+        GameManager GM = TavernGame("manager");
+        GM.player.GainResource(ResourceType.mullets, GM.tavern.GetHireCost(), GM);
+        GM.tavern.HireHero(0);
+        Hero first = GM.player.heroes[0];
+        Hero recruit = OpenHero(GM, 1, "customize");
+
+        GM.heroMgr.heroNameTextInput.text = "Sir Testalot";
+        GM.heroMgr.ChangeHeroName();
+        Assert.Equal("Sir Testalot", recruit.name);
+        GM.heroMgr.HPThresholdSlider.value = 0.25f;
+        GM.heroMgr.AdjustThreshold("HP");
+        Assert.Equal(0.25f, recruit.healThreshold);
+        GM.heroMgr.LockUnlockHero();
+        Assert.True(recruit.locked);
+        Assert.False(GM.heroMgr.fireButton.interactable);
+        GM.heroMgr.LockUnlockHero();
+
+        GM.heroMgr.SwitchHeroDetailsPanel("activity");
+        GM.heroMgr.activityBoxes.First(b => b.gameObject.activeSelf && b.activity.activity == Activities.build).SelectActivity();
+        Assert.Equal(Activities.build, recruit.activity);
+        Assert.Contains(recruit, GM.heroMgr.GetParty(Activities.build).heroes);
+        GM.heroMgr.activityBoxes.First(b => b.gameObject.activeSelf && b.activity.activity == Activities.idle).SelectActivity();
+
+        GM.heroMgr.heroPanel.GetComponentsInChildren<HeroManagerSlot>()[0].SwapMe();
+        Assert.Same(recruit, GM.player.heroes[0]);
+        GM.heroMgr.FireHero();
+        Assert.Equal(new[] { first }, GM.player.heroes);
+        Assert.Contains(recruit, GM.player.availableHeroes);
+        Program.Play(GM, 5f);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void EnterTheTrialAndComeBackFromIt()
+    {
+        GameManager GM = NewGame("trialist");
+        GM.player.Unlock(Unlocks.prestige);
+        GM.presitgeMgr.SetupOnStartup();
+        Hero hero = OpenHero(GM, 0, "prestige");
+        Assert.True(GM.presitgeMgr.enterTrailButton.interactable);
+        Assert.False(GM.presitgeMgr.remulletateButton.gameObject.activeSelf);
+        int equipped = hero.GetCurrentEquipList().Count;
+
+        GM.presitgeMgr.ShowEnterTrialPanel();
+        GM.presitgeMgr.EnterTrial();
+        Assert.Equal(MapType.trial, GM.adventureMgr.curMap.mapType);
+        Assert.Equal(1, hero.metrics.GetMetricValue(MetricType.trialAttempts));
+
+        // a fresh hero is no match for the ALPHA MULLET: the trial fails and the hero comes back as before
+        GM.dungeonMgr.ToggleAutomation(1);
+        Program.Play(GM, 60f);
+        Assert.Null(GM.adventureMgr.curMap);
+        Assert.Equal(0, hero.metrics.GetMetricValue(MetricType.trialComplete));
+        Assert.Equal(Activities.adventure, hero.activity);
+        Assert.Equal(equipped, hero.GetCurrentEquipList().Count);
+        Assert.Empty(hero.heldForTrail);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ChangeClass()
+    {
+        GameManager GM = NewGame("classy");
+        LevelDunce(GM);
+        Assert.True(GM.player.IsUnlocked(Unlocks.classes));
+
+        Hero hero = OpenHero(GM, 0, "class");
+        ClassSlot warrior = GM.heroMgr.classManager.classContainer.GetComponentsInChildren<ClassSlot>().First(s => s.slotID == 1);
+        Assert.True(warrior.compareClassButton.interactable);
+        warrior.CompareClass();
+        GM.heroMgr.classManager.ChangeClass();
+        Program.Play(GM, 5f);
+
+        Assert.Equal(1, hero.currentClassID);
+        Assert.Equal("Warrior", hero.currentClassData.className);
+        Assert.True(hero.classResetTimer > 3000);
+        Assert.False(GM.heroMgr.classManager.changeClassButton.interactable);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void LevelAndResetTalents()
+    {
+        GameManager GM = NewGame("talented");
+        Hero hero = LevelDunce(GM);
+        Hero shown = OpenHero(GM, 0, "talents");
+        Assert.Same(hero, shown);
+        TalentSlot root = GM.heroMgr.talentManager.upgradesContainer.GetComponentsInChildren<TalentSlot>().First(s => s.slotID == 1000);
+        Assert.True(hero.talentPointsEarned > 0);
+
+        root.QuickLevel();
+        Assert.Equal(1, hero.GetTalent(1000).level);
+        Assert.True(hero.talentPointsUsed > 0);
+
+        GM.heroMgr.talentManager.ResetTalentPoints();
+        Assert.True(hero.GetTalent(1000).level <= 0);
+        Assert.Equal(0, hero.talentPointsUsed);
+        Program.Play(GM, 5f);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void EquipSkillsAndLoadouts()
+    {
+        GameManager GM = NewGame("skilled");
+        Hero hero = LevelDunce(GM);
+        OpenHero(GM, 0, "skills");
+        SkillSlot[] slots = GM.skillMgr.skillSlots.Where(s => s.gameObject.activeSelf).ToArray();
+        Assert.True(slots.Length >= 2);
+        int id = slots[0].skill.id;
+
+        slots[0].QuickEquip();
+        Assert.Contains(hero.equippedSkills, s => s.id == id);
+        Assert.DoesNotContain(hero.skills, s => s.id == id);
+        GM.skillMgr.skillSlots.First(s => s.gameObject.activeSelf).QuickEquip();
+        Assert.Equal(GM.skillMgr.maxEquippedSkills, hero.equippedSkills.Count);
+
+        GM.skillMgr.ShowLoadoutPanel();
+        GM.skillMgr.SlotButtonPressed(1);
+        GM.skillMgr.SaveCurrentSkillsToLoadout();
+        GM.skillMgr.equippedSkillSlots[1].UnequipSkill();
+        Assert.DoesNotContain(hero.equippedSkills, s => s.id == id);
+        GM.skillMgr.ReplaceSkillsWithLoadout();
+        Assert.Contains(hero.equippedSkills, s => s.id == id);
+        Program.Play(GM, 5f);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
