@@ -58,6 +58,7 @@ public static class Scenes
         { "FortressMgr.statusMessageText", new[] { typeof(TextMeshProUGUI) } },
         { "HeroManager.heroClassFrame", new[] { typeof(Button) } },
         { "HeroManager.heroActivity", new[] { typeof(Button) } },
+        { "HeroManager.talentsButton", new[] { typeof(MenuButton) } },
         { "GardenPlotBox.OpenPanelButton", new[] { typeof(Image) } },
         { "AdventureMgr.combatStartGrower", new[] { typeof(Fade) } },
         { "AdventureMgr.exploreProgressSlider", new[] { typeof(ImageAnimation) } },
@@ -121,6 +122,9 @@ public static class Scenes
         { "GardenMgr.selectPlantsButtonContainer", Slots<Button>(30) },
         { "BlessingManager.offeringSlotContainer", Slots<OfferingSlot>(6) },
         { "BlessingManager.blessingSlotContainer", Slots<BlessingSlot>(6) },
+        { "DungeonDiverMgr.diverSlotGrid", Slots<DiverSlot>(10) },
+        { "DungeonDiverMgr.standardRewardsBox", Slots<InventorySlot>(6) },
+        { "DungeonDiverMgr.uniqueRewardsBox", Slots<InventorySlot>(6) },
         { "BlacksmithMgr.equipmentSlotsParent", Slots<InventorySlot>(12) },
         { "BlacksmithMgr.costBoxContainer", Slots<CostBoxSimple>(6) },
         { "BlacksmithMgr.forgeSlotContainer", Slots<ForgeSlot>(6) },
@@ -325,6 +329,7 @@ public static class Scenes
         { "BazaarMgr.upgradeBonusText", 8 },
         { "BazaarMgr.upgradeButtons", 8 },
         { "BankerMgr.upRates", 3 },
+        { "MysticMgr.adjusterSliders", 8 },
         { "BankerMgr.downRates", 5 },
         { "BankerMgr.sourceMulletBtn", 6 },
         { "BankerMgr.targetMulletBtn", 6 },
@@ -369,6 +374,8 @@ public static class Scenes
         { "GardenMgr.upgradeImage", 5 },
         { "GardenMgr.upgradeValueText", 5 },
         { "GardenMgr.upgradeButton", 5 },
+        { "DiverSlot.stdRewardImages", 6 },
+        { "DiverSlot.uniqueRewardImages", 6 },
     };
 
     // What the scene sets on each widget of such an array or list (its index given).

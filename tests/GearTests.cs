@@ -206,18 +206,19 @@ public class GearTests : GameTest
     }
 
     [Fact]
-    public void MysticTowerAdjustersNerfGainsAndToughenEnemies()
+    public void MysticTowerSlidersNerfGainsAndEnemies()
     {
         GameManager GM = NewGame("mystic");
-        // adjusters as a save holds them: nothing in the game sets them yet
-        GM.player.tower.activityXpAdjust = 0.5;
-        GM.player.tower.equipmentAdjust = 2;
-
         GM.ChangeTabs(GM.towerGroup);
+        // the player slides activity xp and equipment gains down
+        GM.mysticMgr.adjusterSliders[2].value = 0.5f;
+        GM.mysticMgr.adjusterSliders[5].value = 0.25f;
+        GM.mysticMgr.AdjustersChanged();
 
+        Assert.Equal(0.5, GM.player.tower.activityXpAdjust);
         Assert.Equal(0.5, GM.mysticMgr.GetNerf(AdjusterType.activityXp));
         Assert.Equal(1, GM.mysticMgr.GetNerf(AdjusterType.skillXp));
         Assert.Equal(0.5, GM.mysticMgr.overworldEnemyStrength, 6);
-        Assert.Equal(2, GM.mysticMgr.dungeonEnemyStrength, 6);
+        Assert.Equal(0.25, GM.mysticMgr.dungeonEnemyStrength, 6);
     }
 }
