@@ -54,6 +54,11 @@ public static class Scenes
         { "BookSlot.bookImage", new[] { typeof(Button) } },
         { "ArtifactSlot.icon", new[] { typeof(Button) } },
         { "ComputingMgr.swapButton", new[] { typeof(TextMeshProUGUI) } },
+        { "ComputingMgr.selCompImages", new[] { typeof(AdvancedButton) } },
+        { "ComputingMgr.deetsThisCellEffectsContainer", new[] { typeof(TextMeshProUGUI) } },
+        { "ComputingMgr.deetsOtherCellEffectsContainer", new[] { typeof(TextMeshProUGUI) } },
+        { "ComputingMgr.thisCellEffectsContainer", new[] { typeof(TextMeshProUGUI) } },
+        { "ComputingMgr.otherCellEffectsContainer", new[] { typeof(TextMeshProUGUI) } },
         { "FortressMgr.superchargeButton", new[] { typeof(Button) } },
         { "FortressMgr.statusMessageText", new[] { typeof(TextMeshProUGUI) } },
         { "HeroManager.heroClassFrame", new[] { typeof(Button) } },
@@ -125,6 +130,7 @@ public static class Scenes
         { "DungeonDiverMgr.diverSlotGrid", Slots<DiverSlot>(10) },
         { "DungeonDiverMgr.standardRewardsBox", Slots<InventorySlot>(6) },
         { "DungeonDiverMgr.uniqueRewardsBox", Slots<InventorySlot>(6) },
+        { "DungeonDiverMgr.dungeonContainer", Slots<Image>(new Maps().highestMapAvailable) },
         { "BlacksmithMgr.equipmentSlotsParent", Slots<InventorySlot>(12) },
         { "BlacksmithMgr.costBoxContainer", Slots<CostBoxSimple>(6) },
         { "BlacksmithMgr.forgeSlotContainer", Slots<ForgeSlot>(6) },
@@ -135,6 +141,11 @@ public static class Scenes
         { "RelicMgr.activeSlotContainer", Slots<RelicSlot>(5) },
         { "RelicMgr.inactiveSlotContainer", Slots<RelicSlot>(RelicDB.GetRelicDisplayList().Count) },
         { "ComputingMgr.foundrySlotContainer", Slots<FoundrySlot>(5) },
+        { "ComputingMgr.mainframeGridContainer", Slots<MainframeCell>(9 * 7) },
+        { "ComputingMgr.deetsThisCellEffectsContainer", Slots<Image>(4) },
+        { "ComputingMgr.deetsOtherCellEffectsContainer", Slots<Image>(4) },
+        { "ComputingMgr.thisCellEffectsContainer", Slots<Image>(4) },
+        { "ComputingMgr.otherCellEffectsContainer", Slots<Image>(4) },
         { "ComputingMgr.upgradesContainer", Slots<ComputeUpgBox>(6) },
         { "Combat.combatRewardsBoxHolder", Slots<InventorySlot>(16) },
         { "ExpeditionManager.rewardsBoxContainer", Slots<InventorySlot>(12) },
@@ -330,6 +341,13 @@ public static class Scenes
         { "BazaarMgr.upgradeButtons", 8 },
         { "BankerMgr.upRates", 3 },
         { "MysticMgr.adjusterSliders", 8 },
+        { "ComputingMgr.compDetailsCostBoxes", 4 },
+        { "ComputingMgr.selCompBoxes", 10 },
+        { "ComputingMgr.selCompImages", 10 },
+        { "ComputingMgr.selCompOwned", 10 },
+        { "ComputingMgr.selCompInUse", 10 },
+        { "ComputingMgr.selCompAvail", 10 },
+        { "ComputingMgr.selCompTip", 10 },
         { "BankerMgr.downRates", 5 },
         { "BankerMgr.sourceMulletBtn", 6 },
         { "BankerMgr.targetMulletBtn", 6 },
@@ -382,6 +400,8 @@ public static class Scenes
     static readonly Dictionary<string, Action<UnityEngine.Component, int>> Setups = new Dictionary<string, Action<UnityEngine.Component, int>>
     {
         { "FortressMgr.buildingSlots", (slot, i) => ((BuildingSlot)slot).buildingId = Fortress.GetBuildingIdList()[i] },
+        // the 9x7 mainframe: a cell opens with the computing level of its ring around the centre
+        { "ComputingMgr.mainframeGridContainer", (cell, i) => MainframeCell((MainframeCell)cell, i % 9, i / 9) },
         { "ClassMgr.classContainer", (slot, i) => ((ClassSlot)slot).slotID = i },
         { "TalentManager.upgradesContainer", (slot, i) => ((TalentSlot)slot).slotID = TalentIds()[i] },
         { "SkillManager.EquippedSkillSlotsBox", (slot, i) => ((EquippedSkillSlot)slot).slot = i },
@@ -410,6 +430,8 @@ public static class Scenes
         { "PurchaseManager.automationBoxContainer", (box, i) => ((PurchaseBox)box).limitText = null },
         { "PurchaseManager.unlocksBoxContainer", (box, i) => ((PurchaseBox)box).limitText = null },
         { "LibraryMgr.upgradeSlotContainer", (slot, i) => ((LibraryUpgradeSlot)slot).upgrade = i },
+        // a dungeon button of the diving panel: "currently diving" and "queued next" texts
+        { "DungeonDiverMgr.dungeonContainer", (img, i) => { img.gameObject.AddComponent<Button>(); Child(img, "Diving").gameObject.AddComponent<TextMeshProUGUI>(); Child(img, "Queued").gameObject.AddComponent<TextMeshProUGUI>(); } },
         // a map entry of the bestiary shows the map's name
         { "BestiaryManager.worldContainer", (slot, i) => Child(slot, "Name").gameObject.AddComponent<TextMeshProUGUI>() },
         { "BestiaryManager.tunnelContainer", (slot, i) => Child(slot, "Name").gameObject.AddComponent<TextMeshProUGUI>() },
@@ -425,6 +447,13 @@ public static class Scenes
     {
         button.requiredFeature = feature;
         button.target = (CanvasGroup)typeof(GameManager).GetField(group).GetValue(gameManager);
+    }
+
+    static void MainframeCell(MainframeCell cell, int x, int y)
+    {
+        cell.x_coord = x;
+        cell.y_coord = y;
+        cell.unlockLevel = Math.Max(Math.Abs(x - 4), Math.Abs(y - 3));
     }
 
     static void UpgradeNode(UnityEngine.Component node, Feature feature, int i)

@@ -139,4 +139,25 @@ public class FeatureTests : GameTest
         Assert.Equal(0, box.computeUpgrade.level);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void MainframeGetsAFabricatedPowerSupply()
+    {
+        GameManager GM = NewGame("frame");
+        GM.computingMgr.UnlockComputing();
+        GM.ChangeTabs(GM.computingGroup);
+        GM.player.computing.confirmFabricator = false;
+        foreach (Resource cost in new ComponentData(100).GetTrueCost(GM))
+            GM.player.GainResource(cost.type, cost.amount, GM);
+
+        GM.computingMgr.ShowCompDetailsPanel(100, null);
+        GM.computingMgr.FabricateComponent(true);
+        GM.computingMgr.GetMainframeCell(4, 3).SelectCell();
+        GM.computingMgr.SelectComponentType(0);
+        GM.computingMgr.QuickInstallComponent(0);
+
+        Assert.Single(GM.player.computing.loadedComponents);
+        Assert.True(GM.player.computing.currentPowerGen > 0);
+        Assert.Empty(Engine.Exceptions);
+    }
 }
