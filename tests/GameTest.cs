@@ -20,9 +20,8 @@ public abstract class GameTest : IDisposable
     // A new game for the user, started from scene 0 as the program starts it, running.
     protected GameManager NewGame(string user = "tester")
     {
-        GameManager GM = Program.StartGame(user);
         Engine.SetRandomSeed(1);
-        return GM;
+        return Program.StartGame(user);
     }
 
     public void Dispose()

@@ -73,12 +73,12 @@ public static class CustomFunx
         return min + (max - min) * Random.Range(0f, 1f);
     }
 
-    //a separate sequence from the main generator, so rolls made elsewhere do not change it
+    //a separate sequence from the main generator, seeded once from the game clock, so rolls made elsewhere do not change it
     public static double GetRandomNumberNonScum(GameManager GM, double min, double max)
     {
         if (nonScumRandom == null)
         {
-            nonScumRandom = new System.Random();
+            nonScumRandom = new System.Random(GM == null ? 0 : (int)GM.player.gameTime);
         }
         return min + (max - min) * nonScumRandom.NextDouble();
     }

@@ -1,0 +1,121 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The temple's blessings, dungeon diving and the garden, played through the host's scenes.
+public class Feature2Tests : GameTest
+{
+    // the starting hero after many battles' worth of experience
+    static void Veteran(GameManager GM)
+    {
+        for (int i = 0; i < 20; i++)
+            GM.player.heroes[0].GainExp(50000, GM);
+    }
+
+    static void Explore(GameManager GM, MapType type)
+    {
+        GM.mapSelectionMgr.mapNode.LoadMaps(1);
+        GM.mapSelectionMgr.mapNode.SelectMap((int)type);
+        GM.adventureMgr.ExploreMapButtonClick();
+    }
+
+    // the levelled hero clears world 1 through the game's own exploring
+    static void ClearWorld1(GameManager GM)
+    {
+        Veteran(GM);
+        Map world1 = GM.player.maps.GetMap(MapType.overworld, 1);
+        Explore(GM, MapType.overworld);
+        for (float t = 0; t < 1800f && !world1.IsComplete(); t += 10f)
+            Program.Play(GM, 10f);
+        Assert.True(world1.IsComplete());
+    }
+
+    // the fortress builds the building with its foreman (once rested), paid with the two resources
+    static void Construct(GameManager GM, int id, ResourceType cost1, ResourceType cost2)
+    {
+        if (!GM.player.GetFeature(Feature.fortress).unlocked)
+            GM.player.fortress.UnlockFortress(GM);
+        GM.ChangeTabs(GM.fortressGroup);
+        BuildingSlot slot = GM.fortressMgr.GetBuildingSlot(id);
+        slot.UnlockBuilding();
+        GM.player.GainResource(cost1, 1e6, GM);
+        GM.player.GainResource(cost2, 1e6, GM);
+        slot.PressManageButton();
+        for (float t = 0; t < 3600f && !GM.fortressMgr.upgradeButton.interactable; t += 60f)
+        {
+            Program.Play(GM, 60f);
+            slot.PressManageButton();
+        }
+        GM.fortressMgr.ConstructButtonPressed();
+        for (float t = 0; t < 20000f && slot.building.level == 0; t += 100f)
+            Program.Play(GM, 100f);
+        Assert.Equal(1, slot.building.level);
+    }
+
+    [Fact]
+    public void PlantGrowsAndIsHarvested()
+    {
+        GameManager GM = NewGame();
+        GM.player.garden.UnlockGarden(GM);
+        GM.ChangeTabs(GM.gardenGroup);
+        GardenPlotBox box = GM.gardenMgr.gardenPlotContainer.GetComponentsInChildren<GardenPlotBox>(true)[0];
+        GardenPlot plot = box.gardenPlot;
+        Resource corn = GM.player.GetResource(PlantData.GetPlantData(1).type);
+
+        box.ShowManagePlotPanel();
+        GM.gardenMgr.ShowSelectPlantPlanel();
+        GM.gardenMgr.SelectThisPlantToGrow(1);
+        GM.gardenMgr.PlantThisPlant();
+        GM.gardenMgr.ConfirmAction();
+        Assert.Equal(GardenPlotFunction.transition, plot.currentActivity);
+
+        // the plot is prepared, then the corn grows: nothing to harvest before a full cycle
+        Program.Play(GM, 3700f);
+        Assert.Equal(GardenPlotFunction.grow, plot.currentActivity);
+        box.QuickHarvest();
+        Assert.Equal(GardenPlotFunction.grow, plot.currentActivity);
+        Assert.Equal(0, corn.amount);
+
+        Program.Play(GM, 1900f);
+        box.QuickHarvest();
+        GM.gardenMgr.ConfirmAction();
+        Assert.Equal(12, corn.amount);
+        Assert.Equal(GardenPlotFunction.none, plot.currentActivity);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void OfferingBlessesForItsDurationThenExpires()
+    {
+        GameManager GM = NewGame();
+        ClearWorld1(GM);
+        Construct(GM, 40, ResourceType.gems, ResourceType.runestones);
+        Assert.True(GM.player.GetFeature(Feature.blessings).unlocked);
+        GM.ChangeTabs(GM.blessingsGroup);
+        OfferingSlot slot = GM.blessingMgr.offeringSlotContainer.GetComponentsInChildren<OfferingSlot>(true)[0];
+        Blessing offering = slot.offering;
+        double bonus = GM.GetGlobalModValue(offering.bonusType);
+
+        // pay what the offering asks (an item or material of a completed map, or a resource) and confirm
+        Item item = offering.itemCost;
+        Func<double> held = () => item != null ? GM.inventoryMgr.GetItemCountFromInventory(item.id, item.GetData().type) : GM.player.GetResource(offering.resCost.type).amount;
+        if (item != null)
+            GM.inventoryMgr.GainItem(new Item(item.id, item.quantity), false, Feature.none);
+        else
+            GM.player.GainResource(offering.resCost.type, offering.resCost.amount, GM);
+        double before = held();
+        slot.ConfirmOferring();
+        GM.blessingMgr.ConfirmAction();
+
+        Assert.True(held() < before);
+        Assert.Same(offering, Assert.Single(GM.player.blessings.activeBlessings));
+        Assert.NotSame(offering, slot.offering);
+        Assert.True(GM.GetGlobalModValue(offering.bonusType) > bonus);
+
+        Program.Play(GM, offering.totalDuration * GM.blessingMgr.blessingDurationBonus + 5f);
+        Assert.Empty(GM.player.blessings.activeBlessings);
+        Assert.Equal(bonus, GM.GetGlobalModValue(offering.bonusType), 6);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
