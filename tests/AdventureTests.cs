@@ -177,6 +177,7 @@ public class AdventureTests : GameTest
         GameManager GM = NewGame();
         Veteran(GM);
         GM.player.maps.GetMap(MapType.dungeon, 1).Unlock(GM);
+        GM.player.GetPurchase(254).purchased = 1; // the Mulleteria's auto exit
         Explore(GM, 1, MapType.dungeon);
         DungeonMgr dungeon = GM.dungeonMgr;
         DungeonRoom start = dungeon.currentRoom;
@@ -193,13 +194,26 @@ public class AdventureTests : GameTest
         PlayUntil(GM, () => dungeon.currentDungeon.totalEvents > 0, 60f);
         Assert.Equal(1, dungeon.currentDungeon.totalEvents);
 
-        // the automation explores the rest and fights the boss
+        // the automation explores the rest, fights the boss and leaves (no default world: to the map selection)
         dungeon.ToggleAutomation(1);
-        PlayUntil(GM, () => dungeon.currentDungeon.complete, 1800f);
+        dungeon.ToggleAutomation(0);
+        PlayUntil(GM, () => dungeon.currentDungeon == null, 1800f);
         Assert.True(dungeon.dungeon.bossDead);
         Assert.Equal(1, dungeon.dungeon.metrics.GetMetricValue(MetricType.completions));
         Assert.Equal(0, GM.player.fortress.GetBuilding(15).level);
+        Assert.Null(GM.adventureMgr.curMap);
+        Assert.False(GM.adventureMgr.resupplyActive);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    // the portal master's first upgrade opens the first infinity portal
+    static Map OpenPortal(GameManager GM)
+    {
+        GM.player.GetFeature(Feature.portalMaster).Unlock(GM);
+        GM.player.GainResource(ResourceType.portalKnowledge, 1000, GM);
+        GM.portalMgr.ActivateTab();
+        GM.portalMgr.upgNodeContainer.GetComponentsInChildren<PortalUpgNode>(true).First(n => n.name == "1000").LevelUp();
+        return GM.player.maps.GetMap(MapType.infinity, 1);
     }
 
     [Fact]
@@ -210,11 +224,7 @@ public class AdventureTests : GameTest
         Explore(GM, 1);
         PlayUntil(GM, () => GM.player.maps.GetMap(MapType.overworld, 1).IsComplete(), 1800f);
         GM.mapSelectionMgr.mapNode.SetAsDefault();
-        GM.player.GetFeature(Feature.portalMaster).Unlock(GM);
-        GM.player.GainResource(ResourceType.portalKnowledge, 1000, GM);
-        GM.portalMgr.ActivateTab();
-        GM.portalMgr.upgNodeContainer.GetComponentsInChildren<PortalUpgNode>(true).First(n => n.name == "1000").LevelUp();
-        Map portal = GM.player.maps.GetMap(MapType.infinity, 1);
+        Map portal = OpenPortal(GM);
         Assert.True(portal.unlocked);
         double particles = GM.player.GetResource(ResourceType.particles).amount;
 
@@ -228,6 +238,23 @@ public class AdventureTests : GameTest
         Assert.Equal(1, portal.metrics.GetMetricValue(MetricType.completions));
         Assert.Same(GM.player.maps.GetMap(MapType.overworld, 1), GM.adventureMgr.curMap);
         Assert.True(GM.adventureMgr.resupplyActive);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FleeingAPortalWithNoDefaultWorldLeavesForTheMapSelection()
+    {
+        GameManager GM = NewGame();
+        Map portal = OpenPortal(GM);
+        GM.mapSelectionMgr.SelectInfinityPortal(1);
+        GM.adventureMgr.ExploreMapButtonClick();
+        Assert.Same(portal, GM.adventureMgr.curMap);
+
+        GM.adventureMgr.FleeButtonPressed();
+        Program.Play(GM, 5f);
+        Assert.Null(GM.adventureMgr.curMap);
+        Assert.False(GM.adventureMgr.resupplyActive);
+        Assert.Equal(1, portal.metrics.GetMetricValue(MetricType.completions));
         Assert.Empty(Engine.Exceptions);
     }
 

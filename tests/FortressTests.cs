@@ -220,6 +220,8 @@ public class FortressTests : GameTest
         GM.player.GainResource(ResourceType.mullets, 100, GM);
         BuildUpgrade(GM, tavern, 5, 1f);
         Assert.Equal(5, tavern.building.currentlyUpgrading);
+        GM.foremanMgr.foremanSlotBox.GetComponentsInChildren<ForemanSlot>(true)[0].ShowForemanDetails();
+        Assert.Equal("Building\n\n\nTavern", GM.foremanMgr.actyText.text);
         BuildingSlot farm = GM.fortressMgr.GetBuildingSlot(1);
         farm.UnlockBuilding();
         GM.player.GainResource(ResourceType.wood, 1000, GM);

@@ -183,6 +183,11 @@ public class HeroesTests : GameTest
         Assert.Equal(1, hero.GetTalent(1000).level);
         Assert.True(hero.talentPointsUsed > 0);
 
+        // a talent already at its maximum (999's is 0) takes no points
+        int used = hero.talentPointsUsed;
+        GM.heroMgr.talentManager.upgradesContainer.GetComponentsInChildren<TalentSlot>().First(s => s.slotID == 999).QuickLevel();
+        Assert.Equal(used, hero.talentPointsUsed);
+
         GM.heroMgr.talentManager.ResetTalentPoints();
         Assert.True(hero.GetTalent(1000).level <= 0);
         Assert.Equal(0, hero.talentPointsUsed);

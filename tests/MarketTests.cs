@@ -321,6 +321,13 @@ public class MarketTests : GameTest
         Assert.True(GM.alchemyMgr.alchemizerSlot[1].gameObject.activeSelf);
         Assert.False(box.purchaseBtn.gameObject.activeSelf);
         Assert.Equal(1001 - box.purchaseData.cost, GM.player.GetResource(ResourceType.mullets6).amount, 3);
+
+        // a usable bought after the one-time purchase's confirmation
+        GM.purchaseMgr.SwitchTab(0);
+        PurchaseBox usable = GM.purchaseMgr.usablesBoxContainer.GetComponentsInChildren<PurchaseBox>()[0];
+        usable.ItemPurchase();
+        GM.purchaseMgr.ConfirmPurchaseButtonPressed();
+        Assert.Equal(usable.itemData.id, GM.player.inv.consumables.Single().id);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -237,7 +237,7 @@ public class ForemanMgr : MonoBehaviour
 				break;
 			case ForemanMode.Building:
 				actyImage.sprite = foremanSlot[0].buildImage;
-				var building = new BuildingData(selectedForeman.buildingId);
+				var building = GM.fortressMgr.GetBuildingData(selectedForeman.buildingId);
 				actyText.text = "Building\n\n\n" + building.buildingName;
 				break;
 			default:

@@ -606,6 +606,7 @@ public class PurchaseManager : MonoBehaviour
 		if (GM.player.settings.IsEnabled(SettingType.mulleteriaConfBox))
 		{
 			selectedItemPurchaseData = itemData;
+			selectedDMupgrade = 0;
 			CustomFunx.ShowObject(dragonMulletStoreConfirmationWindow, .5f, GM.player.settings.IsEnabled(SettingType.leanTween));
 			confirmationCostText.text = itemData.baseValue.ToString("n0") + " Dragon Mullets?";
 			confirmationPurchaseText.text = itemData.name;

@@ -1656,7 +1656,8 @@ public class AdventureMgr : MonoBehaviour
 
 		GM.combat.ClearCombatBuffs();
 		EnterDefaultMap();
-		StartResupply();
+		if (GM.player.maps.defaultOverworld > 0)
+			StartResupply();
 	}
 
     public void EndResupply(bool flee = false)

@@ -325,7 +325,7 @@ public class TalentManager : MonoBehaviour
     {
         int cost = DetermineLevelUpCost(selectedTalent, selectedData);
 
-        if (cost <= GM.heroMgr.selectedHero.talentPointsEarned - GM.heroMgr.selectedHero.talentPointsUsed)
+        if (cost >= 0 && cost <= GM.heroMgr.selectedHero.talentPointsEarned - GM.heroMgr.selectedHero.talentPointsUsed)
         {
             GM.heroMgr.selectedHero.LevelUpTalent(selectedTalent, cost, GM);
 

@@ -579,7 +579,8 @@ public class DungeonMgr : MonoBehaviour
                     default:
                         ExitDungeon();
                         GM.adventureMgr.EnterDefaultMap();
-                        GM.adventureMgr.StartResupply(false);
+                        if (GM.player.maps.defaultOverworld > 0)
+                            GM.adventureMgr.StartResupply(false);
                         break;
                 }
             }
