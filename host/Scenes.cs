@@ -38,6 +38,7 @@ public static class Scenes
         { "ComputeUpgBox.computeResourcePrefab", typeof(Fade) },
         { "CombatHelperSlot.effectPrefab", typeof(Fade) },
         { "TalentManager.plusOnePrefab", typeof(Fade) },
+        { "BlacksmithMgr.statBoxPrefab", typeof(Image) },
     };
 
     // Components that the code takes from the same object as a field's ("Type.field"): what else it carries (for a container, each child).
@@ -135,6 +136,9 @@ public static class Scenes
         { "BlacksmithMgr.costBoxContainer", Slots<CostBoxSimple>(6) },
         { "BlacksmithMgr.forgeSlotContainer", Slots<ForgeSlot>(6) },
         { "BlacksmithMgr.forgeQueueContainer", Slots<BlacksmithQueueSlot>(6) },
+        { "BlacksmithMgr.queueDetailsCostContainer", Slots<InventorySlot>(6) },
+        { "BlacksmithMgr.upgCostBoxContainer", Slots<CostBoxSimple>(15) },
+        { "BlacksmithMgr.resourceBoxGrid", Slots<ResourceBox>(15) },
         { "ArtifactMgr.artifactSlotContainer", Slots<ArtifactSlot>(ArtifactData.GetArtifactIdList(false, true).Count) },
         { "ArtifactMgr.chargerSlotContainer", Slots<ArtifactChargerSlot>(8) },
         { "ArtifactSlot.affinityBox", Slots<Image>(3) },
@@ -209,6 +213,11 @@ public static class Scenes
         { "ApothecaryManager.distillerInventoryContainer", Slots<InventorySlot>(20) },
         { "ApothecaryManager.brewingItemSelectionContainer", Slots<InventorySlot>(50) },
         { "ApothecaryManager.databaseItemContainer", Slots<InventorySlot>(50) },
+        { "ApothecaryManager.brewContainer", Slots<InventorySlot>(2) },
+        { "BazaarMgr.databaseItemContainer", Slots<InventorySlot>(50) },
+        // what the alchemist has converted: 7 resource types of 6 tiers each
+        { "AlchemyManager.resourcesConsumedBox", Slots<InventorySlot>(7 * 6) },
+        { "AlchemyManager.resourcesCreatedBox", Slots<InventorySlot>(7 * 6) },
         { "DojoMgr.dojoSlotContainer", Slots<DojoSlot>(TrainingItemData.GetTrainingItemIdList().Count) },
         { "DojoMgr.heroSlotContainer", Slots<DojoHeroSlot>(40) },
         { "LibraryMgr.bookSlotContainer", Slots<BookSlot>(BookDB.GetBookIdList().Count) },
@@ -275,6 +284,14 @@ public static class Scenes
         { "BlacksmithMgr.minLevelDropdown", 2 },
         { "BlacksmithMgr.fuseSlots", 2 },
         { "ForgeSlot.fusionSlots", 2 },
+        { "BlacksmithQueueSlot.craftingImage", 2 },
+        { "BlacksmithMgr.propertySelectToggle", 4 },
+        { "BlacksmithMgr.propertySelectImage", 4 },
+        { "BlacksmithMgr.propertySelectValue", 4 },
+        { "BlacksmithMgr.propertySelectText", 4 },
+        { "BlacksmithMgr.propertyImage", 6 },
+        { "BlacksmithMgr.propertyMandIcon", 6 },
+        { "BlacksmithMgr.propertyDesc", 6 },
         { "FortressMgr.buildingSlots", Fortress.GetBuildingIdList().Count },
         { "AdventureMgr.resupplyRoamer", 3 },
         { "Roamer.resupplyIcons", 3 },
@@ -339,6 +356,20 @@ public static class Scenes
         { "BazaarMgr.upgradeCostText", 8 },
         { "BazaarMgr.upgradeBonusText", 8 },
         { "BazaarMgr.upgradeButtons", 8 },
+        { "BazaarMgr.upgPointCostBoxes", 7 },
+        { "BazaarMgr.exchangeBoxUp", 9 },
+        { "BazaarMgr.exchangeBoxDown", 9 },
+        { "BazaarMgr.convertUpFromEmblem", 9 },
+        { "BazaarMgr.convertUpToEmblem", 9 },
+        { "BazaarMgr.convertUpCostText", 9 },
+        { "BazaarMgr.convertUpButton", 9 },
+        { "BazaarMgr.convertDownFromEmblem", 9 },
+        { "BazaarMgr.convertDownToEmblem", 9 },
+        { "BazaarMgr.convertDownCostText", 9 },
+        { "BazaarMgr.convertDownButton", 9 },
+        { "BazaarMgr.gainedFromText", 5 },
+        { "BazaarMgr.consumedByText", 3 },
+        { "BazaarMgr.foundInMapImage", 5 },
         { "BankerMgr.upRates", 3 },
         { "MysticMgr.adjusterSliders", 8 },
         { "ComputingMgr.compDetailsCostBoxes", 4 },
@@ -356,6 +387,8 @@ public static class Scenes
         { "ApothecaryManager.upgradeBonusText", 9 },
         { "ApothecaryManager.upgradeCostText", 9 },
         { "ApothecaryManager.upgradeButtons", 9 },
+        { "ApothecaryManager.upgPointCostBoxes", 7 },
+        { "ApothecaryManager.requiredBrewIngredients", 2 },
         { "HeroManager.curClassPassive", 4 },
         { "HeroManager.elementValues", 10 },
         { "HeroManager.statusValues", 17 },
@@ -430,6 +463,20 @@ public static class Scenes
         { "PurchaseManager.automationBoxContainer", (box, i) => ((PurchaseBox)box).limitText = null },
         { "PurchaseManager.unlocksBoxContainer", (box, i) => ((PurchaseBox)box).limitText = null },
         { "LibraryMgr.upgradeSlotContainer", (slot, i) => ((LibraryUpgradeSlot)slot).upgrade = i },
+        { "BlacksmithMgr.resourceBoxGrid", (box, i) => ((ResourceBox)box).resource = new Resource(ResourceType.salvage1 + i, 0) },
+        // a rarity button of the item database: a highlight over it marks the rarity shown
+        { "BlacksmithMgr.crappyButton", RarityButton },
+        { "BlacksmithMgr.commonButton", RarityButton },
+        { "BlacksmithMgr.uncommonButton", RarityButton },
+        { "BlacksmithMgr.rareButton", RarityButton },
+        { "BlacksmithMgr.uberButton", RarityButton },
+        { "BlacksmithMgr.epicButton", RarityButton },
+        { "BlacksmithMgr.legendaryButton", RarityButton },
+        { "BlacksmithMgr.mythicButton", RarityButton },
+        { "BlacksmithMgr.divineButton", RarityButton },
+        { "BlacksmithMgr.awesomeButton", RarityButton },
+        // a stat box of the item database: the stat's range and its gain per level
+        { "BlacksmithMgr.statBoxPrefab", (box, i) => { Child(box, "Range").gameObject.AddComponent<TextMeshProUGUI>(); Child(box, "Per Level").gameObject.AddComponent<TextMeshProUGUI>(); } },
         // a dungeon button of the diving panel: "currently diving" and "queued next" texts
         { "DungeonDiverMgr.dungeonContainer", (img, i) => { img.gameObject.AddComponent<Button>(); Child(img, "Diving").gameObject.AddComponent<TextMeshProUGUI>(); Child(img, "Queued").gameObject.AddComponent<TextMeshProUGUI>(); } },
         // a map entry of the bestiary shows the map's name
@@ -437,6 +484,11 @@ public static class Scenes
         { "BestiaryManager.tunnelContainer", (slot, i) => Child(slot, "Name").gameObject.AddComponent<TextMeshProUGUI>() },
         { "BestiaryManager.portalContainer", (slot, i) => Child(slot, "Name").gameObject.AddComponent<TextMeshProUGUI>() },
     };
+
+    static void RarityButton(UnityEngine.Component button, int i)
+    {
+        Child(button, "Highlight").gameObject.AddComponent<Image>();
+    }
 
     static KeyValuePair<Feature, string> Tab(Feature feature, string group)
     {
@@ -574,7 +626,7 @@ public static class Scenes
                 KeyValuePair<Type, int> container;
                 Type prefab;
                 if (ft == typeof(GameObject) && Prefabs.TryGetValue(key, out prefab))
-                    f.SetValue(c, MakePrefab(key, f.Name, prefab));
+                    f.SetValue(c, Setup(key, MakePrefab(key, f.Name, prefab).transform).gameObject);
                 else if ((ft == typeof(GameObject) || typeof(Transform).IsAssignableFrom(ft)) && Containers.TryGetValue(key, out container))
                     f.SetValue(c, MakeContainer(c, key, f.Name, ft, container.Key, container.Value, inPrefab, depth));
                 else if (ft == typeof(GameObject))
@@ -585,7 +637,7 @@ public static class Scenes
                         f.SetValue(c, sceneComponents.Find(ft.IsInstanceOfType));
                 }
                 else if (typeof(UnityEngine.Component).IsAssignableFrom(ft))
-                    f.SetValue(c, Above(c, ft) ?? Widget(c, f.Name, ft, inPrefab, depth, key));
+                    f.SetValue(c, Above(c, ft) ?? Setup(key, Widget(c, f.Name, ft, inPrefab, depth, key)));
                 // art (sprites, clips, materials) is not in the project
                 continue;
             }
@@ -675,6 +727,15 @@ public static class Scenes
             child.gameObject.AddComponent<Image>();
         UnityEngine.Component w = child.gameObject.AddComponent(Concrete(ft));
         Fill(w, inPrefab, depth + 1);
+        return w;
+    }
+
+    // A single widget or prefab: what the scene sets on it (Setups).
+    static UnityEngine.Component Setup(string key, UnityEngine.Component w)
+    {
+        Action<UnityEngine.Component, int> setup;
+        if (w != null && Setups.TryGetValue(key, out setup))
+            setup(w, 0);
         return w;
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The feature jobs: blessings, blacksmith, artifacts, dungeon diving, garden, relics, computing.
@@ -13,6 +14,12 @@ public class FeatureTests : GameTest
         GM.ChangeTabs(GM.blacksmithGroup);
         GM.blacksmithMgr.EnterCraftMode();
         ItemData data = GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>()[0].data;
+        PickRecipe(GM, data, pay);
+        return data;
+    }
+
+    static void PickRecipe(GameManager GM, ItemData data, bool pay)
+    {
         if (pay)
         {
             foreach (Resource r in data.craftingResourceCosts)
@@ -21,7 +28,6 @@ public class FeatureTests : GameTest
                 GM.inventoryMgr.GainItem(new Item(i.id, i.quantity), false, Feature.none);
         }
         GM.blacksmithMgr.SelectCraftItem(data);
-        return data;
     }
 
     [Fact]
@@ -39,6 +45,70 @@ public class FeatureTests : GameTest
 
         Assert.Equal(0, GM.player.blacksmith.blacksmithForges[0].itemId);
         Assert.Contains(GM.player.inv.equipment, e => e.id == data.id);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BlacksmithQueuesACraftWhileTheForgeIsBusy()
+    {
+        GameManager GM = NewGame("queuer");
+        GM.player.GetPurchase(161).BuyThis();
+        ItemData data = FirstRecipe(GM, true);
+        GM.blacksmithMgr.ProcConfirmationBox();
+        GM.blacksmithMgr.ConfirmAction();
+        GM.blacksmithMgr.EnterCraftMode();
+        PickRecipe(GM, data, true);
+        GM.blacksmithMgr.ProcConfirmationBox();
+        GM.blacksmithMgr.ConfirmAction();
+
+        BlacksmithQueue queue = Assert.Single(GM.player.blacksmith.blacksmithQueues);
+        GM.blacksmithMgr.forgeQueueContainer.GetComponentsInChildren<BlacksmithQueueSlot>()[0].ShowQueueDetails();
+        Assert.Same(queue, GM.blacksmithMgr.selectedQueue);
+        InventorySlot[] costs = GM.blacksmithMgr.queueDetailsCostContainer.GetComponentsInChildren<InventorySlot>();
+        Assert.Equal(queue.resourcedPaid.Count + queue.itemsPaid.Count, costs.Length);
+        Assert.Equal(data.craftingItemCosts[0].id, costs[queue.resourcedPaid.Count].item.id);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BlacksmithBuysAnUpgradePointWithSalvage()
+    {
+        GameManager GM = NewGame("pointbuyer");
+        GM.player.blacksmith.UnlockBlacksmithFeature(GM);
+        GM.ChangeTabs(GM.blacksmithGroup);
+        GM.blacksmithMgr.ToggleOverlay();
+        GM.blacksmithMgr.ShowBuyPointsPanel();
+        CostBoxSimple box = GM.blacksmithMgr.upgCostBoxContainer.GetComponentsInChildren<CostBoxSimple>()[0];
+        Assert.Equal(ResourceType.salvage1, box.costResource.type);
+        GM.player.GainResource(ResourceType.salvage1, box.costResource.amount, GM, false, false, false);
+        int points = GM.blacksmithMgr.availableUpgPoints;
+
+        GM.blacksmithMgr.PurchaseUpgradePoint(0);
+
+        Assert.Equal(points + 1, GM.blacksmithMgr.availableUpgPoints);
+        Assert.Equal(0, GM.player.GetResource(ResourceType.salvage1).amount, 3);
+        Assert.Equal(200, box.costResource.amount, 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BlacksmithDatabaseShowsAnItemByRarity()
+    {
+        GameManager GM = NewGame("archivist");
+        GM.player.blacksmith.UnlockBlacksmithFeature(GM);
+        GM.ChangeTabs(GM.blacksmithGroup);
+        GM.blacksmithMgr.EnterDatabaseMode();
+        ItemData data = GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>()[0].data;
+        GM.player.inv.GetItemMetrics(data.id).UpdateMetric(MetricType.common, 1);
+
+        GM.blacksmithMgr.ShowItemDatabaseEntry(data);
+        GM.blacksmithMgr.SelectedDBRarity("common");
+        Program.Play(GM, 1f);
+
+        Assert.Equal(data.name, GM.blacksmithMgr.DBnameText.text);
+        Assert.True(GM.blacksmithMgr.commonButton.interactable);
+        Assert.False(GM.blacksmithMgr.rareButton.interactable);
+        Assert.Equal(data.baseStats.Count, GM.blacksmithMgr.statBoxContainer.GetComponentsInChildren<Image>().Length);
         Assert.Empty(Engine.Exceptions);
     }
 
