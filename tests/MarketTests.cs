@@ -103,6 +103,58 @@ public class MarketTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    // The apothecary unlocked and raised to level 3, where brewing and the brew database open.
+    static GameManager OpenApothecary(string user)
+    {
+        GameManager GM = OpenMarket(user);
+        GameFeature apothecary = GM.player.GetFeature(Feature.apothecary);
+        apothecary.Unlock(GM, false);
+        for (int i = 0; i < 10000 && apothecary.level < 3; i++)
+            apothecary.GainXP(10, GM);
+        GM.apothecaryMgr.SetupOnStartup();
+        GM.marketplaceMgr.SetupOnStartup();
+        return GM;
+    }
+
+    [Fact]
+    public void ApothecaryBrewsAConsumableFromMaterials()
+    {
+        GameManager GM = OpenApothecary("brewer");
+        GM.marketplaceMgr.DirectToApothecary("brew");
+        GM.apothecaryMgr.ShowBrewSelectItemPanel(0);
+        InventorySlot slot = GM.apothecaryMgr.brewingItemSelectionContainer.GetComponentsInChildren<InventorySlot>()[0];
+        foreach (int id in slot.data.brewIngredients)
+            GM.inventoryMgr.GainItem(new Item(id, 2), false, Feature.adventure);
+        GM.player.GainResource(ResourceType.marketCredits, 1e6, GM);
+
+        GM.apothecaryMgr.ShowBrewItemInfoPanel(slot);
+        GM.apothecaryMgr.ChangeQuantityButton(99);
+        CostBoxSimple[] ingredients = GM.apothecaryMgr.requiredBrewIngredients.Where(b => b.gameObject.activeSelf).ToArray();
+        Assert.Equal(slot.data.brewIngredients, ingredients.Select(b => b.item.id));
+        Assert.All(ingredients, b => Assert.Equal(2, b.item.quantity));
+        GM.apothecaryMgr.StartBrewing();
+        Assert.Empty(GM.player.inv.materials);
+        Program.Play(GM, 2 * CustomFunx.CalcBrewingTime(slot.data.level, GM.apothecaryMgr.apothecaryBrewSpeedBonus) + 60);
+        GM.apothecaryMgr.brewingSlots[0].CollectItemFromBrewer("inventory");
+
+        Assert.Equal(2, GM.inventoryMgr.GetItemCountFromInventory(slot.data.id, ItemType.item));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ApothecaryDatabaseShowsWhatAConsumableIsBrewedFrom()
+    {
+        GameManager GM = OpenApothecary("herbalist");
+        GM.marketplaceMgr.DirectToApothecary("store");
+        GM.apothecaryMgr.EnterDatabaseMode();
+        ItemData data = GM.apothecaryMgr.databaseItemContainer.GetComponentsInChildren<InventorySlot>().Select(s => s.data).First(d => d.brewIngredients.Count == 2);
+
+        GM.apothecaryMgr.ShowDbEntry(data, GM.player.inv.GetItemMetrics(data.id));
+
+        Assert.Equal(data.brewIngredients, GM.apothecaryMgr.brewContainer.GetComponentsInChildren<InventorySlot>().Select(s => s.data.id));
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Fact]
     public void ArmoryBuysAndSellsEquipment()
     {
@@ -142,6 +194,27 @@ public class MarketTests : GameTest
         Assert.Equal(id, GM.player.inv.materials.Single().id);
         Assert.Equal(stock - 1, GM.player.bazaar.itemStock.Count);
         Assert.True(GM.player.GetResource(ResourceType.marketCredits).amount > 0);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BazaarExchangesEmblemsUp()
+    {
+        GameManager GM = OpenMarket("emblems");
+        GM.player.bazaar.UnlockBazaar(GM);
+        GM.marketplaceMgr.SetupOnStartup();
+        GM.marketplaceMgr.DirectToBazaar("store");
+        GM.bazaarMgr.NavButtonPress("emblems");
+        int rate = GM.bazaarMgr.convertUpFromEmblem[0].item.quantity;
+        GM.inventoryMgr.GainItem(new Item(10000, rate), false, Feature.adventure);
+        GM.player.GainResource(ResourceType.marketCredits, 1e6, GM);
+        GM.bazaarMgr.NavButtonPress("emblems");
+        Assert.True(GM.bazaarMgr.convertUpButton[0].interactable);
+
+        GM.bazaarMgr.ConvertEmblem(0);
+
+        Assert.Equal(10001, GM.player.inv.materials.Single().id);
+        Assert.True(GM.player.GetResource(ResourceType.marketCredits).amount < 1e6);
         Assert.Empty(Engine.Exceptions);
     }
 
