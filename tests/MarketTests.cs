@@ -194,6 +194,12 @@ public class MarketTests : GameTest
         Assert.Equal(id, GM.player.inv.materials.Single().id);
         Assert.Equal(stock - 1, GM.player.bazaar.itemStock.Count);
         Assert.True(GM.player.GetResource(ResourceType.marketCredits).amount > 0);
+
+        // the material's database entry counts the purchase
+        GM.bazaarMgr.NavButtonPress("database");
+        ItemData data = GM.bazaarMgr.databaseItemContainer.GetComponentsInChildren<InventorySlot>().Select(s => s.data).First(d => d != null && d.id == id);
+        GM.bazaarMgr.ShowDbEntry(data, GM.player.inv.GetItemMetrics(id));
+        Assert.Equal("1", GM.bazaarMgr.gainedFromText[2].text);
         Assert.Empty(Engine.Exceptions);
     }
 
