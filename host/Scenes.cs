@@ -429,7 +429,7 @@ public static class Scenes
         { "DiverSlot.uniqueRewardImages", 6 },
     };
 
-    // What the scene sets on each widget of such an array or list (its index given).
+    // What the scene sets on each widget of such an array, list or container (its index given), or on a single widget or prefab.
     static readonly Dictionary<string, Action<UnityEngine.Component, int>> Setups = new Dictionary<string, Action<UnityEngine.Component, int>>
     {
         { "FortressMgr.buildingSlots", (slot, i) => ((BuildingSlot)slot).buildingId = Fortress.GetBuildingIdList()[i] },
