@@ -484,8 +484,8 @@ public enum ItemType
     equipment,
     weird,
     special,
-    usable,
-    consumable
+    usable = item,
+    consumable = item
 }
 
 public enum ItemUseScope
