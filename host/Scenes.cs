@@ -107,6 +107,8 @@ public static class Scenes
         { "ApothecaryManager.distillButtonBig", new[] { typeof(TextMeshProUGUI) } },
         { "ApothecaryManager.brewButton", new[] { typeof(TextMeshProUGUI) } },
         { "ApothecaryManager.brewButtonBig", new[] { typeof(TextMeshProUGUI) } },
+        { "ApothecaryManager.concentrateButton", new[] { typeof(TextMeshProUGUI) } },
+        { "ApothecaryManager.diluteButton", new[] { typeof(TextMeshProUGUI) } },
     };
 
     // the interventions the intervention window shows, one slot each

@@ -18,7 +18,7 @@ public class Equipment : Item
     public List<SpecialProperty> properties = new List<SpecialProperty>();
     public List<ElementalProperty> elementMods = new List<ElementalProperty>();
     public Metrics metrics = new Metrics();
-    [NonSerialized] public Resource sellOffer;
+    public Resource sellOffer;
     [NonSerialized] float rarityBoost = 1f;
 
     public Equipment() {}
@@ -49,6 +49,7 @@ public class Equipment : Item
         RerollAttributes(GM, false, timesCrafted);
         GenerateProperties(GM, forceProperty);
         ResetTriggerTime();
+        RollSellOffer(GM);
     }
 
     #region Generation
@@ -138,6 +139,19 @@ public class Equipment : Item
         if (lowest) return low;
         if (highest) return high;
         return CustomFunx.GetRandomNumber(low, high);
+    }
+
+    // the armorer's offer for the piece, rolled as ArmoryMgr.SelectItemToSell rolls one for a piece without it
+    public void RollSellOffer(GameManager GM)
+    {
+        ResourceType[] types = { ResourceType.mullets, ResourceType.wood, ResourceType.ore, ResourceType.gems, ResourceType.runestones, ResourceType.prints, ResourceType.turds };
+        GlobalModTypes[] mods = { GlobalModTypes.mullets, GlobalModTypes.wood, GlobalModTypes.ore, GlobalModTypes.gems, GlobalModTypes.runestones, GlobalModTypes.prints, GlobalModTypes.turds };
+        double[] odds = { 0.5, 0.65, 0.75, 0.83, 0.9, 0.96 };
+        double roll = CustomFunx.GetRandomNumber(0d, 1d);
+        int i = 0;
+        while (i < odds.Length && roll >= odds[i])
+            i++;
+        sellOffer = new Resource(types[i], Math.Max(1, GetValue() * GM.GetGlobalModValue(mods[i], false, ModType.mult) / Math.Pow(2, i + 4)));
     }
     #endregion
 

@@ -12,7 +12,8 @@ public class FeatureTests : GameTest
         GM.player.blacksmith.UnlockBlacksmithFeature(GM);
         GM.ChangeTabs(GM.blacksmithGroup);
         GM.blacksmithMgr.EnterCraftMode();
-        ItemData data = GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>()[0].data;
+        InventorySlot slot = GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>()[0];
+        ItemData data = slot.data;
         if (pay)
         {
             foreach (Resource r in data.craftingResourceCosts)
@@ -20,7 +21,7 @@ public class FeatureTests : GameTest
             foreach (Item i in data.craftingItemCosts)
                 GM.inventoryMgr.GainItem(new Item(i.id, i.quantity), false, Feature.none);
         }
-        GM.blacksmithMgr.SelectCraftItem(data);
+        slot.ClickSlot();
         return data;
     }
 
@@ -38,7 +39,16 @@ public class FeatureTests : GameTest
         Program.Play(GM, data.CalcCraftTime(GM, true) + 5f);
 
         Assert.Equal(0, GM.player.blacksmith.blacksmithForges[0].itemId);
-        Assert.Contains(GM.player.inv.equipment, e => e.id == data.id);
+        Equipment made = GM.player.inv.equipment.Single(e => e.id == data.id);
+
+        // on the salvage page the piece is clicked, then salvaged
+        GM.ChangeTabs(GM.blacksmithGroup);
+        GM.blacksmithMgr.EnterSalvageMode();
+        GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>().Single(s => s.item == made).ClickSlot();
+        Assert.Same(made, GM.blacksmithMgr.selectedEquip.Single());
+        GM.blacksmithMgr.ProcConfirmationBox();
+        GM.blacksmithMgr.ConfirmAction();
+        Assert.DoesNotContain(made, GM.player.inv.equipment);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -114,15 +114,29 @@ public class MarketTests : GameTest
         GM.player.GainResource(ResourceType.mullets, 1e9, GM);
         int stock = GM.player.armorer.equipmentForSale.Count;
 
-        GM.armoryMgr.armorySlots[0].QuickBuy();
-        Assert.Single(GM.player.inv.equipment);
-        Assert.Equal(stock - 1, GM.player.armorer.equipmentForSale.Count);
-        GM.armoryMgr.EnterSellMode();
-        GM.armoryMgr.SelectItemToSell(GM.armoryMgr.equipmentSellBoxes[0]);
-        GM.armoryMgr.SellItem();
+        for (int i = 0; i < 3; i++)
+            GM.armoryMgr.armorySlots[0].QuickBuy();
+        Assert.Equal(3, GM.player.inv.equipment.Count);
+        Assert.Equal(stock - 3, GM.player.armorer.equipmentForSale.Count);
 
-        Assert.Empty(GM.player.inv.equipment);
+        // a piece clicked in the sell list gets the armorer's offer, and selling it pays that
+        GM.armoryMgr.EnterSellMode();
+        InventorySlot slot = GM.armoryMgr.equipmentSellContainer.GetComponentsInChildren<InventorySlot>()[0];
+        Equipment piece = (Equipment)slot.item;
+        slot.ClickSlot();
+        Assert.True(GM.armoryMgr.offerBox.gameObject.activeSelf);
+        Assert.Same(piece, GM.armoryMgr.offerShownSellBox.item);
+        double had = GM.player.GetResource(piece.sellOffer.type).amount;
+        GM.armoryMgr.SellItem();
+        Assert.DoesNotContain(piece, GM.player.inv.equipment);
+        Assert.True(GM.player.GetResource(piece.sellOffer.type).amount > had);
         Assert.True(GM.player.GetFeature(Feature.armory).XP > 0);
+
+        // "sell all" sells every piece that isn't locked
+        GM.player.inv.equipment[0].locked = true;
+        GM.armoryMgr.ShowConfirmSellAll();
+        GM.armoryMgr.SellAll();
+        Assert.True(Assert.Single(GM.player.inv.equipment).locked);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -290,7 +304,7 @@ public class MarketTests : GameTest
         int bought = GM.player.inv.consumables[0].quantity;
 
         GM.apothecaryMgr.EnterStorageMode();
-        GM.apothecaryMgr.SelectItemToSendToStorage(GM.apothecaryMgr.inventoryStorageDisplayBoxes[0]);
+        GM.apothecaryMgr.inventoryStorageDisplayContainer.GetComponentsInChildren<InventorySlot>()[0].ClickSlot();
         GM.apothecaryMgr.ChangeQuantityButton(99);
         GM.apothecaryMgr.TransferItemToOrFromStorage();
         Assert.Empty(GM.player.inv.consumables);
@@ -299,6 +313,37 @@ public class MarketTests : GameTest
         Program.Play(GM, 301);
 
         Assert.True(GM.player.GetResource(ResourceType.marketCredits).amount < credits);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ApothecaryDistillsAnItemThatIsThenCollected()
+    {
+        GameManager GM = OpenMarket("distiller");
+        GM.player.GetFeature(Feature.apothecary).Unlock(GM, false);
+        GM.apothecaryMgr.SetupOnStartup();
+        GM.player.apothecary.RestockStore(GM);
+        GM.marketplaceMgr.DirectToApothecary("store");
+        GM.player.GainResource(ResourceType.mullets, 1e9, GM);
+        GM.apothecaryMgr.storeSellSlotContainer.GetComponentsInChildren<StoreSellSlot>()[0].QuickBuy();
+        ItemData bought = GM.player.inv.consumables[0].GetData();
+        GM.player.GainResource(ResourceType.marketCredits, 1e6, GM);
+
+        // the item clicked in the distiller's list, concentrated
+        GM.apothecaryMgr.EnterDistillMode();
+        GM.apothecaryMgr.ShowDistillerPanel();
+        GM.apothecaryMgr.distillerInventoryContainer.GetComponentsInChildren<InventorySlot>()[0].ClickSlot();
+        GM.apothecaryMgr.SetConcentrateOrDilute();
+        GM.apothecaryMgr.ChangeQuantityButton(99);
+        GM.apothecaryMgr.LoadDistiller();
+        DistillerSlot distiller = GM.apothecaryMgr.distillerSlots[0];
+        Assert.True(distiller.distilling);
+        Assert.Empty(GM.player.inv.consumables);
+        Program.Play(GM, 3600);
+        Assert.False(distiller.distilling);
+
+        distiller.CollectItemFromDistiller("inventory");
+        Assert.Contains(GM.player.inv.consumables, i => i.id == bought.concentratesTo);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -432,6 +432,7 @@ public class Inventory : MonoBehaviour
             selectedHero.equippedRelicID = currentCompareRelic.id;
             selectedHero.equipRelic = currentCompareRelic;
             currentCompareRelic.assignedHero = selectedHero;
+            currentCompareRelic.ResetEquipCooldown();
         }
         selectedHero.UpdateModifiedStats(GM);
         confirmationDone = false;

@@ -19,6 +19,8 @@ public class UseItem : MonoBehaviour
             if (character.type == CombatantType.Hero)
             {
                 character.GetBattleSlot(GM.exploreUI).UseItem(itemData);
+                hero.metrics.UpdateMetric(MetricType.itemsUsed, 1);
+                GM.player.metrics.UpdateMetric(MetricType.itemsUsed, 1);
             }
             GM.combat.combatEffects.charTargetList = null;
         }

@@ -128,6 +128,7 @@ public class InventorySlot : MonoBehaviour
     public void AddDistillerItem(ItemData data)
     {
         LoadData(data, data.GenerateUsableTooltip(GM));
+        item = new Item(data.id);
     }
 
     public void AddKnownBrewIngedient(ItemData data, bool selected, int qty)
@@ -231,9 +232,39 @@ public class InventorySlot : MonoBehaviour
         selectedImage.gameObject.SetActive(false);
     }
 
+    // a click goes to the screen whose grid the slot sits in, else uses the item the player holds
     public void ClickSlot()
     {
-        if (inInventory && item != null)
+        if (data == null)
+            return;
+        Transform box = transform.parent;
+        BlacksmithMgr smith = GM.blacksmithMgr;
+        ApothecaryManager apothecary = GM.apothecaryMgr;
+        if (box == GM.armoryMgr.equipmentSellContainer)
+            GM.armoryMgr.SelectItemToSell(this);
+        else if (box == smith.equipmentSlotsParent.transform)
+        {
+            switch (smith.blacksmithMode)
+            {
+                case BlacksmithMode.Craft: smith.SelectCraftItem(data); break;
+                case BlacksmithMode.Database: smith.SelectedDatabaseItem(data); smith.ShowItemDatabaseEntry(data); break;
+                case BlacksmithMode.Fusion: smith.SelectFuseItem(item.ConvertToEquipment()); break;
+                default: smith.SelectItem(item.ConvertToEquipment()); break;
+            }
+        }
+        else if (box == apothecary.distillerInventoryContainer)
+            apothecary.SelectItemToDistill(this);
+        else if (box == apothecary.storageBoxContainer)
+            apothecary.SelectItemToRetrieveFromStorage(this);
+        else if (box == apothecary.inventoryStorageDisplayContainer)
+            apothecary.SelectItemToSendToStorage(this);
+        else if (box == apothecary.brewingItemSelectionContainer)
+            apothecary.ShowBrewItemInfoPanel(this);
+        else if (box == apothecary.databaseItemContainer)
+            apothecary.ShowDbEntry(data, GM.player.inv.GetItemMetrics(data.id));
+        else if (box == GM.bazaarMgr.databaseItemContainer)
+            GM.bazaarMgr.ShowDbEntry(data, GM.player.inv.GetItemMetrics(data.id));
+        else if (inInventory && item != null)
             item.Use(GM.inventoryMgr, GM);
     }
 
