@@ -86,6 +86,16 @@ public class AdventureTests : GameTest
         GameManager GM = NewGame();
         Hero hero = GM.player.heroes[0];
         double mullets = GM.player.GetResource(ResourceType.mullets).amount;
+        // potions put in the adventure bag, to be drunk in any battle below full health
+        GM.inventoryMgr.GainItem(new Item(1000, 20), false, Feature.adventure);
+        GM.ChangeTabs(GM.inventoryGroup);
+        GM.inventoryUI.consumableSlots[0].ClickSlot();
+        GM.ChangeTabs(GM.heroesGroup);
+        GM.heroMgr.GetComponentsInChildren<HeroManagerSlot>(true).First(s => s.hero == hero).ShowMyDetails();
+        GM.heroMgr.HPThresholdSlider.value = 1f;
+        GM.heroMgr.AdjustThreshold("HP");
+        GM.adventureMgr.ToggleAutoSetting("items");
+        GM.adventureMgr.ToggleAutoSetting("items");
 
         Explore(GM, 1);
         PlayUntil(GM, () => GM.player.metrics.GetMetricValue(MetricType.kills) >= 15, 900f);
@@ -97,6 +107,13 @@ public class AdventureTests : GameTest
         Assert.True(hero.exp > 0 || hero.level > 1);
         Assert.True(GM.player.GetResource(ResourceType.mullets).amount > mullets);
         Assert.True(GM.player.inv.materials.Count + GM.player.inv.equipment.Count + GM.player.inv.consumables.Count > 0);
+        // the potions drunk show in the hero's stats
+        double used = hero.metrics.GetMetricValue(MetricType.itemsUsed);
+        Assert.True(used > 0);
+        Assert.Equal(used, GM.player.metrics.GetMetricValue(MetricType.itemsUsed));
+        GM.ChangeTabs(GM.heroesGroup);
+        GM.heroMgr.SwitchHeroDetailsPanel("customize");
+        Assert.Contains(used.ToString("n0") + " items used", GM.heroMgr.heroDetailsStatsText.text);
         Assert.Empty(Engine.Exceptions);
     }
 

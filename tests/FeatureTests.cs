@@ -131,6 +131,27 @@ public class FeatureTests : GameTest
     }
 
     [Fact]
+    public void RelicEquippedOnAHeroGoesOnItsEquipCooldown()
+    {
+        GameManager GM = NewGame("bearer");
+        Hero hero = GM.player.heroes[0];
+        GM.relicMgr.UnlockReliquary();
+        GM.ChangeTabs(GM.heroesGroup);
+        GM.heroMgr.GetComponentsInChildren<HeroManagerSlot>(true).First(s => s.hero == hero).ShowMyDetails();
+        GM.heroMgr.SwitchHeroDetailsPanel("equipment");
+        GM.ChangeTabs(GM.relicGroup);
+        RelicSlot shelf = GM.relicMgr.GetComponentsInChildren<RelicSlot>().First(s => s.transform.parent.name == "inactiveSlotContainer");
+        Relic relic = shelf.relic;
+
+        shelf.FastEquip();
+        GM.inventoryMgr.ConfirmRelicEquip();
+
+        Assert.Equal(relic.id, hero.equippedRelicID);
+        Assert.True(relic.equipCooldown > 0);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void ComputingFoundryMakesChips()
     {
         GameManager GM = NewGame("compy");
