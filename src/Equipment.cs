@@ -142,7 +142,7 @@ public class Equipment : Item
     }
 
     // the armorer's offer for the piece, rolled as ArmoryMgr.SelectItemToSell rolls one for a piece without it
-    public void RollSellOffer(GameManager GM)
+    void RollSellOffer(GameManager GM)
     {
         ResourceType[] types = { ResourceType.mullets, ResourceType.wood, ResourceType.ore, ResourceType.gems, ResourceType.runestones, ResourceType.prints, ResourceType.turds };
         GlobalModTypes[] mods = { GlobalModTypes.mullets, GlobalModTypes.wood, GlobalModTypes.ore, GlobalModTypes.gems, GlobalModTypes.runestones, GlobalModTypes.prints, GlobalModTypes.turds };
