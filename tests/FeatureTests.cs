@@ -12,14 +12,15 @@ public class FeatureTests : GameTest
     {
         GM.player.blacksmith.UnlockBlacksmithFeature(GM);
         GM.ChangeTabs(GM.blacksmithGroup);
-        GM.blacksmithMgr.EnterCraftMode();
-        ItemData data = GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>()[0].data;
-        PickRecipe(GM, data, pay);
-        return data;
+        return PickRecipe(GM, pay);
     }
 
-    static void PickRecipe(GameManager GM, ItemData data, bool pay)
+    // The player clicks the first recipe of the craft page.
+    static ItemData PickRecipe(GameManager GM, bool pay)
     {
+        GM.blacksmithMgr.EnterCraftMode();
+        InventorySlot slot = GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>()[0];
+        ItemData data = slot.data;
         if (pay)
         {
             foreach (Resource r in data.craftingResourceCosts)
@@ -27,7 +28,8 @@ public class FeatureTests : GameTest
             foreach (Item i in data.craftingItemCosts)
                 GM.inventoryMgr.GainItem(new Item(i.id, i.quantity), false, Feature.none);
         }
-        GM.blacksmithMgr.SelectCraftItem(data);
+        slot.ClickSlot();
+        return data;
     }
 
     [Fact]
@@ -44,7 +46,16 @@ public class FeatureTests : GameTest
         Program.Play(GM, data.CalcCraftTime(GM, true) + 5f);
 
         Assert.Equal(0, GM.player.blacksmith.blacksmithForges[0].itemId);
-        Assert.Contains(GM.player.inv.equipment, e => e.id == data.id);
+        Equipment made = GM.player.inv.equipment.Single(e => e.id == data.id);
+
+        // on the salvage page the piece is clicked, then salvaged
+        GM.ChangeTabs(GM.blacksmithGroup);
+        GM.blacksmithMgr.EnterSalvageMode();
+        GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>().Single(s => s.item == made).ClickSlot();
+        Assert.Same(made, GM.blacksmithMgr.selectedEquip.Single());
+        GM.blacksmithMgr.ProcConfirmationBox();
+        GM.blacksmithMgr.ConfirmAction();
+        Assert.DoesNotContain(made, GM.player.inv.equipment);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -56,8 +67,7 @@ public class FeatureTests : GameTest
         ItemData data = FirstRecipe(GM, true);
         GM.blacksmithMgr.ProcConfirmationBox();
         GM.blacksmithMgr.ConfirmAction();
-        GM.blacksmithMgr.EnterCraftMode();
-        PickRecipe(GM, data, true);
+        PickRecipe(GM, true);
         GM.blacksmithMgr.ProcConfirmationBox();
         GM.blacksmithMgr.ConfirmAction();
 
@@ -98,10 +108,11 @@ public class FeatureTests : GameTest
         GM.player.blacksmith.UnlockBlacksmithFeature(GM);
         GM.ChangeTabs(GM.blacksmithGroup);
         GM.blacksmithMgr.EnterDatabaseMode();
-        ItemData data = GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>()[0].data;
+        InventorySlot slot = GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>()[0];
+        ItemData data = slot.data;
         GM.player.inv.GetItemMetrics(data.id).UpdateMetric(MetricType.common, 1);
 
-        GM.blacksmithMgr.ShowItemDatabaseEntry(data);
+        slot.ClickSlot();
         GM.blacksmithMgr.SelectedDBRarity("common");
         Program.Play(GM, 1f);
 
@@ -187,6 +198,27 @@ public class FeatureTests : GameTest
         shelf.ActivateRelic();
         GM.relicMgr.ConfirmAction();
         Assert.False(relic.active);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void RelicEquippedOnAHeroGoesOnItsEquipCooldown()
+    {
+        GameManager GM = NewGame("bearer");
+        Hero hero = GM.player.heroes[0];
+        GM.relicMgr.UnlockReliquary();
+        GM.ChangeTabs(GM.heroesGroup);
+        GM.heroMgr.GetComponentsInChildren<HeroManagerSlot>(true).First(s => s.hero == hero).ShowMyDetails();
+        GM.heroMgr.SwitchHeroDetailsPanel("equipment");
+        GM.ChangeTabs(GM.relicGroup);
+        RelicSlot shelf = GM.relicMgr.GetComponentsInChildren<RelicSlot>().First(s => s.transform.parent.name == "inactiveSlotContainer");
+        Relic relic = shelf.relic;
+
+        shelf.FastEquip();
+        GM.inventoryMgr.ConfirmRelicEquip();
+
+        Assert.Equal(relic.id, hero.equippedRelicID);
+        Assert.True(relic.equipCooldown > 0);
         Assert.Empty(Engine.Exceptions);
     }
 
