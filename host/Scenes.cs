@@ -110,7 +110,7 @@ public static class Scenes
     };
 
     // the interventions the intervention window shows, one slot each
-    static readonly int[] InterventionIds = { 1, 2, 3, 4, 5, 6, 8, 10 };
+    static readonly int[] InterventionIds = { 1, 2, 3, 4, 5, 6, 8, 10, 11 };
 
     // Containers whose children the code collects ("Type.field"): the children's component and how many.
     static readonly Dictionary<string, KeyValuePair<Type, int>> Containers = new Dictionary<string, KeyValuePair<Type, int>>
@@ -147,6 +147,13 @@ public static class Scenes
         { "ComputingMgr.thisCellEffectsContainer", Slots<Image>(4) },
         { "ComputingMgr.otherCellEffectsContainer", Slots<Image>(4) },
         { "ComputingMgr.upgradesContainer", Slots<ComputeUpgBox>(6) },
+        { "ComputingMgr.powerContainer", Slots<ComponentBox>(Components(ComponentType.power).Count) },
+        { "ComputingMgr.heatContainer", Slots<ComponentBox>(Components(ComponentType.heat).Count) },
+        { "ComputingMgr.cpuContainer", Slots<ComponentBox>(Components(ComponentType.production).Count) },
+        { "ComputingMgr.ramContainer", Slots<ComponentBox>(Components(ComponentType.ram).Count) },
+        { "ComputingMgr.storageContainer", Slots<ComponentBox>(Components(ComponentType.storage).Count) },
+        { "ComputingMgr.utilityContainer", Slots<ComponentBox>(Components(ComponentType.utility).Count) },
+        { "ComputingMgr.foundryMetricsContainer", Slots<Image>(8) },
         { "Combat.combatRewardsBoxHolder", Slots<InventorySlot>(16) },
         { "ExpeditionManager.rewardsBoxContainer", Slots<InventorySlot>(12) },
         { "ExpeditionManager.costBoxContainer", Slots<InventorySlot>(12) },
@@ -223,6 +230,12 @@ public static class Scenes
     static KeyValuePair<Type, int> Slots<T>(int count)
     {
         return new KeyValuePair<Type, int>(typeof(T), count);
+    }
+
+    // the fabricator: a box for each component of a type
+    static List<int> Components(ComponentType type)
+    {
+        return new Computing().GetComponentListByType(type);
     }
 
     // the talent wheel: a slot for each talent the talent data holds
@@ -348,6 +361,7 @@ public static class Scenes
         { "ComputingMgr.selCompInUse", 10 },
         { "ComputingMgr.selCompAvail", 10 },
         { "ComputingMgr.selCompTip", 10 },
+        { "ComponentBox.costBoxes", 2 },
         { "BankerMgr.downRates", 5 },
         { "BankerMgr.sourceMulletBtn", 6 },
         { "BankerMgr.targetMulletBtn", 6 },
@@ -413,6 +427,14 @@ public static class Scenes
         { "RelicMgr.upgradeNodeContainer", (node, i) => UpgradeNode(node, Feature.relics, i) },
         { "PortalMaster.upgNodeContainer", (node, i) => UpgradeNode(node, Feature.portalMaster, i) },
         { "Combat.interventionSlotBox", (slot, i) => ((InterventionSlot)slot).slot = InterventionIds[i] },
+        { "ComputingMgr.powerContainer", (box, i) => ((ComponentBox)box).componentID = Components(ComponentType.power)[i] },
+        { "ComputingMgr.heatContainer", (box, i) => ((ComponentBox)box).componentID = Components(ComponentType.heat)[i] },
+        { "ComputingMgr.cpuContainer", (box, i) => ((ComponentBox)box).componentID = Components(ComponentType.production)[i] },
+        { "ComputingMgr.ramContainer", (box, i) => ((ComponentBox)box).componentID = Components(ComponentType.ram)[i] },
+        { "ComputingMgr.storageContainer", (box, i) => ((ComponentBox)box).componentID = Components(ComponentType.storage)[i] },
+        { "ComputingMgr.utilityContainer", (box, i) => ((ComponentBox)box).componentID = Components(ComponentType.utility)[i] },
+        // a chip's row of the foundry metrics: time, printed, penalty, speed bonus and time per chip
+        { "ComputingMgr.foundryMetricsContainer", (row, i) => { for (int t = 0; t < 5; t++) Child(row, "Text " + t).gameObject.AddComponent<TextMeshProUGUI>(); } },
         { "FortressMgr.resSlotContainer", (slot, i) => ((ResProdSlot)slot).slot = i },
         { "ForemanMgr.trainingBoxContainer", (box, i) => ((ForemanTrainingBox)box).trainingID = i },
         { "ResearchManager.currentResearchSlots", (slot, i) => ((ResearchSlot)slot).slotType = ResearchSlotType.team },

@@ -105,11 +105,13 @@ public class AdventureTests : GameTest
     {
         GameManager GM = NewGame();
         Stat hp = GM.player.heroes[0].GetStat(Stats.maxHP);
+        Veteran(GM);
+        GM.mapSelectionMgr.ToggleAutoRunOverworld();
         Explore(GM, 1);
         PlayUntil(GM, () => hp.amountLeft < hp.calculatedValue && !GM.combat.inCombat, 600f);
-        GM.player.interventions.CheckUnlocks(GM);
         GM.combat.ShowInterventionWindow();
         InterventionSlot rescueSlot = GM.combat.interventionSlotBox.GetComponentsInChildren<InterventionSlot>(true).First(s => s.slot == 1);
+        Assert.True(rescueSlot.button.interactable);
 
         // not enough intervention points: the button stays off
         rescueSlot.SelectIntervention();
@@ -128,6 +130,14 @@ public class AdventureTests : GameTest
         Assert.True(GM.player.interventions.currentIP < GM.player.interventions.maxIP - rescue.GetData().cost + 0.01);
         Assert.True(rescue.cooldownTimer > 0);
         Assert.False(rescue.CanCast(GM));
+
+        // on autocast it is cast again once ready, and counts as an intervention
+        GM.combat.ShowInterventionWindow();
+        rescueSlot.SelectIntervention();
+        GM.combat.SetAutocastIntervention();
+        GM.player.interventions.currentIP = GM.player.interventions.maxIP;
+        PlayUntil(GM, () => rescue.cast == 2, 2000f);
+        Assert.Equal(2, GM.player.metrics.GetMetricValue(MetricType.interventions));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The temple's blessings, dungeon diving and the garden, played through the host's scenes.
@@ -51,6 +52,21 @@ public class Feature2Tests : GameTest
         for (float t = 0; t < 20000f && slot.building.level == 0; t += 100f)
             Program.Play(GM, 100f);
         Assert.Equal(1, slot.building.level);
+    }
+
+    [Fact]
+    public void EmbassyBringsItsEnvoyToTheHeroesScreen()
+    {
+        GameManager GM = NewGame();
+        Construct(GM, 76, ResourceType.wood, ResourceType.gems);
+        // the envoy's hall comes with the building: no upgrade to buy but the renovation
+        GM.fortressMgr.GetBuildingSlot(76).PressManageButton();
+        Assert.Equal("Lv 1/1", GM.fortressMgr.upgradeLevelText[0].text);
+        Assert.Equal(2, GM.fortressMgr.upgradeItem.Count(u => u.gameObject.activeSelf));
+
+        GM.ChangeTabs(GM.heroesGroup);
+        Assert.True(GM.heroMgr.NPCPanel.GetComponentsInChildren<Button>(true)[2].gameObject.activeSelf);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]

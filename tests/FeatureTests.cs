@@ -141,6 +141,34 @@ public class FeatureTests : GameTest
     }
 
     [Fact]
+    public void FabricatorMakesTheFirstComponentsFromTheChips()
+    {
+        GameManager GM = NewGame("fabber");
+        GM.computingMgr.UnlockComputing();
+        GM.ChangeTabs(GM.computingGroup);
+        GM.computingMgr.SwapTab(1);
+        ComponentBox power = GM.computingMgr.powerContainer.GetComponentsInChildren<ComponentBox>()[0];
+        ComponentBox storage = GM.computingMgr.storageContainer.GetComponentsInChildren<ComponentBox>()[0];
+        ComponentBox ram = GM.computingMgr.ramContainer.GetComponentsInChildren<ComponentBox>()[0];
+
+        power.QuickBuy();
+        GM.computingMgr.ConfirmAction();
+        storage.QuickBuy();
+        GM.computingMgr.ConfirmAction();
+        Assert.Equal(1, GM.player.computing.GetComponent(power.componentID).GetAmount());
+        Assert.Equal(1, GM.player.computing.GetComponent(storage.componentID).GetAmount());
+
+        // the chips are spent: the next one waits for the foundry
+        ram.QuickBuy();
+        Assert.Equal(0, GM.player.computing.GetComponent(ram.componentID).GetAmount());
+        Program.Play(GM, 900f);
+        ram.QuickBuy();
+        GM.computingMgr.ConfirmAction();
+        Assert.Equal(1, GM.player.computing.GetComponent(ram.componentID).GetAmount());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void MainframeGetsAFabricatedPowerSupply()
     {
         GameManager GM = NewGame("frame");

@@ -114,6 +114,8 @@ public class FortressTests : GameTest
 
         Assert.Equal(1, gus.GetForemanUpgrade(1).level);
         Assert.True(gus.GetUpgradeValue(UpgradeEffect.reduceCost) > 1f);
+        // a foreman not yet found learns nothing
+        Assert.All(GM.player.fortress.foremen.Where(f => !f.unlocked), f => Assert.All(f.trainingUpgrades, u => Assert.Equal(0, u.level)));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -202,6 +202,9 @@ public class GearTests : GameTest
 
         killed.LoadDetails();
         Assert.Equal(killed.enemy.name, GM.bestiaryMgr.selectEnemyText.text);
+        // the portal tab lists the portals found: none yet
+        GM.bestiaryMgr.SwitchMapType((int)MapType.infinity);
+        Assert.Empty(GM.bestiaryMgr.portalContainer.GetComponentsInChildren<UnityEngine.UI.Image>());
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -234,6 +234,10 @@ public class MarketTests : GameTest
         Assert.Equal(dragonMullets + 1, GM.player.GetResource(ResourceType.mullets6).amount, 3);
         GM.cheevMgr.ChangePage(1);
         Assert.Equal(1, GM.cheevMgr.currentPage);
+        // the first page shows the groups that need no feature by name
+        GM.cheevMgr.ChangePage(-1);
+        AchievementSlot first = GM.cheevMgr.achievementsBox.GetComponentsInChildren<AchievementSlot>()[0];
+        Assert.Equal(GM.achievementData[0].groupName, first.cheevNameText.text);
         Assert.Empty(Engine.Exceptions);
     }
 

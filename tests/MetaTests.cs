@@ -260,6 +260,8 @@ public class MetaTests : GameTest
         Program.Play(GM, 1f);
         Assert.Same(GM.heroesGroup, GM.currentTab);
         Assert.Equal(1f, GM.heroesGroup.alpha);
+        // exploring is open from the start
+        Assert.True(GM.menuController.menuButtons.First(b => b.target == GM.exploreGroup).menuButton.interactable);
 
         MenuButton fortress = GM.menuController.menuButtons.First(b => b.requiredFeature == Feature.fortress);
         Assert.False(fortress.menuButton.interactable);

@@ -32,6 +32,8 @@ public class Foreman
     //returns the time not used up by the current mode, so the caller can carry it over to the next one
     public float ApplyTime(GameManager GM, float duration)
     {
+        if (!unlocked)
+            return 0f;
         if (foremanMode != ForemanMode.Recovery)
         {
             TrainingTick(duration, GM);

@@ -858,7 +858,7 @@ public partial class AchievementManager : MonoBehaviour
 
                 bool shouldLoad = true;
 
-                if (achievement.featureRequired != Feature.unassigned && !GM.player.GetFeature(achievement.featureRequired).unlocked)
+                if (achievement.featureRequired != Feature.none && !GM.player.GetFeature(achievement.featureRequired).unlocked)
                 {
                     shouldLoad = false;
                 }

@@ -79,6 +79,7 @@ public class Player
     {
         this.username = username;
         CreateMissingSaveObjects();
+        GetFeature(Feature.adventure).unlocked = true; //exploring is open from the start
     }
 
     /// <summary>Creates each feature's save object that does not exist yet (all of them for a new player)</summary>
@@ -118,6 +119,7 @@ public class Player
         {
             GetAchievement(data).CheckForAddedCheevs(data);
         }
+        interventions.CheckUnlocks(GM);
     }
 
     #region -- Time------------------------------------------------------------

@@ -52,7 +52,7 @@ public class Combat : MonoBehaviour
     private readonly float interventionCountdownMax = 3f;
     InterventionData selectedInterventionData;
     Intervention selectedIntervention;
-    Intervention queuedIntervention;
+    public Intervention queuedIntervention;
     public CanvasGroup interventionPanel;
     public CanvasGroup queuedInterventionPanel;
     public Image queuedInterventionImage;

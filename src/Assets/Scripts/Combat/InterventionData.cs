@@ -61,6 +61,12 @@ public class InterventionData
                 desc = "A wild animal joins the fight at your side.";
                 cost = 1; baseDuration = 0; baseCooldown = 900;
                 break;
+            case 11:
+                name = "Righteous Fury";
+                desc = "Heroes deal {0} damage.";
+                cost = 2; baseDuration = 900; baseCooldown = 3600;
+                bonuses.Add(1.5f);
+                break;
         }
     }
 }

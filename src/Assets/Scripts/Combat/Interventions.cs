@@ -8,7 +8,7 @@ public class Interventions
     public double currentIP;
     public double maxIP = 3;
 
-    private static readonly int[] unlockOrder = { 1, 2, 3, 4, 5, 6, 8, 10 };
+    private static readonly int[] unlockOrder = { 1, 2, 3, 4, 5, 6, 8, 10, 11 };
 
     public Interventions() { }
 
@@ -64,7 +64,8 @@ public class Interventions
             intervention.TimePasses(duration);
             if (intervention.autoCast && GM.adventureMgr.InMap() && intervention.CanCast(GM))
             {
-                intervention.Cast(GM);
+                GM.combat.queuedIntervention = intervention;
+                GM.combat.Intervene();
             }
         }
     }

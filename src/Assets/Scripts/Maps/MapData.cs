@@ -23,6 +23,12 @@ public partial class MapData
                 dbData.terrainType = MapTerrainType.cave;
                 dbData.currentlyAvailable = false;
             }
+            else if (type == MapType.infinity && MapDB.GetMapData(MapType.overworld, level).mapName != "") //Each world has its portal; those past the database are not yet reachable
+            {
+                dbData.mapName = "Uncharted Portal " + level;
+                dbData.mapDesc = "An infinity portal that nobody has found the way through yet.";
+                dbData.currentlyAvailable = false;
+            }
         }
         foreach (FieldInfo field in typeof(MapData).GetFields())
         {

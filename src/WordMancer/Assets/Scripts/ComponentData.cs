@@ -21,6 +21,7 @@ public class ComponentData
         int tier = id % 100;
         int step = tier + 1;
         ResourceType chip = (ResourceType)((int)ResourceType.chip1 + Math.Min(tier, 9));
+        unlockLevel = new Computing().GetChipUnlockLevel(tier); //a component opens with the chip it is made of
 
         switch (id / 100)
         {
@@ -28,7 +29,6 @@ public class ComponentData
                 type = ComponentType.power;
                 name = tierNames[tier] + " Power Supply";
                 desc = "Makes power for the mainframe, and a bit of heat while it's at it.";
-                unlockLevel = 1 + tier * 3;
                 effects.Add(new ComponentEffect(ComponentType.power, 10 * step, 0, id));
                 effects.Add(new ComponentEffect(ComponentType.heat, 2 * step, 0, id));
                 break;
@@ -36,7 +36,6 @@ public class ComponentData
                 type = ComponentType.heat;
                 name = tierNames[tier] + " Cooling Fan";
                 desc = "Cools its own cell and blows some of the cold at the cells next to it.";
-                unlockLevel = 1 + tier * 3;
                 effects.Add(new ComponentEffect(ComponentType.heat, -8 * step, 0, id));
                 effects.Add(new ComponentEffect(ComponentType.heat, -3 * step, 100, id));
                 effects.Add(new ComponentEffect(ComponentType.power, -2 * step, 0, id));
@@ -45,7 +44,6 @@ public class ComponentData
                 type = ComponentType.production;
                 name = tierNames[tier] + " Processor";
                 desc = "Crunches numbers to make compute.  Hungry for power and runs hot.";
-                unlockLevel = 1 + tier * 3;
                 effects.Add(new ComponentEffect(ComponentType.production, 5 * step, 0, id));
                 effects.Add(new ComponentEffect(ComponentType.heat, 3 * step, 0, id));
                 effects.Add(new ComponentEffect(ComponentType.power, -4 * step, 0, id));
@@ -54,7 +52,6 @@ public class ComponentData
                 type = ComponentType.ram;
                 name = tierNames[tier] + " Memory Stick";
                 desc = "Gives the mainframe more memory to think with.";
-                unlockLevel = 2 + tier * 3;
                 effects.Add(new ComponentEffect(ComponentType.ram, 8 * step, 0, id));
                 effects.Add(new ComponentEffect(ComponentType.power, -1 * step, 0, id));
                 break;
@@ -62,7 +59,6 @@ public class ComponentData
                 type = ComponentType.storage;
                 name = tierNames[tier] + " Storage Drive";
                 desc = "Somewhere to keep all that compute.";
-                unlockLevel = 2 + tier * 3;
                 effects.Add(new ComponentEffect(ComponentType.storage, 100 * step, 0, id));
                 effects.Add(new ComponentEffect(ComponentType.power, -1 * step, 0, id));
                 break;
@@ -96,7 +92,6 @@ public class ComponentData
         }
 
         cost.Add(new Resource(chip, 10 * Math.Pow(2, tier)));
-        cost.Add(new Resource(ResourceType.compute, 1000 * Math.Pow(3, tier)));
     }
 
     public Sprite GetImage()

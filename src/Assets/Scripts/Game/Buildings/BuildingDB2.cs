@@ -145,7 +145,7 @@ public partial class BuildingDB2
                     new UpgradeSpec(4, "Tower Top", "The view from the top inspires everyone.", "Tower XP", 25, 1, 0.02, UpgradeDisplayType.xMultiplier));
             case 76:
                 return FeatureBuilding(76, "Embassy", "Fancy rooms where envoys from the factions sip tea and exchange insults.", BuildingType.Special, 10, ResourceType.wood, ResourceType.gems, 18000f,
-                    new UpgradeSpec(0, "Guest Suites", "Comfier rooms keep the envoys around longer.", "Faction XP", 25, 1, 0.04, UpgradeDisplayType.xMultiplier));
+                    new UpgradeSpec(0, "Envoy Hall", "A hall where an envoy of the factions waits to meet your heroes.", "Envoy", 1, 0, 1, UpgradeDisplayType.flat));
             case 80:
                 return FeatureBuilding(80, "Training Grounds", "Open grounds for sparring, running laps and slipping on turds.", BuildingType.Special, 16, ResourceType.wood, ResourceType.turds, 43200f,
                     new UpgradeSpec(0, "Weight Racks", "Heavier weights, stronger heroes.", "All stats", 25, 1, 0.02, UpgradeDisplayType.xMultiplier),
