@@ -43,6 +43,33 @@ public class FeatureTests : GameTest
     }
 
     [Fact]
+    public void BlacksmithGridNodeOpensWhatItSays()
+    {
+        GameManager GM = NewGame("gridsmith");
+        ItemData data = FirstRecipe(GM, false);
+        GM.blacksmithMgr.blacksmithFeature.GainXP(1e6, GM);
+        GM.blacksmithMgr.UpdateBlacksmithUpgradePoints();
+        GM.blacksmithMgr.ToggleOverlay();
+        FeatureUpgradeNode[] nodes = GM.blacksmithMgr.upgradeNodeContainer.GetComponentsInChildren<FeatureUpgradeNode>(true);
+        foreach (int id in new[] { 100, 200, 300, 400, 403 })
+        {
+            nodes.First(n => n.data.id == id).UpgradeConfirmation();
+            GM.blacksmithMgr.ConfirmAction();
+        }
+        Assert.Contains("changing the element", GM.tooltipPopup.tooltips[nodes.First(n => n.data.id == 403).gameObject.name]);
+        GM.blacksmithMgr.ToggleOverlay();
+
+        // enhancing: both element buttons, no property or rarity buttons (404, 405)
+        GM.blacksmithMgr.EnterEnhanceMode();
+        GM.blacksmithMgr.SelectItem(new Equipment(data.id, GM, Feature.blacksmith, 1));
+        Assert.True(GM.blacksmithMgr.enhanceElementButton.gameObject.activeSelf);
+        Assert.True(GM.blacksmithMgr.changeElementButton.gameObject.activeSelf);
+        Assert.False(GM.blacksmithMgr.addPropertyButton.gameObject.activeSelf);
+        Assert.False(GM.blacksmithMgr.enhanceRarityButton.gameObject.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void BlacksmithWontCraftWithoutTheMaterials()
     {
         GameManager GM = NewGame("poorsmith");
