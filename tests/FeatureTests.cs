@@ -124,6 +124,33 @@ public class FeatureTests : GameTest
     }
 
     [Fact]
+    public void BlacksmithGridNodeOpensWhatItSays()
+    {
+        GameManager GM = NewGame("gridsmith");
+        ItemData data = FirstRecipe(GM, false);
+        GM.blacksmithMgr.blacksmithFeature.GainXP(1e6, GM);
+        GM.blacksmithMgr.UpdateBlacksmithUpgradePoints();
+        GM.blacksmithMgr.ToggleOverlay();
+        FeatureUpgradeNode[] nodes = GM.blacksmithMgr.upgradeNodeContainer.GetComponentsInChildren<FeatureUpgradeNode>(true);
+        foreach (int id in new[] { 100, 200, 300, 400, 403 })
+        {
+            nodes.First(n => n.data.id == id).UpgradeConfirmation();
+            GM.blacksmithMgr.ConfirmAction();
+        }
+        Assert.Contains("changing the element", GM.tooltipPopup.tooltips[nodes.First(n => n.data.id == 403).gameObject.name]);
+        GM.blacksmithMgr.ToggleOverlay();
+
+        // enhancing: both element buttons, no property or rarity buttons (404, 405)
+        GM.blacksmithMgr.EnterEnhanceMode();
+        GM.blacksmithMgr.SelectItem(new Equipment(data.id, GM, Feature.blacksmith, 1));
+        Assert.True(GM.blacksmithMgr.enhanceElementButton.gameObject.activeSelf);
+        Assert.True(GM.blacksmithMgr.changeElementButton.gameObject.activeSelf);
+        Assert.False(GM.blacksmithMgr.addPropertyButton.gameObject.activeSelf);
+        Assert.False(GM.blacksmithMgr.enhanceRarityButton.gameObject.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void BlacksmithWontCraftWithoutTheMaterials()
     {
         GameManager GM = NewGame("poorsmith");
@@ -239,6 +266,34 @@ public class FeatureTests : GameTest
         ComputeUpgBox box = GM.computingMgr.upgradesContainer.GetComponentsInChildren<ComputeUpgBox>()[0];
         box.Upgrade();
         Assert.Equal(0, box.computeUpgrade.level);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FabricatorMakesTheFirstComponentsFromTheChips()
+    {
+        GameManager GM = NewGame("fabber");
+        GM.computingMgr.UnlockComputing();
+        GM.ChangeTabs(GM.computingGroup);
+        GM.computingMgr.SwapTab(1);
+        ComponentBox power = GM.computingMgr.powerContainer.GetComponentsInChildren<ComponentBox>()[0];
+        ComponentBox storage = GM.computingMgr.storageContainer.GetComponentsInChildren<ComponentBox>()[0];
+        ComponentBox ram = GM.computingMgr.ramContainer.GetComponentsInChildren<ComponentBox>()[0];
+
+        power.QuickBuy();
+        GM.computingMgr.ConfirmAction();
+        storage.QuickBuy();
+        GM.computingMgr.ConfirmAction();
+        Assert.Equal(1, GM.player.computing.GetComponent(power.componentID).GetAmount());
+        Assert.Equal(1, GM.player.computing.GetComponent(storage.componentID).GetAmount());
+
+        // the chips are spent: the next one waits for the foundry
+        ram.QuickBuy();
+        Assert.Equal(0, GM.player.computing.GetComponent(ram.componentID).GetAmount());
+        Program.Play(GM, 900f);
+        ram.QuickBuy();
+        GM.computingMgr.ConfirmAction();
+        Assert.Equal(1, GM.player.computing.GetComponent(ram.componentID).GetAmount());
         Assert.Empty(Engine.Exceptions);
     }
 
