@@ -645,6 +645,8 @@ public class Combat : MonoBehaviour
                 if (!GM.adventureMgr.activeEvent.rewardWindowActive)
                 {
                     CheckForCombatEnd();
+                    if (GM.adventureMgr.activeEvent == null)
+                        return;
                 }
             }
 
