@@ -82,6 +82,42 @@ public class Feature2Tests : GameTest
         GM.gardenMgr.ConfirmAction();
         Assert.Equal(12, corn.amount);
         Assert.Equal(GardenPlotFunction.none, plot.currentActivity);
+
+        // a second plot gets its own box; the manage panel steps back to the first
+        GM.player.garden.UnlockNextPlot(GM);
+        GardenPlotBox second = GM.gardenMgr.gardenPlotContainer.GetComponentsInChildren<GardenPlotBox>()[1];
+        Assert.Same(GM.player.garden.gardenPlots[1], second.gardenPlot);
+        second.ShowManagePlotPanel();
+        GM.gardenMgr.PreviousPlot();
+        Assert.Same(plot, GM.gardenMgr.selectedPlot);
+
+        // corn feeds its troll (25 for the first level)
+        GM.player.GainResource(corn.type, 13, GM);
+        GM.gardenMgr.ShowUpgradePanel();
+        GardenUpgradeSlot troll = GM.gardenMgr.upgradeBoxContainer.GetComponentsInChildren<GardenUpgradeSlot>().First(s => s.costBox.costResource.type == corn.type);
+        troll.PurchaseUpgrade();
+        GM.gardenMgr.ConfirmAction();
+        Assert.Equal(1, troll.gardenUpgrade.level);
+        Assert.Equal(0, corn.amount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void DiverUpgradeSpendsDiveTokens()
+    {
+        GameManager GM = NewGame();
+        Construct(GM, 67, ResourceType.ore, ResourceType.runestones);
+        Assert.True(GM.player.GetFeature(Feature.dungeonDiving).unlocked);
+        GM.ChangeTabs(GM.dungeonDiveGroup);
+        GM.dungeonDiverMgr.ShowDivingUpgradesPanel();
+        int tokens = GM.dungeonDiverMgr.availableUpgPoints;
+        DiverUpgradeNode node = GM.dungeonDiverMgr.upgradeNodeContainer.GetComponentsInChildren<DiverUpgradeNode>().First(n => n.upgrade.id == 2000);
+        Assert.True(node.upgButton.interactable);
+
+        node.UpgradeConfirmation(true);
+        GM.dungeonDiverMgr.ConfirmUpgrade();
+        Assert.Equal(1, node.upgrade.level);
+        Assert.Equal(tokens - 1, GM.dungeonDiverMgr.availableUpgPoints);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The fortress jobs played through the host's scenes: buildings, production tiers, the upgrade grid, foremen,
@@ -106,8 +107,14 @@ public class FortressTests : GameTest
     {
         GameManager GM = FortressGame("trainer");
         Foreman gus = GM.player.fortress.GetForeman(0);
+        GM.player.fortress.GetForeman(4).UnlockForeman(GM);
 
-        GM.foremanMgr.foremanSlotBox.GetComponentsInChildren<ForemanSlot>(true)[0].ShowForemanDetails();
+        ForemanSlot[] shown = GM.fortressMgr.foremanSlotBox.GetComponentsInChildren<ForemanSlot>();
+        Assert.Equal(new[] { 0, 4 }, shown.Select(s => s.id));
+        shown[1].ShowForemanDetails();
+        Assert.Equal(4, GM.foremanMgr.selectedForeman.id);
+        Assert.Equal(new[] { 0, 4 }, GM.foremanMgr.foremanSlotBox.GetComponentsInChildren<ForemanSlot>().Select(s => s.id));
+        GM.foremanMgr.foremanSlotBox.GetComponentsInChildren<ForemanSlot>()[0].ShowForemanDetails();
         GM.foremanMgr.trainingBoxContainer.GetComponentsInChildren<ForemanTrainingBox>(true)[1].StartTraining();
         Assert.Equal(1, gus.currentlyTraining);
         Program.Play(GM, 310f);
@@ -149,16 +156,25 @@ public class FortressTests : GameTest
     public void SendAnExpedition()
     {
         GameManager GM = FortressGame("explorer");
-        GM.player.GainResource(ResourceType.mullets, 5000, GM);
-        GM.player.GainResource(ResourceType.wood, 1000, GM);
         GM.player.expeditions.UnlockExpeditionFeature(GM);
         ExpeditionSlot slot = GM.expeditionMgr.expeditionSlots[0];
-        double mullets = GM.player.GetResource(ResourceType.mullets).amount;
-
         slot.ShowAvailableExpedition();
         ExpedSlotAvail offer = GM.expeditionMgr.availStandardBox.GetComponentsInChildren<ExpedSlotAvail>(true)[0];
         Expedition expedition = offer.expedition;
-        offer.UndertakeExpedition();
+
+        // nothing to fund it with and no rejection earned yet: both refused, with the reason
+        offer.ShowExpeditionDetails();
+        Assert.False(GM.expeditionMgr.beginExButton.interactable);
+        Assert.Contains("cannot afford", GM.tooltipPopup.tooltips[GM.expeditionMgr.beginExButton.name]);
+        Assert.False(GM.expeditionMgr.rejectExButton.interactable);
+        Assert.Equal("Cannot\nReject", GM.expeditionMgr.rejectExButtonLabel.text);
+
+        GM.player.GainResource(ResourceType.mullets, 5000, GM);
+        GM.player.GainResource(ResourceType.wood, 1000, GM);
+        double mullets = GM.player.GetResource(ResourceType.mullets).amount;
+        offer.ShowExpeditionDetails();
+        Assert.True(GM.expeditionMgr.beginExButton.interactable);
+        GM.expeditionMgr.StartExpedition();
         Assert.Same(expedition, slot.expedTeam.expedition);
         Assert.DoesNotContain(expedition, GM.player.expeditions.availableExpeditions);
         Assert.True(GM.player.GetResource(ResourceType.mullets).amount < mullets);
@@ -172,6 +188,48 @@ public class FortressTests : GameTest
         Assert.Null(slot.expedTeam.expedition);
         Assert.Equal(1, slot.expedTeam.completedExpeds + slot.expedTeam.failedExpeds);
         Assert.True(GM.expeditionMgr.expedFeature.XP > xp);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TeamPrefersAnExpeditionType()
+    {
+        GameManager GM = FortressGame("planner");
+        GM.player.expeditions.UnlockExpeditionFeature(GM);
+        GM.expeditionMgr.expeditionSlots[0].ShowTeamDetails();
+        GM.expeditionMgr.ShowTeamAutomationPanel();
+        Image[] types = GM.expeditionMgr.preferredTypeBox.GetComponentsInChildren<Image>(true);
+
+        GM.expeditionMgr.SelectPreferredExpedType((int)ExpedType.mullets);
+        GM.expeditionMgr.ToggleCheapestShortest(1);
+        Assert.Equal(ExpedType.mullets, GM.expeditionMgr.selectedTeam.preferredType);
+        Assert.False(GM.expeditionMgr.selectedTeam.preferCheapest);
+        Assert.False(types[(int)ExpedType.mullets].GetComponent<Button>().interactable);
+        GM.expeditionMgr.SelectPreferredExpedType((int)ExpedType.joyride);
+        Assert.True(types[(int)ExpedType.mullets].GetComponent<Button>().interactable);
+        Assert.False(types[(int)ExpedType.joyride].GetComponent<Button>().interactable);
+        Assert.False(types[(int)ExpedType.airshipParts].gameObject.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void LoadSlurryReserves()
+    {
+        GameManager GM = FortressGame("hoarder");
+        GM.player.GainResource(ResourceType.wood, 100000, GM);
+        GM.player.researchLab.UnlockResearchLab(GM);
+        GM.player.GetPurchase(82).BuyThis();
+        double wood = GM.player.GetResource(ResourceType.wood).amount;
+
+        GM.researchMgr.ShowFeatureOverlayPanel();
+        GM.researchMgr.SelectSourceReserveResType(0);
+        Assert.True(GM.researchMgr.chooseReserveBtns[0].gameObject.activeSelf);
+        GM.researchMgr.SelectReserveSourceRes(0);
+        GM.researchMgr.ChangeAmountToLoadReservesButton(99);
+        GM.researchMgr.LoadIntoReserves();
+        GM.researchMgr.ConfirmAction();
+        Assert.True(GM.player.researchLab.reserves > 0);
+        Assert.True(GM.player.GetResource(ResourceType.wood).amount < wood);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -62,6 +62,11 @@ public class DiverUpgradeData
         return baseCost + level * costPerLevel;
     }
 
+    public static List<int> GetIdList()
+    {
+        return new List<int> { 1034, 1035, 1036, 1037, 1038, 1076, 1077, 1078, 1079, 2000, 2011, 2013, 2021, 2040, 3020, 3023, 3024, 3025, 5000, 7120, 7130, 50221 };
+    }
+
     public static DiverUpgradeData GetDiverUpgradeData(int id)
     {
         switch (id)
