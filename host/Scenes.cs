@@ -134,6 +134,8 @@ public static class Scenes
         { "DungeonDiverMgr.standardRewardsBox", Slots<InventorySlot>(6) },
         { "DungeonDiverMgr.uniqueRewardsBox", Slots<InventorySlot>(6) },
         { "DungeonDiverMgr.dungeonContainer", Slots<Image>(new Maps().highestMapAvailable) },
+        { "DungeonDiverMgr.dungyMetricBox", Slots<DiveMetricBox>(new Maps().highestMapAvailable) },
+        { "DungeonDiverMgr.resourceBoxContainer", Slots<ResourceBox>(ResourceType.diving10 - ResourceType.diving1 + 1) },
         { "BlacksmithMgr.equipmentSlotsParent", Slots<InventorySlot>(12) },
         { "BlacksmithMgr.costBoxContainer", Slots<CostBoxSimple>(6) },
         { "BlacksmithMgr.forgeSlotContainer", Slots<ForgeSlot>(6) },
@@ -185,6 +187,15 @@ public static class Scenes
         { "FortressMgr.runestoneBox", Slots<Image>(6) },
         { "FortressMgr.printsBox", Slots<Image>(6) },
         { "FortressMgr.turdsBox", Slots<Image>(6) },
+        { "FortressMgr.mulletCapBox", Slots<TextMeshProUGUI>(6) },
+        { "FortressMgr.oozeCapBox", Slots<TextMeshProUGUI>(6) },
+        { "FortressMgr.woodCapBox", Slots<TextMeshProUGUI>(6) },
+        { "FortressMgr.oreCapBox", Slots<TextMeshProUGUI>(6) },
+        { "FortressMgr.gemsCapBox", Slots<TextMeshProUGUI>(6) },
+        { "FortressMgr.runestoneCapBox", Slots<TextMeshProUGUI>(6) },
+        { "FortressMgr.printsCapBox", Slots<TextMeshProUGUI>(6) },
+        { "FortressMgr.turdsCapBox", Slots<TextMeshProUGUI>(6) },
+        { "ExpeditionManager.expedMetricsBox", Slots<ExpedTypeBox>(Enum.GetValues(typeof(ExpedType)).Length - 1) },
         { "ExpeditionManager.availStandardBox", Slots<ExpedSlotAvail>(7) },
         { "ExpeditionManager.availRandomBox", Slots<ExpedSlotAvail>(13) },
         { "ResearchManager.availableResearchBox", Slots<ResearchSlot>(8) },
@@ -403,6 +414,15 @@ public static class Scenes
         { "GardenMgr.upgradeButton", 5 },
         { "DiverSlot.stdRewardImages", 6 },
         { "DiverSlot.uniqueRewardImages", 6 },
+        { "ResearchManager.reloadToggles", 4 },
+        { "RelicMgr.bonusImage", 3 },
+        { "RelicMgr.bonusText", 3 },
+        { "RelicMgr.productionImage", 3 },
+        { "RelicMgr.productionText", 3 },
+        { "RelicMgr.drawbackImage", 3 },
+        { "RelicMgr.drawbackText", 3 },
+        // the longest build queue a foreman can learn
+        { "ForemanMgr.queuedBuildImage", (int)new ForemanUpgradeData(3).GetValue(new ForemanUpgradeData(3).maxLevel) },
     };
 
     // What the scene sets on each widget of such an array or list (its index given).
@@ -428,6 +448,9 @@ public static class Scenes
         { "ForemanMgr.foremanSlotBox", (slot, i) => ((ForemanSlot)slot).id = i },
         { "FortressMgr.foremanSlotBox", (slot, i) => ((ForemanSlot)slot).id = i },
         { "DungeonDiverMgr.upgradeNodeContainer", (node, i) => node.gameObject.name = DiverUpgradeData.GetIdList()[i].ToString() },
+        // a box for each expedition type, one for each diving resource
+        { "ExpeditionManager.expedMetricsBox", (box, i) => ((ExpedTypeBox)box).type = (ExpedType)(i + 1) },
+        { "DungeonDiverMgr.resourceBoxContainer", (box, i) => ((ResourceBox)box).resource = new Resource(ResourceType.diving1 + i) },
         { "ResearchManager.currentResearchSlots", (slot, i) => ((ResearchSlot)slot).slotType = ResearchSlotType.team },
         // a settings box for each setting, a menu button for each tab with the feature that unlocks it
         { "SettingsMagr.settingsBoxContainer", (box, i) => ((SettingsBox)box).settingType = (SettingType)(i + 1) },

@@ -169,15 +169,16 @@ public class FortressTests : GameTest
         Assert.False(GM.expeditionMgr.rejectExButton.interactable);
         Assert.Equal("Cannot\nReject", GM.expeditionMgr.rejectExButtonLabel.text);
 
-        GM.player.GainResource(ResourceType.mullets, 5000, GM);
-        GM.player.GainResource(ResourceType.wood, 1000, GM);
-        double mullets = GM.player.GetResource(ResourceType.mullets).amount;
+        foreach (Resource cost in expedition.costToUndertake)
+            GM.player.GainResource(cost.type, cost.amount, GM);
+        Resource funds = GM.player.GetResource(expedition.costToUndertake[0].type);
+        double held = funds.amount;
         offer.ShowExpeditionDetails();
         Assert.True(GM.expeditionMgr.beginExButton.interactable);
         GM.expeditionMgr.StartExpedition();
         Assert.Same(expedition, slot.expedTeam.expedition);
         Assert.DoesNotContain(expedition, GM.player.expeditions.availableExpeditions);
-        Assert.True(GM.player.GetResource(ResourceType.mullets).amount < mullets);
+        Assert.True(funds.amount < held);
 
         float time = expedition.prepTimeLeft + expedition.CalcTimeRemaining(GM, slot.expedTeam) + 60f;
         Program.Play(GM, time);
@@ -188,6 +189,8 @@ public class FortressTests : GameTest
         Assert.Null(slot.expedTeam.expedition);
         Assert.Equal(1, slot.expedTeam.completedExpeds + slot.expedTeam.failedExpeds);
         Assert.True(GM.expeditionMgr.expedFeature.XP > xp);
+        GM.expeditionMgr.ShowFeatureOverlayPanel();
+        Assert.Equal(1, GM.expeditionMgr.successCount + GM.expeditionMgr.failCount);
         Assert.Empty(Engine.Exceptions);
     }
 

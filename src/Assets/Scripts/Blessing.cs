@@ -1213,6 +1213,7 @@ public class Blessing
             {
                 switch (adjItem.GetData().type)
                 {
+                    case ItemType.item:
                     case ItemType.consumable:
                         GM.inventoryMgr.DestroyConsumable(adjItem.id, adjItem.quantity, Feature.blessings);
                         break;
