@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The feature jobs: blessings, blacksmith, artifacts, dungeon diving, garden, relics, computing.
@@ -97,6 +98,8 @@ public class FeatureTests : GameTest
         GM.ChangeTabs(GM.relicGroup);
         RelicSlot shelf = GM.relicMgr.GetComponentsInChildren<RelicSlot>().First(s => s.transform.parent.name == "inactiveSlotContainer");
         Relic relic = shelf.relic;
+        shelf.ShowDetails();
+        Assert.Equal(relic.GetData().productionRes.Count, GM.relicMgr.GetComponentsInChildren<Image>().Count(i => i.name.StartsWith("productionImage")));
         shelf.ActivateRelic();
         GM.relicMgr.ConfirmAction();
         Assert.True(relic.active);

@@ -79,6 +79,8 @@ public class FortressTests : GameTest
         double mullets2 = GM.player.GetResource(ResourceType.mullets2).amount;
         Program.Play(GM, 60f);
         Assert.True(GM.player.GetResource(ResourceType.mullets2).amount > mullets2);
+        GM.fortressMgr.ShowResourceCapPanel();
+        Assert.Equal(DisplayConversions.Display_KMBT(GM.player.GetResource(ResourceType.mullets2).cap), GM.fortressMgr.mulletCapBox.GetComponentsInChildren<TMPro.TMP_Text>()[1].text);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -223,6 +225,10 @@ public class FortressTests : GameTest
         GM.player.researchLab.UnlockResearchLab(GM);
         GM.player.GetPurchase(82).BuyThis();
         double wood = GM.player.GetResource(ResourceType.wood).amount;
+        ResearchTeam team = GM.researchMgr.currentResearchSlots[0].GetTeam();
+        GM.researchMgr.currentResearchSlots[0].ShowTeamDetailsPanel();
+        GM.researchMgr.ChangeTeamAutomationSetting(25);
+        Assert.False(GM.researchMgr.reloadToggles[1].interactable);
 
         GM.researchMgr.ShowFeatureOverlayPanel();
         GM.researchMgr.SelectSourceReserveResType(0);
@@ -231,8 +237,10 @@ public class FortressTests : GameTest
         GM.researchMgr.ChangeAmountToLoadReservesButton(99);
         GM.researchMgr.LoadIntoReserves();
         GM.researchMgr.ConfirmAction();
-        Assert.True(GM.player.researchLab.reserves > 0);
         Assert.True(GM.player.GetResource(ResourceType.wood).amount < wood);
+        // the empty team set to reload a quarter tapped the reserves
+        Assert.True(team.GetTotalSlurry() > 0);
+        Assert.True(GM.player.researchLab.reserves > 0);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -292,6 +300,27 @@ public class FortressTests : GameTest
         Assert.True(GM.player.GetFeature(Feature.tavern).unlocked);
         farm.PressManageButton();
         Assert.True(GM.fortressMgr.upgradeButton.interactable);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void QueueABuildForTheBusyForeman()
+    {
+        GameManager GM = FortressGame("queue");
+        GM.player.Unlock(Unlocks.queuedBuilds);
+        GM.player.GainResource(ResourceType.mullets, 100, GM);
+        BuildUpgrade(GM, GM.fortressMgr.GetBuildingSlot(13), 5, 1f);
+        BuildingSlot farm = GM.fortressMgr.GetBuildingSlot(1);
+        farm.UnlockBuilding();
+        GM.player.GainResource(ResourceType.wood, 1000, GM);
+        BuildUpgrade(GM, farm, 5, 1f);
+        Assert.Single(GM.player.fortress.GetForeman(0).queuedBuilds);
+
+        GM.fortressMgr.foremanSlotBox.GetComponentsInChildren<ForemanSlot>()[0].ShowForemanDetails();
+        Assert.True(GM.foremanMgr.queuedBuildImage[0].gameObject.activeSelf);
+        Assert.False(GM.foremanMgr.queuedBuildImage[1].gameObject.activeSelf);
+        Program.Play(GM, 1200f);
+        Assert.Equal(1, farm.building.level);
         Assert.Empty(Engine.Exceptions);
     }
 
