@@ -441,13 +441,13 @@ public static class Scenes
         { "ArtifactMgr.upgradeNodeContainer", (node, i) => UpgradeNode(node, Feature.artifacts, i) },
         { "RelicMgr.upgradeNodeContainer", (node, i) => UpgradeNode(node, Feature.relics, i) },
         { "PortalMaster.upgNodeContainer", (node, i) => UpgradeNode(node, Feature.portalMaster, i) },
+        { "DungeonDiverMgr.upgradeNodeContainer", (node, i) => node.gameObject.name = DiverUpgradeData.GetIdList()[i].ToString() },
         { "Combat.interventionSlotBox", (slot, i) => ((InterventionSlot)slot).slot = InterventionIds[i] },
         { "FortressMgr.resSlotContainer", (slot, i) => ((ResProdSlot)slot).slot = i },
         { "ForemanMgr.trainingBoxContainer", (box, i) => ((ForemanTrainingBox)box).trainingID = i },
         // a slot for each foreman, in the order of their ids
         { "ForemanMgr.foremanSlotBox", (slot, i) => ((ForemanSlot)slot).id = i },
         { "FortressMgr.foremanSlotBox", (slot, i) => ((ForemanSlot)slot).id = i },
-        { "DungeonDiverMgr.upgradeNodeContainer", (node, i) => node.gameObject.name = DiverUpgradeData.GetIdList()[i].ToString() },
         // a box for each expedition type, one for each diving resource
         { "ExpeditionManager.expedMetricsBox", (box, i) => ((ExpedTypeBox)box).type = (ExpedType)(i + 1) },
         { "DungeonDiverMgr.resourceBoxContainer", (box, i) => ((ResourceBox)box).resource = new Resource(ResourceType.diving1 + i) },
