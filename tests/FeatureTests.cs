@@ -205,6 +205,8 @@ public class FeatureTests : GameTest
         GM.ChangeTabs(GM.relicGroup);
         RelicSlot shelf = GM.relicMgr.GetComponentsInChildren<RelicSlot>().First(s => s.transform.parent.name == "inactiveSlotContainer");
         Relic relic = shelf.relic;
+        shelf.ShowDetails();
+        Assert.Equal(relic.GetData().productionRes.Count, GM.relicMgr.GetComponentsInChildren<Image>().Count(i => i.name.StartsWith("productionImage")));
         shelf.ActivateRelic();
         GM.relicMgr.ConfirmAction();
         Assert.True(relic.active);

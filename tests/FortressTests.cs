@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The fortress jobs played through the host's scenes: buildings, production tiers, the upgrade grid, foremen,
@@ -78,6 +79,8 @@ public class FortressTests : GameTest
         double mullets2 = GM.player.GetResource(ResourceType.mullets2).amount;
         Program.Play(GM, 60f);
         Assert.True(GM.player.GetResource(ResourceType.mullets2).amount > mullets2);
+        GM.fortressMgr.ShowResourceCapPanel();
+        Assert.Equal(DisplayConversions.Display_KMBT(GM.player.GetResource(ResourceType.mullets2).cap), GM.fortressMgr.mulletCapBox.GetComponentsInChildren<TMPro.TMP_Text>()[1].text);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -106,8 +109,14 @@ public class FortressTests : GameTest
     {
         GameManager GM = FortressGame("trainer");
         Foreman gus = GM.player.fortress.GetForeman(0);
+        GM.player.fortress.GetForeman(4).UnlockForeman(GM);
 
-        GM.foremanMgr.foremanSlotBox.GetComponentsInChildren<ForemanSlot>(true)[0].ShowForemanDetails();
+        ForemanSlot[] shown = GM.fortressMgr.foremanSlotBox.GetComponentsInChildren<ForemanSlot>();
+        Assert.Equal(new[] { 0, 4 }, shown.Select(s => s.id));
+        shown[1].ShowForemanDetails();
+        Assert.Equal(4, GM.foremanMgr.selectedForeman.id);
+        Assert.Equal(new[] { 0, 4 }, GM.foremanMgr.foremanSlotBox.GetComponentsInChildren<ForemanSlot>().Select(s => s.id));
+        GM.foremanMgr.foremanSlotBox.GetComponentsInChildren<ForemanSlot>()[0].ShowForemanDetails();
         GM.foremanMgr.trainingBoxContainer.GetComponentsInChildren<ForemanTrainingBox>(true)[1].StartTraining();
         Assert.Equal(1, gus.currentlyTraining);
         Program.Play(GM, 310f);
@@ -151,19 +160,29 @@ public class FortressTests : GameTest
     public void SendAnExpedition()
     {
         GameManager GM = FortressGame("explorer");
-        GM.player.GainResource(ResourceType.mullets, 5000, GM);
-        GM.player.GainResource(ResourceType.wood, 1000, GM);
         GM.player.expeditions.UnlockExpeditionFeature(GM);
         ExpeditionSlot slot = GM.expeditionMgr.expeditionSlots[0];
-        double mullets = GM.player.GetResource(ResourceType.mullets).amount;
-
         slot.ShowAvailableExpedition();
         ExpedSlotAvail offer = GM.expeditionMgr.availStandardBox.GetComponentsInChildren<ExpedSlotAvail>(true)[0];
         Expedition expedition = offer.expedition;
-        offer.UndertakeExpedition();
+
+        // nothing to fund it with and no rejection earned yet: both refused, with the reason
+        offer.ShowExpeditionDetails();
+        Assert.False(GM.expeditionMgr.beginExButton.interactable);
+        Assert.Contains("cannot afford", GM.tooltipPopup.tooltips[GM.expeditionMgr.beginExButton.name]);
+        Assert.False(GM.expeditionMgr.rejectExButton.interactable);
+        Assert.Equal("Cannot\nReject", GM.expeditionMgr.rejectExButtonLabel.text);
+
+        foreach (Resource cost in expedition.costToUndertake)
+            GM.player.GainResource(cost.type, cost.amount, GM);
+        Resource funds = GM.player.GetResource(expedition.costToUndertake[0].type);
+        double held = funds.amount;
+        offer.ShowExpeditionDetails();
+        Assert.True(GM.expeditionMgr.beginExButton.interactable);
+        GM.expeditionMgr.StartExpedition();
         Assert.Same(expedition, slot.expedTeam.expedition);
         Assert.DoesNotContain(expedition, GM.player.expeditions.availableExpeditions);
-        Assert.True(GM.player.GetResource(ResourceType.mullets).amount < mullets);
+        Assert.True(funds.amount < held);
 
         float time = expedition.prepTimeLeft + expedition.CalcTimeRemaining(GM, slot.expedTeam) + 60f;
         Program.Play(GM, time);
@@ -174,6 +193,56 @@ public class FortressTests : GameTest
         Assert.Null(slot.expedTeam.expedition);
         Assert.Equal(1, slot.expedTeam.completedExpeds + slot.expedTeam.failedExpeds);
         Assert.True(GM.expeditionMgr.expedFeature.XP > xp);
+        GM.expeditionMgr.ShowFeatureOverlayPanel();
+        Assert.Equal(1, GM.expeditionMgr.successCount + GM.expeditionMgr.failCount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TeamPrefersAnExpeditionType()
+    {
+        GameManager GM = FortressGame("planner");
+        GM.player.expeditions.UnlockExpeditionFeature(GM);
+        GM.expeditionMgr.expeditionSlots[0].ShowTeamDetails();
+        GM.expeditionMgr.ShowTeamAutomationPanel();
+        Image[] types = GM.expeditionMgr.preferredTypeBox.GetComponentsInChildren<Image>(true);
+
+        GM.expeditionMgr.SelectPreferredExpedType((int)ExpedType.mullets);
+        GM.expeditionMgr.ToggleCheapestShortest(1);
+        Assert.Equal(ExpedType.mullets, GM.expeditionMgr.selectedTeam.preferredType);
+        Assert.False(GM.expeditionMgr.selectedTeam.preferCheapest);
+        Assert.False(types[(int)ExpedType.mullets].GetComponent<Button>().interactable);
+        GM.expeditionMgr.SelectPreferredExpedType((int)ExpedType.joyride);
+        Assert.True(types[(int)ExpedType.mullets].GetComponent<Button>().interactable);
+        Assert.False(types[(int)ExpedType.joyride].GetComponent<Button>().interactable);
+        Assert.False(types[(int)ExpedType.airshipParts].gameObject.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void LoadSlurryReserves()
+    {
+        GameManager GM = FortressGame("hoarder");
+        GM.player.GainResource(ResourceType.wood, 100000, GM);
+        GM.player.researchLab.UnlockResearchLab(GM);
+        GM.player.GetPurchase(82).BuyThis();
+        double wood = GM.player.GetResource(ResourceType.wood).amount;
+        ResearchTeam team = GM.researchMgr.currentResearchSlots[0].GetTeam();
+        GM.researchMgr.currentResearchSlots[0].ShowTeamDetailsPanel();
+        GM.researchMgr.ChangeTeamAutomationSetting(25);
+        Assert.False(GM.researchMgr.reloadToggles[1].interactable);
+
+        GM.researchMgr.ShowFeatureOverlayPanel();
+        GM.researchMgr.SelectSourceReserveResType(0);
+        Assert.True(GM.researchMgr.chooseReserveBtns[0].gameObject.activeSelf);
+        GM.researchMgr.SelectReserveSourceRes(0);
+        GM.researchMgr.ChangeAmountToLoadReservesButton(99);
+        GM.researchMgr.LoadIntoReserves();
+        GM.researchMgr.ConfirmAction();
+        Assert.True(GM.player.GetResource(ResourceType.wood).amount < wood);
+        // the empty team set to reload a quarter tapped the reserves
+        Assert.True(team.GetTotalSlurry() > 0);
+        Assert.True(GM.player.researchLab.reserves > 0);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -235,6 +304,27 @@ public class FortressTests : GameTest
         Assert.True(GM.player.GetFeature(Feature.tavern).unlocked);
         farm.PressManageButton();
         Assert.True(GM.fortressMgr.upgradeButton.interactable);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void QueueABuildForTheBusyForeman()
+    {
+        GameManager GM = FortressGame("queue");
+        GM.player.Unlock(Unlocks.queuedBuilds);
+        GM.player.GainResource(ResourceType.mullets, 100, GM);
+        BuildUpgrade(GM, GM.fortressMgr.GetBuildingSlot(13), 5, 1f);
+        BuildingSlot farm = GM.fortressMgr.GetBuildingSlot(1);
+        farm.UnlockBuilding();
+        GM.player.GainResource(ResourceType.wood, 1000, GM);
+        BuildUpgrade(GM, farm, 5, 1f);
+        Assert.Single(GM.player.fortress.GetForeman(0).queuedBuilds);
+
+        GM.fortressMgr.foremanSlotBox.GetComponentsInChildren<ForemanSlot>()[0].ShowForemanDetails();
+        Assert.True(GM.foremanMgr.queuedBuildImage[0].gameObject.activeSelf);
+        Assert.False(GM.foremanMgr.queuedBuildImage[1].gameObject.activeSelf);
+        Program.Play(GM, 1200f);
+        Assert.Equal(1, farm.building.level);
         Assert.Empty(Engine.Exceptions);
     }
 
