@@ -1213,7 +1213,6 @@ public class Blessing
             {
                 switch (adjItem.GetData().type)
                 {
-                    case ItemType.item:
                     case ItemType.consumable:
                         GM.inventoryMgr.DestroyConsumable(adjItem.id, adjItem.quantity, Feature.blessings);
                         break;
