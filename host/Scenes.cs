@@ -107,6 +107,8 @@ public static class Scenes
         { "ApothecaryManager.distillButtonBig", new[] { typeof(TextMeshProUGUI) } },
         { "ApothecaryManager.brewButton", new[] { typeof(TextMeshProUGUI) } },
         { "ApothecaryManager.brewButtonBig", new[] { typeof(TextMeshProUGUI) } },
+        { "SkillManager.skillEffectBox", new[] { typeof(Image), typeof(TextMeshProUGUI) } },
+        { "PresitgeMgr.newPassiveitem", new[] { typeof(Image) } },
     };
 
     // the interventions the intervention window shows, one slot each
@@ -163,7 +165,7 @@ public static class Scenes
         { "Combat.interventionSlotBox", Slots<InterventionSlot>(InterventionIds.Length) },
         { "HeroManager.activityBoxContainer", Slots<ActivityBox>(Enum.GetValues(typeof(Activities)).Length) },
         { "HeroManager.NPCPanel", Slots<Button>(32) },
-        { "ClassMgr.classContainer", Slots<ClassSlot>(30) },
+        { "ClassMgr.classContainer", Slots<ClassSlot>(ClassCount) },
         { "TalentManager.upgradesContainer", Slots<TalentSlot>(TalentIds().Count) },
         { "SkillManager.AvailableSkillSlotsBox", Slots<SkillSlot>(8) },
         { "SkillManager.UnequippableSkillSlotsBox", Slots<SkillSlot>(8) },
@@ -218,7 +220,17 @@ public static class Scenes
         { "BestiaryManager.worldContainer", Slots<Image>(new Maps().highestMapAvailable) },
         { "BestiaryManager.tunnelContainer", Slots<Image>(new Maps().highestMapAvailable) },
         { "BestiaryManager.portalContainer", Slots<Image>(new Maps().highestMapAvailable) },
+        { "Tavern.heroSlotContainer", Slots<MiniHeroSlot>(HirePool()) },
+        { "PresitgeMgr.statBoxContainer", Slots<PrestigeUpgradeBox>(PrestigeBoxes("stat").Count) },
+        { "PresitgeMgr.damageBoxContainer", Slots<PrestigeUpgradeBox>(PrestigeBoxes("damage").Count) },
+        { "PresitgeMgr.propBoxContainer", Slots<PrestigeUpgradeBox>(PrestigeBoxes("prop").Count) },
+        { "PresitgeMgr.elementBoxContainer", Slots<PrestigeUpgradeBox>(PrestigeBoxes("element").Count) },
+        // a cell for each AT page id, up to 31, the highest that the pages name
+        { "OverviewManager.atGridContainer", Slots<Image>(32) },
     };
+
+    // the classes, by id
+    const int ClassCount = 30;
 
     static KeyValuePair<Type, int> Slots<T>(int count)
     {
@@ -237,6 +249,65 @@ public static class Scenes
                     talentIds.Add(id);
         }
         return talentIds;
+    }
+
+    // the tavern's hire pool when its bar stools are at their top level
+    static int HirePool()
+    {
+        BuildingUpgradeData stools = Fortress.GetBuildingDataById(13).GetBuildingUpgradeData(0);
+        BuildingUpgrade top = new BuildingUpgrade(stools) { level = stools.maxLevel };
+        top.ConfirmCorrectUpgradeValue(stools);
+        return (int)top.effectAmount;
+    }
+
+    // a skill's details show a box for each of its effects: as many as the skill of any class with the most
+    static int MostSkillEffects()
+    {
+        int most = 0;
+        for (int id = 0; id < ClassCount; id++)
+            foreach (int skill in new ClassData(id).skills)
+                most = Math.Max(most, new SkillData(skill).skillEffects.Count);
+        return most;
+    }
+
+    // the maps of a type that the player's map data holds
+    static int MapCount(MapType type)
+    {
+        Maps maps = new Maps();
+        int count = 0;
+        while (maps.GetMap(type, count + 1) != null)
+            count++;
+        return count;
+    }
+
+    // The remulletation boxes of each tab, in the order of PrestigeUpgradeType: the stats, the elements, the damage
+    // and defence mods, and the other properties (the paladin and the passive have their own boxes).
+    static List<PrestigeUpgradeType> PrestigeBoxes(string tab)
+    {
+        List<PrestigeUpgradeType> types = new List<PrestigeUpgradeType>();
+        foreach (PrestigeUpgradeType t in Enum.GetValues(typeof(PrestigeUpgradeType)))
+            if (PrestigeTab(t) == tab)
+                types.Add(t);
+        return types;
+    }
+
+    static string PrestigeTab(PrestigeUpgradeType t)
+    {
+        if (t <= PrestigeUpgradeType.luck)
+            return "stat";
+        if (t >= PrestigeUpgradeType.air && t <= PrestigeUpgradeType.water)
+            return "element";
+        if (t >= PrestigeUpgradeType.damageRegular && t <= PrestigeUpgradeType.defendBoss)
+            return "damage";
+        return t < PrestigeUpgradeType.unlockPaladin ? "prop" : "";
+    }
+
+    static void PrestigeBox(UnityEngine.Component box, PrestigeUpgradeType type)
+    {
+        PrestigeUpgradeBox b = (PrestigeUpgradeBox)box;
+        b.upgradeType = type;
+        Enum.TryParse(type.ToString(), out b.stat);
+        Enum.TryParse(type.ToString(), out b.element);
     }
 
     // The menu's tab buttons: the feature that unlocks each and the tab it opens.
@@ -394,15 +465,28 @@ public static class Scenes
         { "GardenMgr.upgradeButton", 5 },
         { "DiverSlot.stdRewardImages", 6 },
         { "DiverSlot.uniqueRewardImages", 6 },
+        { "Tavern.heroNameText", HirePool() },
+        { "SkillManager.skillEffectBox", MostSkillEffects() },
+        // the six passives that a hero is offered
+        { "PresitgeMgr.newPassiveitem", 6 },
+        { "PresitgeMgr.newPassiveImage", 6 },
+        { "PresitgeMgr.newPassiveValue", 6 },
+        { "MapSelectionManager.tunnelNodes", MapCount(MapType.tunnel) },
+        { "MapSelectionManager.infinityNodes", MapCount(MapType.infinity) },
     };
 
-    // What the scene sets on each widget of such an array or list (its index given).
+    // What the scene sets on each widget of such an array, list or container (its index given; 0 for a single widget).
     static readonly Dictionary<string, Action<UnityEngine.Component, int>> Setups = new Dictionary<string, Action<UnityEngine.Component, int>>
     {
         { "FortressMgr.buildingSlots", (slot, i) => ((BuildingSlot)slot).buildingId = Fortress.GetBuildingIdList()[i] },
         // the 9x7 mainframe: a cell opens with the computing level of its ring around the centre
         { "ComputingMgr.mainframeGridContainer", (cell, i) => MainframeCell((MainframeCell)cell, i % 9, i / 9) },
         { "ClassMgr.classContainer", (slot, i) => ((ClassSlot)slot).slotID = i },
+        { "PresitgeMgr.statBoxContainer", (box, i) => PrestigeBox(box, PrestigeBoxes("stat")[i]) },
+        { "PresitgeMgr.damageBoxContainer", (box, i) => PrestigeBox(box, PrestigeBoxes("damage")[i]) },
+        { "PresitgeMgr.propBoxContainer", (box, i) => PrestigeBox(box, PrestigeBoxes("prop")[i]) },
+        { "PresitgeMgr.elementBoxContainer", (box, i) => PrestigeBox(box, PrestigeBoxes("element")[i]) },
+        { "PresitgeMgr.passiveUpgBox", (box, i) => PrestigeBox(box, PrestigeUpgradeType.passive) },
         { "TalentManager.upgradesContainer", (slot, i) => ((TalentSlot)slot).slotID = TalentIds()[i] },
         { "SkillManager.EquippedSkillSlotsBox", (slot, i) => ((EquippedSkillSlot)slot).slot = i },
         // an upgrade node's object is named after its upgrade id
@@ -585,7 +669,13 @@ public static class Scenes
                         f.SetValue(c, sceneComponents.Find(ft.IsInstanceOfType));
                 }
                 else if (typeof(UnityEngine.Component).IsAssignableFrom(ft))
-                    f.SetValue(c, Above(c, ft) ?? Widget(c, f.Name, ft, inPrefab, depth, key));
+                {
+                    UnityEngine.Component w = Above(c, ft) ?? Widget(c, f.Name, ft, inPrefab, depth, key);
+                    f.SetValue(c, w);
+                    Action<UnityEngine.Component, int> setup;
+                    if (w != null && Setups.TryGetValue(key, out setup))
+                        setup(w, 0);
+                }
                 // art (sprites, clips, materials) is not in the project
                 continue;
             }

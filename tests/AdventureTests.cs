@@ -212,12 +212,16 @@ public class AdventureTests : GameTest
         GM.mapSelectionMgr.mapNode.SetAsDefault();
         GM.player.GetFeature(Feature.portalMaster).Unlock(GM);
         GM.player.GainResource(ResourceType.portalKnowledge, 1000, GM);
-        GM.portalMgr.ActivateTab();
+        GM.ChangeTabs(GM.portalRoomGroup);
         GM.portalMgr.upgNodeContainer.GetComponentsInChildren<PortalUpgNode>(true).First(n => n.name == "1000").LevelUp();
         Map portal = GM.player.maps.GetMap(MapType.infinity, 1);
         Assert.True(portal.unlocked);
         double particles = GM.player.GetResource(ResourceType.particles).amount;
 
+        // the map tab shows a node for each portal, the first one open
+        GM.ChangeTabs(GM.mapGroup);
+        Assert.Equal(portal.GetData().mapName, GM.mapSelectionMgr.infinityNodes[0].worldNameText.text);
+        Assert.Equal("--Locked--", GM.mapSelectionMgr.infinityNodes[1].worldNameText.text);
         GM.mapSelectionMgr.SelectInfinityPortal(1);
         GM.adventureMgr.ExploreMapButtonClick();
         Assert.Same(portal, GM.adventureMgr.curMap);
@@ -228,6 +232,24 @@ public class AdventureTests : GameTest
         Assert.Equal(1, portal.metrics.GetMetricValue(MetricType.completions));
         Assert.Same(GM.player.maps.GetMap(MapType.overworld, 1), GM.adventureMgr.curMap);
         Assert.True(GM.adventureMgr.resupplyActive);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TunnelIsChosenOnTheTunnelPage()
+    {
+        GameManager GM = NewGame();
+        GM.ChangeTabs(GM.mapGroup);
+        GM.mapSelectionMgr.SwitchToTunnels();
+        MapNode[] nodes = GM.mapSelectionMgr.tunnelNodes;
+        Assert.True(nodes[0].tunnelButton.interactable);
+        Assert.False(nodes[1].mapNode.gameObject.activeSelf);
+
+        nodes[0].SelectTunnel();
+        Assert.Equal("Level: 1", GM.mapSelectionMgr.mapStatsText.text.Split('\n')[0]);
+        GM.adventureMgr.ExploreMapButtonClick();
+        Assert.Same(GM.player.maps.GetMap(MapType.tunnel, 1), GM.adventureMgr.curMap);
+        Program.Play(GM, 30f);
         Assert.Empty(Engine.Exceptions);
     }
 

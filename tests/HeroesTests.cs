@@ -51,6 +51,10 @@ public class HeroesTests : GameTest
         Assert.NotEmpty(GM.player.availableHeroes);
         GM.ChangeTabs(GM.tavernGroup);
         Hero recruit = GM.player.availableHeroes[0];
+        // the hire pool: a slot and a name for each waiting hero
+        MiniHeroSlot[] pool = GM.tavern.heroSlotContainer.GetComponentsInChildren<MiniHeroSlot>();
+        Assert.Equal(GM.player.availableHeroes, pool.Select(s => s.hero));
+        Assert.StartsWith(recruit.name, GM.tavern.heroNameText[0].text);
         double cost = GM.tavern.GetHireCost();
         GM.player.GainResource(ResourceType.mullets, cost, GM);
         double mullets = Mullets(GM);
@@ -60,6 +64,7 @@ public class HeroesTests : GameTest
         Assert.DoesNotContain(recruit, GM.player.availableHeroes);
         Assert.Equal(mullets - cost, Mullets(GM), 6);
         Assert.Contains(recruit, GM.heroMgr.GetParty(Activities.idle).heroes);
+        Assert.Equal(pool.Length - 1, GM.tavern.heroSlotContainer.GetComponentsInChildren<MiniHeroSlot>().Length);
 
         // the pool is refilled when the tavern's timer runs out
         Hero waiting = GM.player.availableHeroes[0];
@@ -200,7 +205,10 @@ public class HeroesTests : GameTest
         Assert.True(slots.Length >= 2);
         int id = slots[0].skill.id;
 
-        slots[0].QuickEquip();
+        // the skill's details show a box for each of its effects; its equip button equips it
+        slots[0].ClickSkillButton();
+        Assert.Contains("damage", GM.skillMgr.GetComponentsInChildren<TMPro.TMP_Text>().First(t => t.name.StartsWith("skillEffectBox")).text);
+        GM.skillMgr.EquipSkill();
         Assert.Contains(hero.equippedSkills, s => s.id == id);
         Assert.DoesNotContain(hero.skills, s => s.id == id);
         GM.skillMgr.skillSlots.First(s => s.gameObject.activeSelf).QuickEquip();

@@ -285,6 +285,19 @@ public class MetaTests : GameTest
     }
 
     [Fact]
+    public void AtPagesShowTheUnlockedPage()
+    {
+        GameManager GM = NewGame("reader");
+        GM.player.Unlock(Unlocks.AtPage12); // as an expedition's card reward does
+        GM.ChangeTabs(GM.overviewGroup);
+        GM.overviewMgr.ShowAtPage();
+        UnityEngine.UI.Image[] pages = GM.overviewMgr.atGridContainer.GetComponentsInChildren<UnityEngine.UI.Image>();
+        Assert.StartsWith("Wanderlust Page", GM.tooltipPopup.tooltips[pages[12].name]);
+        Assert.Equal("", GM.tooltipPopup.tooltips[pages[5].name]);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void HelpPageOpensAndClosesFromItsButton()
     {
         GameManager GM = NewGame("derper");
