@@ -154,6 +154,38 @@ public class HeroesTests : GameTest
     }
 
     [Fact]
+    public void RemulletateAfterTheTrial()
+    {
+        GameManager GM = NewGame("remulletator");
+        GM.player.Unlock(Unlocks.prestige);
+        GM.presitgeMgr.SetupOnStartup();
+        // the 80 levels that a hero needs to remulletate after the trial
+        Hero hero = GM.player.heroes[0];
+        for (int i = 0; i < 3000; i++)
+            hero.GainExp(1e8, GM);
+        // the hero won the trial, and the day a new hero waits to remulletate is over
+        hero.metrics.SetMetricValue(MetricType.trialComplete, 1);
+        hero.prestigeTimer = 0;
+        OpenHero(GM, 0, "prestige");
+        Assert.True(GM.presitgeMgr.remulletateButton.interactable);
+        Assert.True(GM.presitgeMgr.newPassiveitem[0].gameObject.activeSelf);
+
+        // a level of strength and a new passive, then remulletate
+        PrestigeUpgradeBox strength = GM.presitgeMgr.statBoxContainer.GetComponentsInChildren<PrestigeUpgradeBox>().First(b => b.upgradeType == PrestigeUpgradeType.strength);
+        strength.AddLevel();
+        Assert.Equal(1, strength.currentLevelsSelected);
+        GM.presitgeMgr.ToggleNewPassiveSelection(0);
+        GM.presitgeMgr.ShowPrestigeConfirmPanel();
+        HeroPassiveType offered = GM.presitgeMgr.offeredPassives[0].passiveType;
+        GM.presitgeMgr.ReinmulletateHero();
+        Assert.Equal(1, hero.GetPrestigeUpgrade(PrestigeUpgradeType.strength).level);
+        Assert.Equal(offered, hero.passiveAbility.passiveType);
+        Assert.Equal(1, hero.level);
+        Assert.Equal(1, hero.metrics.GetMetricValue(MetricType.timesPrestiged));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void ChangeClass()
     {
         GameManager GM = NewGame("classy");
