@@ -227,6 +227,7 @@ public static class Scenes
         { "PresitgeMgr.elementBoxContainer", Slots<PrestigeUpgradeBox>(PrestigeBoxes("element").Count) },
         // a cell for each AT page id, up to 31, the highest that the pages name
         { "OverviewManager.atGridContainer", Slots<Image>(32) },
+        { "AdventureMgr.activeInterventionBox", Slots<Image>(InterventionIds.Length) },
     };
 
     // the classes, by id
@@ -278,6 +279,24 @@ public static class Scenes
         while (maps.GetMap(type, count + 1) != null)
             count++;
         return count;
+    }
+
+    // the wave thresholds that a portal's results show: as many as the portal with the most
+    static int MostPortalThresholds()
+    {
+        int most = 0;
+        for (int level = 1; level <= MapCount(MapType.infinity); level++)
+            most = Math.Max(most, new MapData(level, MapType.infinity).waveThresholds.Count);
+        return most;
+    }
+
+    // an item's property slots: as many as the equipment with the most
+    static int MostPropertySlots()
+    {
+        int most = 0;
+        foreach (int id in ItemData.GetEquipIdList(0, 0, true))
+            most = Math.Max(most, new ItemData(id).GetMaxPossibleSlots());
+        return most;
     }
 
     // The remulletation boxes of each tab, in the order of PrestigeUpgradeType: the stats, the elements, the damage
@@ -473,6 +492,13 @@ public static class Scenes
         { "PresitgeMgr.newPassiveValue", 6 },
         { "MapSelectionManager.tunnelNodes", MapCount(MapType.tunnel) },
         { "MapSelectionManager.infinityNodes", MapCount(MapType.infinity) },
+        { "AdventureMgr.infinityThresholdImage", MostPortalThresholds() },
+        { "AdventureMgr.infinityThresholdText", MostPortalThresholds() },
+        // the formations 0 to 7 that a party takes
+        { "AdventureMgr.formationButtons", 8 },
+        // the general alerts by id, up to 7 (GeneralAlerts.restlessHero)
+        { "OverviewManager.generalAlertImages", 8 },
+        { "InventorySlot.propertySlots", MostPropertySlots() },
     };
 
     // What the scene sets on each widget of such an array, list or container (its index given; 0 for a single widget).
@@ -497,6 +523,8 @@ public static class Scenes
         { "RelicMgr.upgradeNodeContainer", (node, i) => UpgradeNode(node, Feature.relics, i) },
         { "PortalMaster.upgNodeContainer", (node, i) => UpgradeNode(node, Feature.portalMaster, i) },
         { "Combat.interventionSlotBox", (slot, i) => ((InterventionSlot)slot).slot = InterventionIds[i] },
+        // the active interventions' images are laid out by a grid on their box
+        { "AdventureMgr.activeInterventionBox", (img, i) => { if (i == 0) img.transform.parent.gameObject.AddComponent<GridLayoutGroup>(); } },
         { "FortressMgr.resSlotContainer", (slot, i) => ((ResProdSlot)slot).slot = i },
         { "ForemanMgr.trainingBoxContainer", (box, i) => ((ForemanTrainingBox)box).trainingID = i },
         { "ResearchManager.currentResearchSlots", (slot, i) => ((ResearchSlot)slot).slotType = ResearchSlotType.team },

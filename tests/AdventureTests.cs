@@ -132,6 +132,46 @@ public class AdventureTests : GameTest
     }
 
     [Fact]
+    public void TimedInterventionIsShownWhileActive()
+    {
+        GameManager GM = NewGame();
+        // the 75 particle milestone unlocks the second intervention, which lasts a while
+        GM.player.GainResource(ResourceType.particles, 75, GM);
+        Intervention timed = GM.player.interventions.GetIntervention(2);
+        Explore(GM, 1);
+        GM.combat.ShowInterventionWindow();
+        GM.player.interventions.currentIP = GM.player.interventions.maxIP;
+        GM.combat.interventionSlotBox.GetComponentsInChildren<InterventionSlot>(true).First(s => s.slot == 2).SelectIntervention();
+        GM.combat.QueueIntervention();
+        PlayUntil(GM, () => timed.cast > 0, 60f);
+        Program.Play(GM, 10f);
+
+        UnityEngine.UI.Image shown = GM.adventureMgr.activeInterventionBox.GetComponentsInChildren<UnityEngine.UI.Image>(true)[0];
+        Assert.True(timed.activeTimer > 0);
+        Assert.Contains("Time Left", GM.tooltipPopup.tooltips[shown.name]);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FormationIsChangedFromItsPanel()
+    {
+        GameManager GM = NewGame();
+        Explore(GM, 1);
+        GM.adventureMgr.SwapFormationPanel();
+        Assert.False(GM.adventureMgr.formationButtons[GM.player.currentFormation].interactable);
+
+        GM.adventureMgr.ChangeFormation(7);
+        Assert.Equal(7, GM.player.currentFormation);
+        Assert.False(GM.adventureMgr.formationButton.interactable);
+        GM.adventureMgr.SwapFormationPanel();
+        Assert.False(GM.adventureMgr.formationButtons[7].interactable);
+        Assert.True(GM.adventureMgr.formationButtons[0].interactable);
+        Program.Play(GM, 5f);
+        Assert.True(GM.adventureMgr.formationButton.interactable);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void ClickedRoamerGivesItsReward()
     {
         GameManager GM = NewGame();
@@ -230,6 +270,7 @@ public class AdventureTests : GameTest
         // the party fights battle after battle until it falls, then heads back to the default world
         Assert.True(GM.player.GetResource(ResourceType.particles).amount > particles);
         Assert.Equal(1, portal.metrics.GetMetricValue(MetricType.completions));
+        Assert.StartsWith("Wave " + portal.GetData().waveThresholds[0] + ":", GM.adventureMgr.infinityThresholdText[0].text);
         Assert.Same(GM.player.maps.GetMap(MapType.overworld, 1), GM.adventureMgr.curMap);
         Assert.True(GM.adventureMgr.resupplyActive);
         Assert.Empty(Engine.Exceptions);

@@ -285,11 +285,16 @@ public class MetaTests : GameTest
     }
 
     [Fact]
-    public void AtPagesShowTheUnlockedPage()
+    public void OverviewShowsAlertsAndAtPages()
     {
         GameManager GM = NewGame("reader");
         GM.player.Unlock(Unlocks.AtPage12); // as an expedition's card reward does
         GM.ChangeTabs(GM.overviewGroup);
+        // no map is being explored: general alert 1
+        Transform alert = GM.overviewMgr.generalAlertImages[1];
+        Assert.True(alert.gameObject.activeSelf);
+        Assert.Equal("You are not exploring a map!", GM.tooltipPopup.tooltips[alert.name]);
+
         GM.overviewMgr.ShowAtPage();
         UnityEngine.UI.Image[] pages = GM.overviewMgr.atGridContainer.GetComponentsInChildren<UnityEngine.UI.Image>();
         Assert.StartsWith("Wanderlust Page", GM.tooltipPopup.tooltips[pages[12].name]);
