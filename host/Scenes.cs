@@ -109,6 +109,7 @@ public static class Scenes
         { "ApothecaryManager.brewButtonBig", new[] { typeof(TextMeshProUGUI) } },
         { "SkillManager.skillEffectBox", new[] { typeof(Image), typeof(TextMeshProUGUI) } },
         { "PresitgeMgr.newPassiveitem", new[] { typeof(Image) } },
+        { "CombatHelperSlot.effectPrefab", new[] { typeof(Image) } },
     };
 
     // the interventions the intervention window shows, one slot each
@@ -230,7 +231,7 @@ public static class Scenes
         { "AdventureMgr.activeInterventionBox", Slots<Image>(InterventionIds.Length) },
     };
 
-    // the classes, by id
+    // the classes by id, 0 (the dunce) to 29 (ClassNames.Enchanter)
     const int ClassCount = 30;
 
     static KeyValuePair<Type, int> Slots<T>(int count)
