@@ -112,6 +112,9 @@ public static class Scenes
         { "ApothecaryManager.brewButtonBig", new[] { typeof(TextMeshProUGUI) } },
         { "ApothecaryManager.concentrateButton", new[] { typeof(TextMeshProUGUI) } },
         { "ApothecaryManager.diluteButton", new[] { typeof(TextMeshProUGUI) } },
+        { "SkillManager.skillEffectBox", new[] { typeof(Image), typeof(TextMeshProUGUI) } },
+        { "PresitgeMgr.newPassiveitem", new[] { typeof(Image) } },
+        { "CombatHelperSlot.effectPrefab", new[] { typeof(Image) } },
     };
 
     // the interventions the intervention window shows, one slot each
@@ -183,7 +186,7 @@ public static class Scenes
         { "Combat.interventionSlotBox", Slots<InterventionSlot>(InterventionIds.Length) },
         { "HeroManager.activityBoxContainer", Slots<ActivityBox>(Enum.GetValues(typeof(Activities)).Length) },
         { "HeroManager.NPCPanel", Slots<Button>(32) },
-        { "ClassMgr.classContainer", Slots<ClassSlot>(30) },
+        { "ClassMgr.classContainer", Slots<ClassSlot>(ClassCount) },
         { "TalentManager.upgradesContainer", Slots<TalentSlot>(TalentIds().Count) },
         { "SkillManager.AvailableSkillSlotsBox", Slots<SkillSlot>(8) },
         { "SkillManager.UnequippableSkillSlotsBox", Slots<SkillSlot>(8) },
@@ -252,7 +255,18 @@ public static class Scenes
         { "BestiaryManager.worldContainer", Slots<Image>(new Maps().highestMapAvailable) },
         { "BestiaryManager.tunnelContainer", Slots<Image>(new Maps().highestMapAvailable) },
         { "BestiaryManager.portalContainer", Slots<Image>(new Maps().highestMapAvailable) },
+        { "Tavern.heroSlotContainer", Slots<MiniHeroSlot>(HirePool()) },
+        { "PresitgeMgr.statBoxContainer", Slots<PrestigeUpgradeBox>(PrestigeBoxes("stat").Count) },
+        { "PresitgeMgr.damageBoxContainer", Slots<PrestigeUpgradeBox>(PrestigeBoxes("damage").Count) },
+        { "PresitgeMgr.propBoxContainer", Slots<PrestigeUpgradeBox>(PrestigeBoxes("prop").Count) },
+        { "PresitgeMgr.elementBoxContainer", Slots<PrestigeUpgradeBox>(PrestigeBoxes("element").Count) },
+        // a cell for each AT page id, up to 31, the highest that the pages name
+        { "OverviewManager.atGridContainer", Slots<Image>(32) },
+        { "AdventureMgr.activeInterventionBox", Slots<Image>(InterventionIds.Length) },
     };
+
+    // the classes by id, 0 (the dunce) to 29 (ClassNames.Enchanter)
+    const int ClassCount = 30;
 
     static KeyValuePair<Type, int> Slots<T>(int count)
     {
@@ -277,6 +291,83 @@ public static class Scenes
                     talentIds.Add(id);
         }
         return talentIds;
+    }
+
+    // the tavern's hire pool when its bar stools are at their top level
+    static int HirePool()
+    {
+        BuildingUpgradeData stools = Fortress.GetBuildingDataById(13).GetBuildingUpgradeData(0);
+        BuildingUpgrade top = new BuildingUpgrade(stools) { level = stools.maxLevel };
+        top.ConfirmCorrectUpgradeValue(stools);
+        return (int)top.effectAmount;
+    }
+
+    // a skill's details show a box for each of its effects: as many as the skill of any class with the most
+    static int MostSkillEffects()
+    {
+        int most = 0;
+        for (int id = 0; id < ClassCount; id++)
+            foreach (int skill in new ClassData(id).skills)
+                most = Math.Max(most, new SkillData(skill).skillEffects.Count);
+        return most;
+    }
+
+    // the maps of a type that the player's map data holds
+    static int MapCount(MapType type)
+    {
+        Maps maps = new Maps();
+        int count = 0;
+        while (maps.GetMap(type, count + 1) != null)
+            count++;
+        return count;
+    }
+
+    // the wave thresholds that a portal's results show: as many as the portal with the most
+    static int MostPortalThresholds()
+    {
+        int most = 0;
+        for (int level = 1; level <= MapCount(MapType.infinity); level++)
+            most = Math.Max(most, new MapData(level, MapType.infinity).waveThresholds.Count);
+        return most;
+    }
+
+    // an item's property slots: as many as the equipment with the most
+    static int MostPropertySlots()
+    {
+        int most = 0;
+        foreach (int id in ItemData.GetEquipIdList(0, 0, true))
+            most = Math.Max(most, new ItemData(id).GetMaxPossibleSlots());
+        return most;
+    }
+
+    // The remulletation boxes of each tab, in the order of PrestigeUpgradeType: the stats, the elements, the damage
+    // and defence mods, and the other properties (the paladin and the passive have their own boxes).
+    static List<PrestigeUpgradeType> PrestigeBoxes(string tab)
+    {
+        List<PrestigeUpgradeType> types = new List<PrestigeUpgradeType>();
+        foreach (PrestigeUpgradeType t in Enum.GetValues(typeof(PrestigeUpgradeType)))
+            if (PrestigeTab(t) == tab)
+                types.Add(t);
+        return types;
+    }
+
+    static string PrestigeTab(PrestigeUpgradeType t)
+    {
+        if (t <= PrestigeUpgradeType.luck)
+            return "stat";
+        if (t >= PrestigeUpgradeType.air && t <= PrestigeUpgradeType.water)
+            return "element";
+        if (t >= PrestigeUpgradeType.damageRegular && t <= PrestigeUpgradeType.defendBoss)
+            return "damage";
+        return t < PrestigeUpgradeType.unlockPaladin ? "prop" : "";
+    }
+
+    static void PrestigeBox(UnityEngine.Component box, PrestigeUpgradeType type)
+    {
+        PrestigeUpgradeBox b = (PrestigeUpgradeBox)box;
+        b.upgradeType = type;
+        Enum.TryParse(type.ToString(), out b.stat);
+        Enum.TryParse(type.ToString(), out b.element);
     }
 
     // The menu's tab buttons: the feature that unlocks each and the tab it opens.
@@ -472,6 +563,21 @@ public static class Scenes
         { "RelicMgr.drawbackText", 3 },
         // the longest build queue a foreman can learn
         { "ForemanMgr.queuedBuildImage", (int)new ForemanUpgradeData(3).GetValue(new ForemanUpgradeData(3).maxLevel) },
+        { "Tavern.heroNameText", HirePool() },
+        { "SkillManager.skillEffectBox", MostSkillEffects() },
+        // the six passives that a hero is offered
+        { "PresitgeMgr.newPassiveitem", 6 },
+        { "PresitgeMgr.newPassiveImage", 6 },
+        { "PresitgeMgr.newPassiveValue", 6 },
+        { "MapSelectionManager.tunnelNodes", MapCount(MapType.tunnel) },
+        { "MapSelectionManager.infinityNodes", MapCount(MapType.infinity) },
+        { "AdventureMgr.infinityThresholdImage", MostPortalThresholds() },
+        { "AdventureMgr.infinityThresholdText", MostPortalThresholds() },
+        // the formations 0 to 7 that a party takes
+        { "AdventureMgr.formationButtons", 8 },
+        // the general alerts by id, up to 7 (GeneralAlerts.restlessHero)
+        { "OverviewManager.generalAlertImages", 8 },
+        { "InventorySlot.propertySlots", MostPropertySlots() },
     };
 
     // What the scene sets on each widget of such an array, list or container (its index given), or on a single widget or prefab.
@@ -481,6 +587,11 @@ public static class Scenes
         // the 9x7 mainframe: a cell opens with the computing level of its ring around the centre
         { "ComputingMgr.mainframeGridContainer", (cell, i) => MainframeCell((MainframeCell)cell, i % 9, i / 9) },
         { "ClassMgr.classContainer", (slot, i) => ((ClassSlot)slot).slotID = i },
+        { "PresitgeMgr.statBoxContainer", (box, i) => PrestigeBox(box, PrestigeBoxes("stat")[i]) },
+        { "PresitgeMgr.damageBoxContainer", (box, i) => PrestigeBox(box, PrestigeBoxes("damage")[i]) },
+        { "PresitgeMgr.propBoxContainer", (box, i) => PrestigeBox(box, PrestigeBoxes("prop")[i]) },
+        { "PresitgeMgr.elementBoxContainer", (box, i) => PrestigeBox(box, PrestigeBoxes("element")[i]) },
+        { "PresitgeMgr.passiveUpgBox", (box, i) => PrestigeBox(box, PrestigeUpgradeType.passive) },
         { "TalentManager.upgradesContainer", (slot, i) => ((TalentSlot)slot).slotID = TalentIds()[i] },
         { "SkillManager.EquippedSkillSlotsBox", (slot, i) => ((EquippedSkillSlot)slot).slot = i },
         // an upgrade node's object is named after its upgrade id
@@ -500,6 +611,8 @@ public static class Scenes
         { "ComputingMgr.utilityContainer", (box, i) => ((ComponentBox)box).componentID = Components(ComponentType.utility)[i] },
         // a chip's row of the foundry metrics: time, printed, penalty, speed bonus and time per chip
         { "ComputingMgr.foundryMetricsContainer", (row, i) => { for (int t = 0; t < 5; t++) Child(row, "Text " + t).gameObject.AddComponent<TextMeshProUGUI>(); } },
+        // the active interventions' images are laid out by a grid on their box
+        { "AdventureMgr.activeInterventionBox", (img, i) => { if (i == 0) img.transform.parent.gameObject.AddComponent<GridLayoutGroup>(); } },
         { "FortressMgr.resSlotContainer", (slot, i) => ((ResProdSlot)slot).slot = i },
         { "ForemanMgr.trainingBoxContainer", (box, i) => ((ForemanTrainingBox)box).trainingID = i },
         // a slot for each foreman, in the order of their ids

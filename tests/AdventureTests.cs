@@ -159,6 +159,46 @@ public class AdventureTests : GameTest
     }
 
     [Fact]
+    public void TimedInterventionIsShownWhileActive()
+    {
+        GameManager GM = NewGame();
+        // the 75 particle milestone unlocks the second intervention, which lasts a while
+        GM.player.GainResource(ResourceType.particles, 75, GM);
+        Intervention timed = GM.player.interventions.GetIntervention(2);
+        Explore(GM, 1);
+        GM.combat.ShowInterventionWindow();
+        GM.player.interventions.currentIP = GM.player.interventions.maxIP;
+        GM.combat.interventionSlotBox.GetComponentsInChildren<InterventionSlot>(true).First(s => s.slot == 2).SelectIntervention();
+        GM.combat.QueueIntervention();
+        PlayUntil(GM, () => timed.cast > 0, 60f);
+        Program.Play(GM, 10f);
+
+        UnityEngine.UI.Image shown = GM.adventureMgr.activeInterventionBox.GetComponentsInChildren<UnityEngine.UI.Image>(true)[0];
+        Assert.True(timed.activeTimer > 0);
+        Assert.Contains("Time Left", GM.tooltipPopup.tooltips[shown.name]);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FormationIsChangedFromItsPanel()
+    {
+        GameManager GM = NewGame();
+        Explore(GM, 1);
+        GM.adventureMgr.SwapFormationPanel();
+        Assert.False(GM.adventureMgr.formationButtons[GM.player.currentFormation].interactable);
+
+        GM.adventureMgr.ChangeFormation(7);
+        Assert.Equal(7, GM.player.currentFormation);
+        Assert.False(GM.adventureMgr.formationButton.interactable);
+        GM.adventureMgr.SwapFormationPanel();
+        Assert.False(GM.adventureMgr.formationButtons[7].interactable);
+        Assert.True(GM.adventureMgr.formationButtons[0].interactable);
+        Program.Play(GM, 5f);
+        Assert.True(GM.adventureMgr.formationButton.interactable);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void ClickedRoamerGivesItsReward()
     {
         GameManager GM = NewGame();
@@ -238,7 +278,7 @@ public class AdventureTests : GameTest
     {
         GM.player.GetFeature(Feature.portalMaster).Unlock(GM);
         GM.player.GainResource(ResourceType.portalKnowledge, 1000, GM);
-        GM.portalMgr.ActivateTab();
+        GM.ChangeTabs(GM.portalRoomGroup);
         GM.portalMgr.upgNodeContainer.GetComponentsInChildren<PortalUpgNode>(true).First(n => n.name == "1000").LevelUp();
         return GM.player.maps.GetMap(MapType.infinity, 1);
     }
@@ -255,6 +295,10 @@ public class AdventureTests : GameTest
         Assert.True(portal.unlocked);
         double particles = GM.player.GetResource(ResourceType.particles).amount;
 
+        // the map tab shows a node for each portal, the first one open
+        GM.ChangeTabs(GM.mapGroup);
+        Assert.Equal(portal.GetData().mapName, GM.mapSelectionMgr.infinityNodes[0].worldNameText.text);
+        Assert.Equal("--Locked--", GM.mapSelectionMgr.infinityNodes[1].worldNameText.text);
         GM.mapSelectionMgr.SelectInfinityPortal(1);
         GM.adventureMgr.ExploreMapButtonClick();
         Assert.Same(portal, GM.adventureMgr.curMap);
@@ -263,6 +307,7 @@ public class AdventureTests : GameTest
         // the party fights battle after battle until it falls, then heads back to the default world
         Assert.True(GM.player.GetResource(ResourceType.particles).amount > particles);
         Assert.Equal(1, portal.metrics.GetMetricValue(MetricType.completions));
+        Assert.StartsWith("Wave " + portal.GetData().waveThresholds[0] + ":", GM.adventureMgr.infinityThresholdText[0].text);
         Assert.Same(GM.player.maps.GetMap(MapType.overworld, 1), GM.adventureMgr.curMap);
         Assert.True(GM.adventureMgr.resupplyActive);
         Assert.Empty(Engine.Exceptions);
@@ -282,6 +327,24 @@ public class AdventureTests : GameTest
         Assert.Null(GM.adventureMgr.curMap);
         Assert.False(GM.adventureMgr.resupplyActive);
         Assert.Equal(1, portal.metrics.GetMetricValue(MetricType.completions));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TunnelIsChosenOnTheTunnelPage()
+    {
+        GameManager GM = NewGame();
+        GM.ChangeTabs(GM.mapGroup);
+        GM.mapSelectionMgr.SwitchToTunnels();
+        MapNode[] nodes = GM.mapSelectionMgr.tunnelNodes;
+        Assert.True(nodes[0].tunnelButton.interactable);
+        Assert.False(nodes[1].mapNode.gameObject.activeSelf);
+
+        nodes[0].SelectTunnel();
+        Assert.Equal("Level: 1", GM.mapSelectionMgr.mapStatsText.text.Split('\n')[0]);
+        GM.adventureMgr.ExploreMapButtonClick();
+        Assert.Same(GM.player.maps.GetMap(MapType.tunnel, 1), GM.adventureMgr.curMap);
+        Program.Play(GM, 30f);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -51,6 +51,10 @@ public class HeroesTests : GameTest
         Assert.NotEmpty(GM.player.availableHeroes);
         GM.ChangeTabs(GM.tavernGroup);
         Hero recruit = GM.player.availableHeroes[0];
+        // the hire pool: a slot and a name for each waiting hero
+        MiniHeroSlot[] pool = GM.tavern.heroSlotContainer.GetComponentsInChildren<MiniHeroSlot>();
+        Assert.Equal(GM.player.availableHeroes, pool.Select(s => s.hero));
+        Assert.StartsWith(recruit.name, GM.tavern.heroNameText[0].text);
         double cost = GM.tavern.GetHireCost();
         GM.player.GainResource(ResourceType.mullets, cost, GM);
         double mullets = Mullets(GM);
@@ -60,6 +64,7 @@ public class HeroesTests : GameTest
         Assert.DoesNotContain(recruit, GM.player.availableHeroes);
         Assert.Equal(mullets - cost, Mullets(GM), 6);
         Assert.Contains(recruit, GM.heroMgr.GetParty(Activities.idle).heroes);
+        Assert.Equal(pool.Length - 1, GM.tavern.heroSlotContainer.GetComponentsInChildren<MiniHeroSlot>().Length);
 
         // the pool is refilled when the tavern's timer runs out
         Hero waiting = GM.player.availableHeroes[0];
@@ -149,6 +154,38 @@ public class HeroesTests : GameTest
     }
 
     [Fact]
+    public void RemulletateAfterTheTrial()
+    {
+        GameManager GM = NewGame("remulletator");
+        GM.player.Unlock(Unlocks.prestige);
+        GM.presitgeMgr.SetupOnStartup();
+        // the 80 levels that a hero needs to remulletate after the trial
+        Hero hero = GM.player.heroes[0];
+        for (int i = 0; i < 3000; i++)
+            hero.GainExp(1e8, GM);
+        // the hero won the trial, and the day a new hero waits to remulletate is over
+        hero.metrics.SetMetricValue(MetricType.trialComplete, 1);
+        hero.prestigeTimer = 0;
+        OpenHero(GM, 0, "prestige");
+        Assert.True(GM.presitgeMgr.remulletateButton.interactable);
+        Assert.True(GM.presitgeMgr.newPassiveitem[0].gameObject.activeSelf);
+
+        // a level of strength and a new passive, then remulletate
+        PrestigeUpgradeBox strength = GM.presitgeMgr.statBoxContainer.GetComponentsInChildren<PrestigeUpgradeBox>().First(b => b.upgradeType == PrestigeUpgradeType.strength);
+        strength.AddLevel();
+        Assert.Equal(1, strength.currentLevelsSelected);
+        GM.presitgeMgr.ToggleNewPassiveSelection(0);
+        GM.presitgeMgr.ShowPrestigeConfirmPanel();
+        HeroPassiveType offered = GM.presitgeMgr.offeredPassives[0].passiveType;
+        GM.presitgeMgr.ReinmulletateHero();
+        Assert.Equal(1, hero.GetPrestigeUpgrade(PrestigeUpgradeType.strength).level);
+        Assert.Equal(offered, hero.passiveAbility.passiveType);
+        Assert.Equal(1, hero.level);
+        Assert.Equal(1, hero.metrics.GetMetricValue(MetricType.timesPrestiged));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void ChangeClass()
     {
         GameManager GM = NewGame("classy");
@@ -205,7 +242,10 @@ public class HeroesTests : GameTest
         Assert.True(slots.Length >= 2);
         int id = slots[0].skill.id;
 
-        slots[0].QuickEquip();
+        // the skill's details show a box for each of its effects; its equip button equips it
+        slots[0].ClickSkillButton();
+        Assert.Contains("damage", GM.skillMgr.GetComponentsInChildren<TMPro.TMP_Text>().First(t => t.name.StartsWith("skillEffectBox")).text);
+        GM.skillMgr.EquipSkill();
         Assert.Contains(hero.equippedSkills, s => s.id == id);
         Assert.DoesNotContain(hero.skills, s => s.id == id);
         GM.skillMgr.skillSlots.First(s => s.gameObject.activeSelf).QuickEquip();

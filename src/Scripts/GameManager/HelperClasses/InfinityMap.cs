@@ -38,7 +38,7 @@ public class InfinityMap : Map
 
     public bool IsThresholdMet(int threshold)
     {
-        if (threshold >= GetData().waveThresholds.Count)
+        if (threshold < 0 || threshold >= GetData().waveThresholds.Count)
         {
             return false;
         }
