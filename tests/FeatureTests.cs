@@ -141,8 +141,10 @@ public class FeatureTests : GameTest
         GM.blacksmithMgr.ToggleOverlay();
 
         // enhancing: both element buttons, no property or rarity buttons (404, 405)
+        Equipment piece = new Equipment(data.id, GM, Feature.blacksmith, 1);
+        GM.inventoryMgr.GainItem(piece, false, Feature.blacksmith);
         GM.blacksmithMgr.EnterEnhanceMode();
-        GM.blacksmithMgr.SelectItem(new Equipment(data.id, GM, Feature.blacksmith, 1));
+        GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>().Single(s => s.item == piece).ClickSlot();
         Assert.True(GM.blacksmithMgr.enhanceElementButton.gameObject.activeSelf);
         Assert.True(GM.blacksmithMgr.changeElementButton.gameObject.activeSelf);
         Assert.False(GM.blacksmithMgr.addPropertyButton.gameObject.activeSelf);
