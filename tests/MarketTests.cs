@@ -192,13 +192,20 @@ public class MarketTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact]
-    public void BazaarSellsMaterials()
+    // The bazaar is opened (Map.CompleteMap unlocks it) and the player goes to its store.
+    static GameManager OpenBazaar(string user)
     {
-        GameManager GM = OpenMarket("bazaar");
+        GameManager GM = OpenMarket(user);
         GM.player.bazaar.UnlockBazaar(GM);
         GM.marketplaceMgr.SetupOnStartup();
         GM.marketplaceMgr.DirectToBazaar("store");
+        return GM;
+    }
+
+    [Fact]
+    public void BazaarSellsMaterials()
+    {
+        GameManager GM = OpenBazaar("bazaar");
         GM.player.GainResource(ResourceType.mullets, 1e9, GM);
         StoreSellSlot slot = GM.bazaarMgr.storeSellSlots[0];
         int id = slot.data.id, stock = GM.player.bazaar.itemStock.Count;
@@ -219,10 +226,7 @@ public class MarketTests : GameTest
     [Fact]
     public void BazaarExchangesEmblemsUp()
     {
-        GameManager GM = OpenMarket("emblems");
-        GM.player.bazaar.UnlockBazaar(GM);
-        GM.marketplaceMgr.SetupOnStartup();
-        GM.marketplaceMgr.DirectToBazaar("store");
+        GameManager GM = OpenBazaar("emblems");
         GM.bazaarMgr.NavButtonPress("emblems");
         int rate = GM.bazaarMgr.convertUpFromEmblem[0].item.quantity;
         GM.inventoryMgr.GainItem(new Item(10000, rate), false, Feature.adventure);
