@@ -115,6 +115,8 @@ public static class Scenes
         { "SkillManager.skillEffectBox", new[] { typeof(Image), typeof(TextMeshProUGUI) } },
         { "PresitgeMgr.newPassiveitem", new[] { typeof(Image) } },
         { "CombatHelperSlot.effectPrefab", new[] { typeof(Image) } },
+        { "OfflineProgress.resGainedGrid", new[] { typeof(Image) } },
+        { "BuffBox.buffImage", new[] { typeof(PopupHolder) } },
     };
 
     // the interventions the intervention window shows, one slot each
@@ -174,7 +176,7 @@ public static class Scenes
         { "ExpeditionManager.preferredTypeBox", Slots<Image>(Enum.GetValues(typeof(ExpedType)).Length) },
         { "ExpeditionManager.exDetailsCostBoxContainer", Slots<CostBoxSimple>(12) },
         { "DungeonDiverMgr.upgradeNodeContainer", Slots<DiverUpgradeNode>(DiverUpgradeData.GetIdList().Count) },
-        { "HeroManager.heroPanel", Slots<HeroManagerSlot>(40) },
+        { "HeroManager.heroPanel", Slots<HeroManagerSlot>(HeroSlots) },
         { "GameManager.upgNodeContainer", Slots<FeatureUpgradeNode>(FeatureUpgradeData.GetIdList(Feature.none).Count) },
         { "BlacksmithMgr.upgradeNodeContainer", Slots<FeatureUpgradeNode>(FeatureUpgradeData.GetIdList(Feature.blacksmith).Count) },
         { "FortressMgr.upgradeNodeContainer", Slots<FeatureUpgradeNode>(FeatureUpgradeData.GetIdList(Feature.fortress).Count) },
@@ -247,7 +249,7 @@ public static class Scenes
         { "AlchemyManager.resourcesConsumedBox", Slots<InventorySlot>(7 * 6) },
         { "AlchemyManager.resourcesCreatedBox", Slots<InventorySlot>(7 * 6) },
         { "DojoMgr.dojoSlotContainer", Slots<DojoSlot>(TrainingItemData.GetTrainingItemIdList().Count) },
-        { "DojoMgr.heroSlotContainer", Slots<DojoHeroSlot>(40) },
+        { "DojoMgr.heroSlotContainer", Slots<DojoHeroSlot>(HeroSlots) },
         { "LibraryMgr.bookSlotContainer", Slots<BookSlot>(BookDB.GetBookIdList().Count) },
         { "LibraryMgr.upgradeSlotContainer", Slots<LibraryUpgradeSlot>(10) },
         { "FactionManager.availableFactionsPanel", Slots<FactionSlot>(18) },
@@ -263,7 +265,13 @@ public static class Scenes
         // a cell for each AT page id, up to 31, the highest that the pages name
         { "OverviewManager.atGridContainer", Slots<Image>(32) },
         { "AdventureMgr.activeInterventionBox", Slots<Image>(InterventionIds.Length) },
+        // the offline report: the items it shows before "items not shown" (52), a box for each resource type
+        { "OfflineProgress.equipmentBox", Slots<Image>(52) },
+        { "OfflineProgress.resGainedGrid", Slots<PopupHolder>(Enum.GetValues(typeof(ResourceType)).Length - 1) },
     };
+
+    // the heroes that the hero panel, the dojo and the offline report show
+    const int HeroSlots = 40;
 
     // the classes by id, 0 (the dunce) to 29 (ClassNames.Enchanter)
     const int ClassCount = 30;
@@ -578,6 +586,13 @@ public static class Scenes
         // the general alerts by id, up to 7 (GeneralAlerts.restlessHero)
         { "OverviewManager.generalAlertImages", 8 },
         { "InventorySlot.propertySlots", MostPropertySlots() },
+        // the offline report's hero box: a row for each hero
+        { "OfflineProgress.heroImage", HeroSlots },
+        { "OfflineProgress.heroActivityImage", HeroSlots },
+        { "OfflineProgress.heroXpImage", HeroSlots },
+        { "OfflineProgress.heroXpText", HeroSlots },
+        { "OfflineProgress.levelupImage", HeroSlots },
+        { "OfflineProgress.levelupText", HeroSlots },
     };
 
     // What the scene sets on each widget of such an array, list or container (its index given), or on a single widget or prefab.
@@ -656,6 +671,11 @@ public static class Scenes
         { "BestiaryManager.worldContainer", (slot, i) => Child(slot, "Name").gameObject.AddComponent<TextMeshProUGUI>() },
         { "BestiaryManager.tunnelContainer", (slot, i) => Child(slot, "Name").gameObject.AddComponent<TextMeshProUGUI>() },
         { "BestiaryManager.portalContainer", (slot, i) => Child(slot, "Name").gameObject.AddComponent<TextMeshProUGUI>() },
+        // a buff box's buffBox is its own object
+        { "AdventureMgr.buffBoxPrefab", (box, i) => box.GetComponent<BuffBox>().buffBox = box.gameObject },
+        // an item of the offline report shows its quantity; a resource box its icon and amount
+        { "OfflineProgress.equipmentBox", (img, i) => Child(img, "Quantity").gameObject.AddComponent<TextMeshProUGUI>() },
+        { "OfflineProgress.resGainedGrid", (box, i) => { Child(box, "Icon").gameObject.AddComponent<Image>(); Child(box, "Amount").gameObject.AddComponent<TextMeshProUGUI>(); } },
     };
 
     static void RarityButton(UnityEngine.Component button, int i)

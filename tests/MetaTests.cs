@@ -102,6 +102,14 @@ public class MetaTests : GameTest
 
         Assert.InRange(loaded.player.offlineTime, 6900f, 7100f);
         Assert.True(loaded.player.GetResource(ResourceType.mullets).amount > mullets);
+        // the report shows what was gained: resources, items, each hero's experience
+        OfflineProgress report = loaded.offlineProgress;
+        PopupHolder[] resources = report.resGainedGrid.GetComponentsInChildren<PopupHolder>();
+        Assert.NotEmpty(resources);
+        Assert.NotEqual("", resources[0].GetComponentInChildren<TMPro.TMP_Text>().text);
+        Assert.NotEmpty(report.equipmentBox.GetComponentsInChildren<UnityEngine.UI.Image>());
+        Assert.True(report.heroImage[0].gameObject.activeSelf);
+        Assert.NotEqual("", report.heroXpText[0].text);
         Assert.True(loaded.timeMullets.amount > timeMullets);
         Assert.True(loaded.gameIsRunning);
         Assert.Empty(Engine.Exceptions);

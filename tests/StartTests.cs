@@ -31,7 +31,12 @@ public class StartTests : GameTest
     public void SavedGameLoadsWithTheSamePlayer()
     {
         GameManager GM = NewGame("saver");
+        GM.mapSelectionMgr.mapNode.SelectMap((int)MapType.overworld);
+        GM.adventureMgr.ExploreMapButtonClick();
         Program.Play(GM, 5f);
+        // a clicked roamer gives the heroes a buff for a while
+        GM.adventureMgr.roamer.StartRoamer(RoamerType.combatRewards);
+        GM.adventureMgr.roamer.ClickRoamer();
         GM.SaveGame(1);
         string heroName = GM.player.heroes[0].name;
         float gameTime = GM.player.gameTime;
@@ -44,5 +49,15 @@ public class StartTests : GameTest
         Assert.Equal(heroName, loaded.player.heroes[0].name);
         Assert.True(loaded.player.gameTime >= gameTime);
         Assert.True(loaded.gameIsRunning);
+
+        // the saved buff is shown in a box with its tooltip, until it runs out
+        Program.Play(loaded, 1f);
+        Transform buffs = loaded.adventureMgr.heroGlobalBuffBoxHolder.transform;
+        BuffBox box = buffs.GetComponentInChildren<BuffBox>();
+        Assert.NotEqual("", box.buffText.text);
+        Assert.StartsWith(box.buffText.text, loaded.tooltipPopup.tooltips[box.buffImage.name]);
+        Program.Play(loaded, 300f);
+        Assert.Null(buffs.GetComponentInChildren<BuffBox>());
+        Assert.Empty(Engine.Exceptions);
     }
 }
