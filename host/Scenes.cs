@@ -978,7 +978,8 @@ public static class Scenes
         Setups.TryGetValue(key, out setup);
         for (int i = 0; i < count; i++)
         {
-            GameObject go = new GameObject(childType.Name + " " + i);
+            // named after the container, as tooltips are looked up by their object's name
+            GameObject go = new GameObject(name + " " + i);
             go.transform.SetParent(container, false);
             UnityEngine.Component child = go.AddComponent(childType);
             AddExtras(key, go, inPrefab, depth);

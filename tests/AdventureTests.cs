@@ -176,6 +176,9 @@ public class AdventureTests : GameTest
         UnityEngine.UI.Image shown = GM.adventureMgr.activeInterventionBox.GetComponentsInChildren<UnityEngine.UI.Image>(true)[0];
         Assert.True(timed.activeTimer > 0);
         Assert.Contains("Time Left", GM.tooltipPopup.tooltips[shown.name]);
+        // the AT pages' tooltips are their own
+        GM.overviewMgr.ShowAtPage();
+        Assert.Contains("Time Left", GM.tooltipPopup.tooltips[shown.name]);
         Assert.Empty(Engine.Exceptions);
     }
 
