@@ -333,8 +333,8 @@ public static class Scenes
     // the wave thresholds that a portal's results show: as many as the portal with the most
     static int MostPortalThresholds()
     {
-        int most = 0;
-        for (int level = 1; level <= MapCount(MapType.infinity); level++)
+        int most = 0, portals = MapCount(MapType.infinity);
+        for (int level = 1; level <= portals; level++)
             most = Math.Max(most, new MapData(level, MapType.infinity).waveThresholds.Count);
         return most;
     }

@@ -241,14 +241,21 @@ public class MarketTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact]
-    public void BankerChangesMulletsIntoTheNextTier()
+    // The banker is unlocked and the player opens his store in the marketplace.
+    static GameManager OpenBanker(string user)
     {
-        GameManager GM = OpenMarket("banker");
+        GameManager GM = OpenMarket(user);
         GM.player.GetFeature(Feature.banker).Unlock(GM, false);
         GM.bankerMgr.SetupOnStartup();
         GM.ChangeTabs(GM.marketplaceGroup);
         GM.marketplaceMgr.OpenStore("banker");
+        return GM;
+    }
+
+    [Fact]
+    public void BankerChangesMulletsIntoTheNextTier()
+    {
+        GameManager GM = OpenBanker("banker");
         GM.player.GainResource(ResourceType.mullets, 1000, GM);
         double mullets = GM.player.GetResource(ResourceType.mullets).amount;
 
@@ -311,11 +318,7 @@ public class MarketTests : GameTest
     [Fact]
     public void ConvertingTenThousandMulletsEarnsACheeseMint()
     {
-        GameManager GM = OpenMarket("cheeses");
-        GM.player.GetFeature(Feature.banker).Unlock(GM, false);
-        GM.bankerMgr.SetupOnStartup();
-        GM.ChangeTabs(GM.marketplaceGroup);
-        GM.marketplaceMgr.OpenStore("banker");
+        GameManager GM = OpenBanker("cheeses");
         GM.player.GainResource(ResourceType.mullets, 20000, GM);
         double dragonMullets = GM.player.GetResource(ResourceType.mullets6).amount;
         Achievement cheev = GM.player.GetAchievement(GM.GetAchievementData(4100)).achievements[0];
@@ -361,11 +364,7 @@ public class MarketTests : GameTest
     [Fact]
     public void BankerChangesDownAndNeverMoreThanTheWallet()
     {
-        GameManager GM = OpenMarket("wallet");
-        GM.player.GetFeature(Feature.banker).Unlock(GM, false);
-        GM.bankerMgr.SetupOnStartup();
-        GM.ChangeTabs(GM.marketplaceGroup);
-        GM.marketplaceMgr.OpenStore("banker");
+        GameManager GM = OpenBanker("wallet");
 
         GM.bankerMgr.SelectSourceMullet(5);
         GM.bankerMgr.SelectTargetMullet(4);
