@@ -18,7 +18,7 @@ public class FortressTests : GameTest
 
     // Picks the upgrade shown in the manage panel's slot (4 is the renovation until it is maxed), builds it with
     // the free foreman and plays until it is done and the foreman has rested.
-    static void BuildUpgrade(GameManager GM, BuildingSlot slot, int upgradeSlot, float seconds)
+    internal static void BuildUpgrade(GameManager GM, BuildingSlot slot, int upgradeSlot, float seconds)
     {
         slot.PressManageButton();
         if (slot.building.level > 0)

@@ -116,6 +116,29 @@ public class MetaTests : GameTest
     }
 
     [Fact]
+    public void OfflineFortressProductionIsGainedAsTheReportShowsIt()
+    {
+        GameManager GM = NewGame("farmer");
+        GM.player.fortress.UnlockFortress(GM);
+        GM.ChangeTabs(GM.fortressGroup);
+        BuildingSlot farm = GM.fortressMgr.GetBuildingSlot(1);
+        farm.UnlockBuilding();
+        GM.player.GainResource(ResourceType.wood, 1000, GM);
+        FortressTests.BuildUpgrade(GM, farm, 5, 400f);
+        Assert.Equal(1, farm.building.level);
+        double mullets = GM.player.GetResource(ResourceType.mullets).amount;
+
+        GM.InstantOfflineProgress(3600f);
+
+        // the wallet gains once what the report shows (its first box is mullets)
+        double gained = GM.player.GetResource(ResourceType.mullets).amount - mullets;
+        PopupHolder shown = GM.offlineProgress.resGainedGrid.GetComponentsInChildren<PopupHolder>()[0];
+        Assert.True(gained > 1000);
+        Assert.Equal(DisplayConversions.Display_KMBT(gained), shown.GetComponentInChildren<TMPro.TMP_Text>().text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void InstantOfflineProgressAwardsTimeAndGains()
     {
         GameManager GM = NewGame("offline");

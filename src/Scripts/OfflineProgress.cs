@@ -199,6 +199,7 @@ public class OfflineProgress : MonoBehaviour
                 {
 
                     Resource res2 = new Resource(res.type, totalgenRes);
+                    GM.player.GainResource(res2, GM, true);
                     AddResourceToGains(res2);
                 }
             }
@@ -802,8 +803,6 @@ public class OfflineProgress : MonoBehaviour
 
             if (res.amount >= .5)
             {
-                GM.player.GainResource(res, GM, true);
-
                 if (writeIndex < resGainedBoxes.Length)
                 {
                     resGainedBoxes[writeIndex].gameObject.SetActive(true);
