@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +26,17 @@ public class StartTests : GameTest
         Assert.True(GM.player.gameTime >= gameTime + 179f);
         Assert.True(GM.player.GetResource(ResourceType.mullets).amount > resources);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void UsernameIsOneSaveFolder()
+    {
+        // a slash in the name does not put the saves into another player's folder ("AC")
+        GameManager GM = NewGame("AC/DC");
+        GM.SaveGame(1);
+
+        Assert.False(Directory.Exists(Path.Combine(Application.persistentDataPath, "AC")));
+        Assert.True(File.Exists(Path.Combine(Program.SaveFolder(GM.player.username), "ATI_save_1.sav")));
     }
 
     [Fact]

@@ -56,7 +56,7 @@ public class Menu : MonoBehaviour
 
     public void Login()
     {
-        string username = usernameInput.text.Trim();
+        string username = SaveLoadController.MakeValidFileName(usernameInput.text.Trim(), "_");
         if (username == "")
         {
             return;
