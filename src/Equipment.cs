@@ -240,7 +240,7 @@ public class Equipment : Item
 
     public void UpgradeRarity(GameManager GM)
     {
-        if (rarity >= Rarity.divine)
+        if (rarity >= Rarity.awesome)
             return;
         Rarity oldRarity = rarity;
         rarity++;

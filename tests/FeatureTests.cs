@@ -32,6 +32,21 @@ public class FeatureTests : GameTest
         return data;
     }
 
+    // The blacksmith gains plenty of levels and the player upgrades the grid nodes in the overlay, which stays open.
+    static FeatureUpgradeNode[] UpgradeGridNodes(GameManager GM, params int[] ids)
+    {
+        GM.blacksmithMgr.blacksmithFeature.GainXP(1e6, GM);
+        GM.blacksmithMgr.UpdateBlacksmithUpgradePoints();
+        GM.blacksmithMgr.ToggleOverlay();
+        FeatureUpgradeNode[] nodes = GM.blacksmithMgr.upgradeNodeContainer.GetComponentsInChildren<FeatureUpgradeNode>(true);
+        foreach (int id in ids)
+        {
+            nodes.First(n => n.data.id == id).UpgradeConfirmation();
+            GM.blacksmithMgr.ConfirmAction();
+        }
+        return nodes;
+    }
+
     [Fact]
     public void BlacksmithCraftsAnItemInTheForge()
     {
@@ -128,15 +143,7 @@ public class FeatureTests : GameTest
     {
         GameManager GM = NewGame("gridsmith");
         ItemData data = FirstRecipe(GM, false);
-        GM.blacksmithMgr.blacksmithFeature.GainXP(1e6, GM);
-        GM.blacksmithMgr.UpdateBlacksmithUpgradePoints();
-        GM.blacksmithMgr.ToggleOverlay();
-        FeatureUpgradeNode[] nodes = GM.blacksmithMgr.upgradeNodeContainer.GetComponentsInChildren<FeatureUpgradeNode>(true);
-        foreach (int id in new[] { 100, 200, 300, 400, 403 })
-        {
-            nodes.First(n => n.data.id == id).UpgradeConfirmation();
-            GM.blacksmithMgr.ConfirmAction();
-        }
+        FeatureUpgradeNode[] nodes = UpgradeGridNodes(GM, 100, 200, 300, 400, 403);
         Assert.Contains("changing the element", GM.tooltipPopup.tooltips[nodes.First(n => n.data.id == 403).gameObject.name]);
         GM.blacksmithMgr.ToggleOverlay();
 
@@ -149,6 +156,35 @@ public class FeatureTests : GameTest
         Assert.True(GM.blacksmithMgr.changeElementButton.gameObject.activeSelf);
         Assert.False(GM.blacksmithMgr.addPropertyButton.gameObject.activeSelf);
         Assert.False(GM.blacksmithMgr.enhanceRarityButton.gameObject.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BlacksmithRaisesADivinePieceToAwesome()
+    {
+        GameManager GM = NewGame("raritysmith");
+        ItemData data = FirstRecipe(GM, false);
+        UpgradeGridNodes(GM, 100, 200, 300, 400, 405);
+        GM.blacksmithMgr.ToggleOverlay();
+
+        // the rarity button is open below awesome: a divine piece is raised, its costs given to the player
+        Equipment piece = new Equipment(data.id, GM, Feature.blacksmith, 1, (int)Rarity.divine);
+        GM.inventoryMgr.GainItem(piece, false, Feature.blacksmith);
+        GM.blacksmithMgr.EnterEnhanceMode();
+        GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>().Single(s => s.item == piece).ClickSlot();
+        Assert.True(GM.blacksmithMgr.enhanceRarityButton.interactable);
+        GM.blacksmithMgr.ShowUpgradeCosts((int)EquipUpgradeMode.rarity);
+        foreach (CostBoxSimple box in GM.blacksmithMgr.costBoxContainer.GetComponentsInChildren<CostBoxSimple>())
+        {
+            if (box.costResource != null)
+                GM.player.GainResource(box.costResource.type, box.costResource.amount, GM, false, false, false);
+            else
+                GM.inventoryMgr.GainItem(new Item(box.item.id, box.item.quantity), false, Feature.none);
+        }
+        GM.blacksmithMgr.ProcConfirmationBox();
+        GM.blacksmithMgr.ConfirmAction();
+
+        Assert.Equal(Rarity.awesome, piece.rarity);
         Assert.Empty(Engine.Exceptions);
     }
 
