@@ -192,6 +192,32 @@ public class MarketTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void ArmoryChargesThePriceItsShelfShows()
+    {
+        GameManager GM = OpenMarket("haggler");
+        GM.player.GetFeature(Feature.armory).Unlock(GM, false);
+        // at level 15 the armory's achievement takes a cut off the armorer's prices
+        GM.player.GetFeature(Feature.armory).GainXP(1e9, GM);
+        GM.player.armorer.ResetStoreStock(GM);
+        GM.armoryMgr.SetupOnStartup();
+        GM.marketplaceMgr.DirectToArmory();
+        Assert.True(GM.armoryMgr.armoryCostReduxBonus > 1);
+
+        StoreSellSlot slot = GM.armoryMgr.armorySlots[0];
+        Equipment piece = (Equipment)slot.item;
+        double price = piece.GetValue() / GM.armoryMgr.armoryCostReduxBonus;
+        Assert.Equal(DisplayConversions.Display_KMBT(price), slot.costText.text);
+        double had = GM.player.GetResource(ResourceType.mullets).amount;
+        GM.player.GainResource(ResourceType.mullets, price, GM, false, false, false);
+        slot.QuickBuy();
+
+        Assert.Equal(price, GM.armoryMgr.purchaseCostBox.costResource.amount, 3);
+        Assert.Contains(piece, GM.player.inv.equipment);
+        Assert.Equal(had, GM.player.GetResource(ResourceType.mullets).amount, 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // The bazaar is opened (Map.CompleteMap unlocks it) and the player goes to its store.
     static GameManager OpenBazaar(string user)
     {

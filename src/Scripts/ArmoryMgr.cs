@@ -556,7 +556,7 @@ public class ArmoryMgr : MonoBehaviour
             GM.player.armorer.equipmentForSale.Remove(selectedSlot.item.ConvertToEquipment());
 
 
-            GM.player.SpendResource(ResourceType.mullets, selectedSlot.item.ConvertToEquipment().GetValue());
+            GM.player.SpendResource(ResourceType.mullets, num);
             GM.player.GainResource(ResourceType.marketCredits, selectedSlot.item.ConvertToEquipment().level, GM, false, false, false);
             GainFeatureXP(selectedSlot.item.ConvertToEquipment(), true);
             GM.player.quester.ApplyQuestProgress(QuestType.marketplacePurchase, 1);
@@ -584,7 +584,7 @@ public class ArmoryMgr : MonoBehaviour
             return;
         }
 
-        Resource item = new Resource(ResourceType.mullets, selectedSlot.item.ConvertToEquipment().GetValue());
+        Resource item = new Resource(ResourceType.mullets, selectedSlot.item.ConvertToEquipment().GetValue() / armoryCostReduxBonus);
         purchaseCostBox.gameObject.SetActive(true);
         bool flag = purchaseCostBox.AddResourceCost(item);
         int num = GM.inventoryMgr.invEquipSize - GM.player.inv.equipment.Count;
