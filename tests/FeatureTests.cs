@@ -173,7 +173,39 @@ public class FeatureTests : GameTest
         GM.blacksmithMgr.EnterEnhanceMode();
         GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>().Single(s => s.item == piece).ClickSlot();
         Assert.True(GM.blacksmithMgr.enhanceRarityButton.interactable);
-        GM.blacksmithMgr.ShowUpgradeCosts((int)EquipUpgradeMode.rarity);
+        EnhanceWithTheShownCosts(GM, EquipUpgradeMode.rarity);
+
+        Assert.Equal(Rarity.awesome, piece.rarity);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BlacksmithLevelsAShieldsBlockAsAWeaponsDamage()
+    {
+        GameManager GM = NewGame("shieldsmith");
+        FirstRecipe(GM, false);
+        UpgradeGridNodes(GM, 100, 200, 300, 400);
+        GM.blacksmithMgr.ToggleOverlay();
+
+        // a rare pot lid gains a level: its block grows by the per level value at the damage and block rarity step
+        Equipment shield = new Equipment(104, GM, Feature.blacksmith, 1, (int)Rarity.rare);
+        GM.inventoryMgr.GainItem(shield, false, Feature.blacksmith);
+        EquipMod block = shield.attributes.Single(m => m.stat == Stats.block);
+        double before = block.amount;
+        GM.blacksmithMgr.EnterEnhanceMode();
+        GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>().Single(s => s.item == shield).ClickSlot();
+        EnhanceWithTheShownCosts(GM, EquipUpgradeMode.level);
+
+        Assert.Equal(2, shield.level);
+        double perLevel = shield.GetData().GetEquipModData(Stats.block, ModType.flat).perLevelInc;
+        Assert.Equal(perLevel * CustomFunx.GetEquipDamageBlockRarityAdjust(shield.rarity) * GM.blacksmithMgr.enhanceQualityBoost, block.amount - before, 6);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // The player picks an enhancement for the selected piece, is given what the cost boxes ask and confirms it.
+    static void EnhanceWithTheShownCosts(GameManager GM, EquipUpgradeMode mode)
+    {
+        GM.blacksmithMgr.ShowUpgradeCosts((int)mode);
         foreach (CostBoxSimple box in GM.blacksmithMgr.costBoxContainer.GetComponentsInChildren<CostBoxSimple>())
         {
             if (box.costResource != null)
@@ -183,9 +215,6 @@ public class FeatureTests : GameTest
         }
         GM.blacksmithMgr.ProcConfirmationBox();
         GM.blacksmithMgr.ConfirmAction();
-
-        Assert.Equal(Rarity.awesome, piece.rarity);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]

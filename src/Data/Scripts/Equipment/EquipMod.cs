@@ -30,7 +30,7 @@ public class EquipModData
             mod = overrideRarityMod;
         else
         {
-            if (stat == Stats.damage || stat == Stats.defense)
+            if (stat == Stats.damage || stat == Stats.block)
                 mod = CustomFunx.GetEquipDamageBlockRarityAdjust(rarity);
             else
                 mod = CustomFunx.GetEquipStatPropRarityMod(rarity);
