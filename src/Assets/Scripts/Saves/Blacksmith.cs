@@ -287,11 +287,11 @@ public class Blacksmith
         GM.blacksmithMgr.SetUpOnStartup();
     }
 
-    public void UnlockCraftRecipe(int id, GameManager GM, bool suppressMsg = false)
+    public void UnlockCraftRecipe(int id, GameManager GM, bool showMsg = false)
     {
         GM.player.inv.GetItemMetrics(id).UnlockCrafting();
 
-        if (suppressMsg)
+        if (showMsg)
         {
             ItemData data = new ItemData(id);
             GM.PopUpBox("Craft Recipe Unlocked!", "You have unlocked the crafting recipe for " + data.name + "!  Go to the Blacksmithery and craft some already!", 3, Feature.blacksmith, "", data.image);
