@@ -581,7 +581,7 @@ public class BlacksmithMgr : MonoBehaviour
     {
         if (blacksmithMode == BlacksmithMode.Reroll ||
             blacksmithMode == BlacksmithMode.Enhance ||
-            blacksmithMode == 0)
+            blacksmithMode == BlacksmithMode.Craft)
         {
             //remove the other slot
             Back();
@@ -1537,7 +1537,7 @@ public class BlacksmithMgr : MonoBehaviour
                 startingPoint++;
             }
         }
-        else if (blacksmithMode == 0)
+        else if (blacksmithMode == BlacksmithMode.Craft)
         {
             BuildEquipListForCraftingDisplay();
 
