@@ -149,9 +149,7 @@ public class FeatureTests : GameTest
 
         // enhancing: both element buttons, no property or rarity buttons (404, 405)
         Equipment piece = new Equipment(data.id, GM, Feature.blacksmith, 1);
-        GM.inventoryMgr.GainItem(piece, false, Feature.blacksmith);
-        GM.blacksmithMgr.EnterEnhanceMode();
-        GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>().Single(s => s.item == piece).ClickSlot();
+        PickForEnhancing(GM, piece);
         Assert.True(GM.blacksmithMgr.enhanceElementButton.gameObject.activeSelf);
         Assert.True(GM.blacksmithMgr.changeElementButton.gameObject.activeSelf);
         Assert.False(GM.blacksmithMgr.addPropertyButton.gameObject.activeSelf);
@@ -169,9 +167,7 @@ public class FeatureTests : GameTest
 
         // the rarity button is open below awesome: a divine piece is raised, its costs given to the player
         Equipment piece = new Equipment(data.id, GM, Feature.blacksmith, 1, (int)Rarity.divine);
-        GM.inventoryMgr.GainItem(piece, false, Feature.blacksmith);
-        GM.blacksmithMgr.EnterEnhanceMode();
-        GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>().Single(s => s.item == piece).ClickSlot();
+        PickForEnhancing(GM, piece);
         Assert.True(GM.blacksmithMgr.enhanceRarityButton.interactable);
         EnhanceWithTheShownCosts(GM, EquipUpgradeMode.rarity);
 
@@ -189,17 +185,48 @@ public class FeatureTests : GameTest
 
         // a rare pot lid gains a level: its block grows by the per level value at the damage and block rarity step
         Equipment shield = new Equipment(104, GM, Feature.blacksmith, 1, (int)Rarity.rare);
-        GM.inventoryMgr.GainItem(shield, false, Feature.blacksmith);
+        PickForEnhancing(GM, shield);
         EquipMod block = shield.attributes.Single(m => m.stat == Stats.block);
         double before = block.amount;
-        GM.blacksmithMgr.EnterEnhanceMode();
-        GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>().Single(s => s.item == shield).ClickSlot();
         EnhanceWithTheShownCosts(GM, EquipUpgradeMode.level);
 
         Assert.Equal(2, shield.level);
         double perLevel = shield.GetData().GetEquipModData(Stats.block, ModType.flat).perLevelInc;
         Assert.Equal(perLevel * CustomFunx.GetEquipDamageBlockRarityAdjust(shield.rarity) * GM.blacksmithMgr.enhanceQualityBoost, block.amount - before, 6);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BlacksmithChangingAnElementCostsMoreEachTime()
+    {
+        GameManager GM = NewGame("elementsmith");
+        FirstRecipe(GM, false);
+        UpgradeGridNodes(GM, 100, 200, 300, 400, 403);
+        GM.blacksmithMgr.ToggleOverlay();
+
+        // a wooden sword has its element changed once, then the change is priced again
+        Equipment sword = new Equipment(101, GM, Feature.blacksmith, 1);
+        PickForEnhancing(GM, sword);
+        EnhanceWithTheShownCosts(GM, EquipUpgradeMode.changeElement);
+        double first = RunestoneCost(GM);
+        GM.blacksmithMgr.ShowUpgradeCosts((int)EquipUpgradeMode.changeElement);
+
+        Assert.True(RunestoneCost(GM) > first);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // The runestones that the blacksmith's cost boxes ask for.
+    static double RunestoneCost(GameManager GM)
+    {
+        return GM.blacksmithMgr.costBoxContainer.GetComponentsInChildren<CostBoxSimple>().Single(b => b.costResource != null && b.costResource.type == ResourceType.runestones).costResource.amount;
+    }
+
+    // The piece is given to the player, who opens enhancing and clicks it.
+    static void PickForEnhancing(GameManager GM, Equipment piece)
+    {
+        GM.inventoryMgr.GainItem(piece, false, Feature.blacksmith);
+        GM.blacksmithMgr.EnterEnhanceMode();
+        GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>().Single(s => s.item == piece).ClickSlot();
     }
 
     // The player picks an enhancement for the selected piece, is given what the cost boxes ask and confirms it.

@@ -1638,6 +1638,7 @@ public class BlacksmithMgr : MonoBehaviour
                 Element ele2 = CustomFunx.GetRandomNewElement(selectedEquip[0].GetData().defaultElement,selectedEquip[0].element, true);
                 selectedEquip[0].element = ele2;
                 upgradeResultsText.text = "This weapon's new damage element is " + ele2.ToString();
+                selectedEquip[0].metrics.UpdateMetric(MetricType.changeElement, 1);
                 break;
         }
 
