@@ -96,6 +96,37 @@ public class FeatureTests : GameTest
     }
 
     [Fact]
+    public void BlacksmithForgesOfflineNoMoreThanTheTimeAllows()
+    {
+        GameManager GM = NewGame("nightsmith");
+        GM.player.GetPurchase(161).BuyThis();
+        FirstRecipe(GM, false);
+        // crafting, and fast forging as far as it goes
+        UpgradeGridNodes(GM, 100, 200, 300, 400, 500, 600, 700, 700, 700, 700, 700, 700, 700, 700, 700, 700);
+        GM.blacksmithMgr.ToggleOverlay();
+        // one craft goes into the forge, the next into the queue
+        ItemData data = null;
+        for (int i = 0; i < 2; i++)
+        {
+            data = PickRecipe(GM, true);
+            GM.blacksmithMgr.ProcConfirmationBox();
+            GM.blacksmithMgr.ConfirmAction();
+        }
+        Assert.Single(GM.player.blacksmith.blacksmithQueues);
+        double speed = GM.blacksmithMgr.craftSpeedBonus;
+        Assert.True(speed > 1.2);
+
+        // away for less time than two crafts take: the first is made, the queued one is still in the forge
+        GM.ChangeTabs(GM.overviewGroup);
+        GM.InstantOfflineProgress((float)(1.9 * data.craftTimeRequired / speed));
+        GM.CloseOfflineProgress();
+
+        Assert.Single(GM.player.inv.equipment, e => e.id == data.id);
+        Assert.Equal(data.id, GM.player.blacksmith.blacksmithForges[0].itemId);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void BlacksmithBuysAnUpgradePointWithSalvage()
     {
         GameManager GM = NewGame("pointbuyer");

@@ -363,20 +363,21 @@ public class BlacksmithForge
 
     public float MakeForgeProgress(float duration, GameManager GM)
     {
+        float speed;
         if (itemId == 0 && fusionEquipment.Count == 0)
         {
             return duration;
         }
         else if (itemId == 0)
         {
-            duration *= (float)GM.blacksmithMgr.fusionSpeedBonus;
+            speed = (float)GM.blacksmithMgr.fusionSpeedBonus;
         }
         else
         {
-            duration *= (float)GM.blacksmithMgr.craftSpeedBonus;
+            speed = (float)GM.blacksmithMgr.craftSpeedBonus;
         }
 
-        forgeTimeLeft -= duration;
+        forgeTimeLeft -= duration * speed;
         if (forgeTimeLeft <= 0 && GM.player.inv.equipment.Count < GM.inventoryMgr.invEquipSize)
         {
             if (itemId > 0)
@@ -389,7 +390,7 @@ public class BlacksmithForge
                 GM.blacksmithMgr.CompleteFusion(this);
                 CompleteFusion();
             } 
-            float leftoverTime = forgeTimeLeft * -1;
+            float leftoverTime = forgeTimeLeft * -1 / speed;
             GM.blacksmithMgr.CheckBlacksmithQueue();
             GM.blacksmithMgr.LoadForgeSlots();
             return leftoverTime;
