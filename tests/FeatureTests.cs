@@ -32,6 +32,21 @@ public class FeatureTests : GameTest
         return data;
     }
 
+    // The blacksmith gains plenty of levels and the player upgrades the grid nodes in the overlay, which stays open.
+    static FeatureUpgradeNode[] UpgradeGridNodes(GameManager GM, params int[] ids)
+    {
+        GM.blacksmithMgr.blacksmithFeature.GainXP(1e6, GM);
+        GM.blacksmithMgr.UpdateBlacksmithUpgradePoints();
+        GM.blacksmithMgr.ToggleOverlay();
+        FeatureUpgradeNode[] nodes = GM.blacksmithMgr.upgradeNodeContainer.GetComponentsInChildren<FeatureUpgradeNode>(true);
+        foreach (int id in ids)
+        {
+            nodes.First(n => n.data.id == id).UpgradeConfirmation();
+            GM.blacksmithMgr.ConfirmAction();
+        }
+        return nodes;
+    }
+
     [Fact]
     public void BlacksmithCraftsAnItemInTheForge()
     {
@@ -77,6 +92,37 @@ public class FeatureTests : GameTest
         InventorySlot[] costs = GM.blacksmithMgr.queueDetailsCostContainer.GetComponentsInChildren<InventorySlot>();
         Assert.Equal(queue.resourcedPaid.Count + queue.itemsPaid.Count, costs.Length);
         Assert.Equal(data.craftingItemCosts[0].id, costs[queue.resourcedPaid.Count].item.id);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BlacksmithForgesOfflineNoMoreThanTheTimeAllows()
+    {
+        GameManager GM = NewGame("nightsmith");
+        GM.player.GetPurchase(161).BuyThis();
+        FirstRecipe(GM, false);
+        // crafting, and fast forging as far as it goes
+        UpgradeGridNodes(GM, 100, 200, 300, 400, 500, 600, 700, 700, 700, 700, 700, 700, 700, 700, 700, 700);
+        GM.blacksmithMgr.ToggleOverlay();
+        // one craft goes into the forge, the next into the queue
+        ItemData data = null;
+        for (int i = 0; i < 2; i++)
+        {
+            data = PickRecipe(GM, true);
+            GM.blacksmithMgr.ProcConfirmationBox();
+            GM.blacksmithMgr.ConfirmAction();
+        }
+        Assert.Single(GM.player.blacksmith.blacksmithQueues);
+        double speed = GM.blacksmithMgr.craftSpeedBonus;
+        Assert.True(speed > 1.2);
+
+        // away for less time than two crafts take: the first is made, the queued one is still in the forge
+        GM.ChangeTabs(GM.overviewGroup);
+        GM.InstantOfflineProgress((float)(1.9 * data.craftTimeRequired / speed));
+        GM.CloseOfflineProgress();
+
+        Assert.Single(GM.player.inv.equipment, e => e.id == data.id);
+        Assert.Equal(data.id, GM.player.blacksmith.blacksmithForges[0].itemId);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -128,28 +174,105 @@ public class FeatureTests : GameTest
     {
         GameManager GM = NewGame("gridsmith");
         ItemData data = FirstRecipe(GM, false);
-        GM.blacksmithMgr.blacksmithFeature.GainXP(1e6, GM);
-        GM.blacksmithMgr.UpdateBlacksmithUpgradePoints();
-        GM.blacksmithMgr.ToggleOverlay();
-        FeatureUpgradeNode[] nodes = GM.blacksmithMgr.upgradeNodeContainer.GetComponentsInChildren<FeatureUpgradeNode>(true);
-        foreach (int id in new[] { 100, 200, 300, 400, 403 })
-        {
-            nodes.First(n => n.data.id == id).UpgradeConfirmation();
-            GM.blacksmithMgr.ConfirmAction();
-        }
+        FeatureUpgradeNode[] nodes = UpgradeGridNodes(GM, 100, 200, 300, 400, 403);
         Assert.Contains("changing the element", GM.tooltipPopup.tooltips[nodes.First(n => n.data.id == 403).gameObject.name]);
         GM.blacksmithMgr.ToggleOverlay();
 
         // enhancing: both element buttons, no property or rarity buttons (404, 405)
         Equipment piece = new Equipment(data.id, GM, Feature.blacksmith, 1);
-        GM.inventoryMgr.GainItem(piece, false, Feature.blacksmith);
-        GM.blacksmithMgr.EnterEnhanceMode();
-        GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>().Single(s => s.item == piece).ClickSlot();
+        PickForEnhancing(GM, piece);
         Assert.True(GM.blacksmithMgr.enhanceElementButton.gameObject.activeSelf);
         Assert.True(GM.blacksmithMgr.changeElementButton.gameObject.activeSelf);
         Assert.False(GM.blacksmithMgr.addPropertyButton.gameObject.activeSelf);
         Assert.False(GM.blacksmithMgr.enhanceRarityButton.gameObject.activeSelf);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BlacksmithRaisesADivinePieceToAwesome()
+    {
+        GameManager GM = NewGame("raritysmith");
+        ItemData data = FirstRecipe(GM, false);
+        UpgradeGridNodes(GM, 100, 200, 300, 400, 405);
+        GM.blacksmithMgr.ToggleOverlay();
+
+        // the rarity button is open below awesome: a divine piece is raised, its costs given to the player
+        Equipment piece = new Equipment(data.id, GM, Feature.blacksmith, 1, (int)Rarity.divine);
+        PickForEnhancing(GM, piece);
+        Assert.True(GM.blacksmithMgr.enhanceRarityButton.interactable);
+        EnhanceWithTheShownCosts(GM, EquipUpgradeMode.rarity);
+
+        Assert.Equal(Rarity.awesome, piece.rarity);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BlacksmithLevelsAShieldsBlockAsAWeaponsDamage()
+    {
+        GameManager GM = NewGame("shieldsmith");
+        FirstRecipe(GM, false);
+        UpgradeGridNodes(GM, 100, 200, 300, 400);
+        GM.blacksmithMgr.ToggleOverlay();
+
+        // a rare pot lid gains a level: its block grows by the per level value at the damage and block rarity step
+        Equipment shield = new Equipment(104, GM, Feature.blacksmith, 1, (int)Rarity.rare);
+        PickForEnhancing(GM, shield);
+        EquipMod block = shield.attributes.Single(m => m.stat == Stats.block);
+        double before = block.amount;
+        EnhanceWithTheShownCosts(GM, EquipUpgradeMode.level);
+
+        Assert.Equal(2, shield.level);
+        double perLevel = shield.GetData().GetEquipModData(Stats.block, ModType.flat).perLevelInc;
+        Assert.Equal(perLevel * CustomFunx.GetEquipDamageBlockRarityAdjust(shield.rarity) * GM.blacksmithMgr.enhanceQualityBoost, block.amount - before, 6);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BlacksmithChangingAnElementCostsMoreEachTime()
+    {
+        GameManager GM = NewGame("elementsmith");
+        FirstRecipe(GM, false);
+        UpgradeGridNodes(GM, 100, 200, 300, 400, 403);
+        GM.blacksmithMgr.ToggleOverlay();
+
+        // a wooden sword has its element changed once, then the change is priced again
+        Equipment sword = new Equipment(101, GM, Feature.blacksmith, 1);
+        PickForEnhancing(GM, sword);
+        EnhanceWithTheShownCosts(GM, EquipUpgradeMode.changeElement);
+        double first = RunestoneCost(GM);
+        GM.blacksmithMgr.ShowUpgradeCosts((int)EquipUpgradeMode.changeElement);
+
+        Assert.True(RunestoneCost(GM) > first);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // The runestones that the blacksmith's cost boxes ask for.
+    static double RunestoneCost(GameManager GM)
+    {
+        return GM.blacksmithMgr.costBoxContainer.GetComponentsInChildren<CostBoxSimple>().Single(b => b.costResource != null && b.costResource.type == ResourceType.runestones).costResource.amount;
+    }
+
+    // The piece is given to the player, who opens enhancing and clicks it.
+    static void PickForEnhancing(GameManager GM, Equipment piece)
+    {
+        GM.inventoryMgr.GainItem(piece, false, Feature.blacksmith);
+        GM.blacksmithMgr.EnterEnhanceMode();
+        GM.blacksmithMgr.equipmentSlotsParent.GetComponentsInChildren<InventorySlot>().Single(s => s.item == piece).ClickSlot();
+    }
+
+    // The player picks an enhancement for the selected piece, is given what the cost boxes ask and confirms it.
+    static void EnhanceWithTheShownCosts(GameManager GM, EquipUpgradeMode mode)
+    {
+        GM.blacksmithMgr.ShowUpgradeCosts((int)mode);
+        foreach (CostBoxSimple box in GM.blacksmithMgr.costBoxContainer.GetComponentsInChildren<CostBoxSimple>())
+        {
+            if (box.costResource != null)
+                GM.player.GainResource(box.costResource.type, box.costResource.amount, GM, false, false, false);
+            else
+                GM.inventoryMgr.GainItem(new Item(box.item.id, box.item.quantity), false, Feature.none);
+        }
+        GM.blacksmithMgr.ProcConfirmationBox();
+        GM.blacksmithMgr.ConfirmAction();
     }
 
     [Fact]

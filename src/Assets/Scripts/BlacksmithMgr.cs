@@ -581,7 +581,7 @@ public class BlacksmithMgr : MonoBehaviour
     {
         if (blacksmithMode == BlacksmithMode.Reroll ||
             blacksmithMode == BlacksmithMode.Enhance ||
-            blacksmithMode == 0)
+            blacksmithMode == BlacksmithMode.Craft)
         {
             //remove the other slot
             Back();
@@ -1537,7 +1537,7 @@ public class BlacksmithMgr : MonoBehaviour
                 startingPoint++;
             }
         }
-        else if (blacksmithMode == 0)
+        else if (blacksmithMode == BlacksmithMode.Craft)
         {
             BuildEquipListForCraftingDisplay();
 
@@ -1638,6 +1638,7 @@ public class BlacksmithMgr : MonoBehaviour
                 Element ele2 = CustomFunx.GetRandomNewElement(selectedEquip[0].GetData().defaultElement,selectedEquip[0].element, true);
                 selectedEquip[0].element = ele2;
                 upgradeResultsText.text = "This weapon's new damage element is " + ele2.ToString();
+                selectedEquip[0].metrics.UpdateMetric(MetricType.changeElement, 1);
                 break;
         }
 

@@ -287,11 +287,11 @@ public class Blacksmith
         GM.blacksmithMgr.SetUpOnStartup();
     }
 
-    public void UnlockCraftRecipe(int id, GameManager GM, bool suppressMsg = false)
+    public void UnlockCraftRecipe(int id, GameManager GM, bool showMsg = false)
     {
         GM.player.inv.GetItemMetrics(id).UnlockCrafting();
 
-        if (suppressMsg)
+        if (showMsg)
         {
             ItemData data = new ItemData(id);
             GM.PopUpBox("Craft Recipe Unlocked!", "You have unlocked the crafting recipe for " + data.name + "!  Go to the Blacksmithery and craft some already!", 3, Feature.blacksmith, "", data.image);
@@ -363,20 +363,21 @@ public class BlacksmithForge
 
     public float MakeForgeProgress(float duration, GameManager GM)
     {
+        float speed;
         if (itemId == 0 && fusionEquipment.Count == 0)
         {
             return duration;
         }
         else if (itemId == 0)
         {
-            duration *= (float)GM.blacksmithMgr.fusionSpeedBonus;
+            speed = (float)GM.blacksmithMgr.fusionSpeedBonus;
         }
         else
         {
-            duration *= (float)GM.blacksmithMgr.craftSpeedBonus;
+            speed = (float)GM.blacksmithMgr.craftSpeedBonus;
         }
 
-        forgeTimeLeft -= duration;
+        forgeTimeLeft -= duration * speed;
         if (forgeTimeLeft <= 0 && GM.player.inv.equipment.Count < GM.inventoryMgr.invEquipSize)
         {
             if (itemId > 0)
@@ -389,7 +390,7 @@ public class BlacksmithForge
                 GM.blacksmithMgr.CompleteFusion(this);
                 CompleteFusion();
             } 
-            float leftoverTime = forgeTimeLeft * -1;
+            float leftoverTime = forgeTimeLeft * -1 / speed;
             GM.blacksmithMgr.CheckBlacksmithQueue();
             GM.blacksmithMgr.LoadForgeSlots();
             return leftoverTime;
