@@ -273,6 +273,41 @@ public class FeatureTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    // The upgrades page, turned until the box of the upgrade shows.
+    static ComputeUpgBox FindUpgradeBox(GameManager GM, int id)
+    {
+        GM.computingMgr.SwapTab(4);
+        for (int page = 0; page < 20; page++)
+        {
+            ComputeUpgBox box = GM.computingMgr.upgradesContainer.GetComponentsInChildren<ComputeUpgBox>().FirstOrDefault(b => b.computeUpgrade.id == id);
+            if (box != null)
+                return box;
+            GM.computingMgr.ChangeUpgPage(1);
+        }
+        throw new InvalidOperationException("no box shows upgrade " + id);
+    }
+
+    [Fact]
+    public void MainframeUpgradeRaisesItsOwnBonus()
+    {
+        GameManager GM = NewGame("tuner");
+        GM.computingMgr.UnlockComputing();
+        GM.ChangeTabs(GM.computingGroup);
+        // the fifth upgrade of the compute, RAM and storage rows, each paid with its component
+        foreach ((int id, GlobalModTypes bonus) in new[] { (5024, GlobalModTypes.compGlobalCompute), (5044, GlobalModTypes.compGlobalRam), (5064, GlobalModTypes.compGlobalStorage) })
+        {
+            ComputeUpgBox box = FindUpgradeBox(GM, id);
+            ComputeUpgradeData data = box.computeUpgrade.GetData();
+            GM.player.computing.GainComponent(data.compCost.id, data.compCost.GetAmount());
+            double before = GM.GetGlobalModValue(bonus, true, ModType.mult);
+            box.Upgrade();
+            GM.computingMgr.ConfirmAction();
+            Assert.Equal(1, box.computeUpgrade.level);
+            Assert.Equal(before + data.perLevelValue, GM.GetGlobalModValue(bonus, true, ModType.mult), 4);
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Fact]
     public void FabricatorMakesTheFirstComponentsFromTheChips()
     {

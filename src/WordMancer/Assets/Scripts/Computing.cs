@@ -360,9 +360,9 @@ public class Computing
             case GlobalModTypes.damageSkill: return GetUpgradeValue(510);
             case GlobalModTypes.defendSkill: return GetUpgradeValue(511);
             case GlobalModTypes.compGlobalPowerGen: return GetUpgradeValue(4950) + GetUpgradeValue(4951) + GetUpgradeValue(4952) + GetUpgradeValue(4953) + GetUpgradeValue(4954) + GetUpgradeValue(4955) + GetUpgradeValue(4956) + GetUpgradeValue(4957) - 7;
-            case GlobalModTypes.compGlobalCompute: return GetUpgradeValue(5020) + GetUpgradeValue(5021) + GetUpgradeValue(5022) + GetUpgradeValue(5023) + GetUpgradeValue(5023) + GetUpgradeValue(5025) + GetUpgradeValue(5026) + GetUpgradeValue(5027) - 7;
-            case GlobalModTypes.compGlobalRam: return GetUpgradeValue(5040) + GetUpgradeValue(5041) + GetUpgradeValue(5042) + GetUpgradeValue(5043) + GetUpgradeValue(5043) + GetUpgradeValue(5045) + GetUpgradeValue(5046) + GetUpgradeValue(5047) - 7;
-            case GlobalModTypes.compGlobalStorage: return GetUpgradeValue(5060) + GetUpgradeValue(5061) + GetUpgradeValue(5062) + GetUpgradeValue(5063) + GetUpgradeValue(5063) + GetUpgradeValue(5065) + GetUpgradeValue(5066) + GetUpgradeValue(5067) - 7;
+            case GlobalModTypes.compGlobalCompute: return GetUpgradeValue(5020) + GetUpgradeValue(5021) + GetUpgradeValue(5022) + GetUpgradeValue(5023) + GetUpgradeValue(5024) + GetUpgradeValue(5025) + GetUpgradeValue(5026) + GetUpgradeValue(5027) - 7;
+            case GlobalModTypes.compGlobalRam: return GetUpgradeValue(5040) + GetUpgradeValue(5041) + GetUpgradeValue(5042) + GetUpgradeValue(5043) + GetUpgradeValue(5044) + GetUpgradeValue(5045) + GetUpgradeValue(5046) + GetUpgradeValue(5047) - 7;
+            case GlobalModTypes.compGlobalStorage: return GetUpgradeValue(5060) + GetUpgradeValue(5061) + GetUpgradeValue(5062) + GetUpgradeValue(5063) + GetUpgradeValue(5064) + GetUpgradeValue(5065) + GetUpgradeValue(5066) + GetUpgradeValue(5067) - 7;
             case GlobalModTypes.compGlobalHeatCool: return GetUpgradeValue(10000);
             case GlobalModTypes.compGlobalPowerUse: return GetUpgradeValue(10010);
             case GlobalModTypes.interventionPointRegen: return GetUpgradeValue(21);
