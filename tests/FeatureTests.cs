@@ -288,17 +288,21 @@ public class FeatureTests : GameTest
     }
 
     [Fact]
-    public void MainframeUpgradeRaisesItsOwnBonus()
+    public void ComputeUpgradeRaisesItsOwnBonus()
     {
         GameManager GM = NewGame("tuner");
         GM.computingMgr.UnlockComputing();
         GM.ChangeTabs(GM.computingGroup);
-        // the fifth upgrade of the compute, RAM and storage rows, each paid with its component
-        foreach ((int id, GlobalModTypes bonus) in new[] { (5024, GlobalModTypes.compGlobalCompute), (5044, GlobalModTypes.compGlobalRam), (5064, GlobalModTypes.compGlobalStorage) })
+        // the fifth upgrade of the compute, RAM and storage rows, each paid with its component, and intervention power
+        // paid with compute
+        foreach ((int id, GlobalModTypes bonus) in new[] { (5024, GlobalModTypes.compGlobalCompute), (5044, GlobalModTypes.compGlobalRam), (5064, GlobalModTypes.compGlobalStorage), (24, GlobalModTypes.interventionPower) })
         {
             ComputeUpgBox box = FindUpgradeBox(GM, id);
             ComputeUpgradeData data = box.computeUpgrade.GetData();
-            GM.player.computing.GainComponent(data.compCost.id, data.compCost.GetAmount());
+            if (data.resCost != null)
+                GM.player.GainResource(data.resCost.type, data.resCost.amount, GM, true);
+            else
+                GM.player.computing.GainComponent(data.compCost.id, data.compCost.GetAmount());
             double before = GM.GetGlobalModValue(bonus, true, ModType.mult);
             box.Upgrade();
             GM.computingMgr.ConfirmAction();

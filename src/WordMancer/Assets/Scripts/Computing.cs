@@ -368,7 +368,7 @@ public class Computing
             case GlobalModTypes.interventionPointRegen: return GetUpgradeValue(21);
             case GlobalModTypes.interventionCooldown: return GetUpgradeValue(22);
             case GlobalModTypes.interventionDuration: return GetUpgradeValue(23);
-            case GlobalModTypes.interventionPower: return GetUpgradeValue(23);
+            case GlobalModTypes.interventionPower: return GetUpgradeValue(24);
             default: return 1;
         }
     }
