@@ -119,6 +119,26 @@ public class Feature2Tests : GameTest
     }
 
     [Fact]
+    public void QuickActionsHarvestEveryGrownPlot()
+    {
+        GameManager GM = NewGame();
+        GM.player.garden.UnlockGarden(GM);
+        GM.player.garden.UnlockNextPlot(GM);
+        GM.ChangeTabs(GM.gardenGroup);
+        Resource corn = GM.player.GetResource(PlantData.GetPlantData(GM.player.garden.quickPlant).type);
+
+        // both plots get corn and grow a full cycle: harvesting all brings in the two plots' corn
+        GM.gardenMgr.QuickPlantAll();
+        GM.gardenMgr.ConfirmAction();
+        Program.Play(GM, 5600f);
+        GM.gardenMgr.QuickHarvestAll();
+        GM.gardenMgr.ConfirmAction();
+        Assert.Equal(24, corn.amount);
+        Assert.All(GM.player.garden.gardenPlots, plot => Assert.Equal(GardenPlotFunction.none, plot.currentActivity));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void DiverUpgradeSpendsDiveTokens()
     {
         GameManager GM = NewGame();

@@ -158,6 +158,7 @@ public class GardenMgr : MonoBehaviour
         gardenBuilding = GM.player.fortress.GetBuilding(48);
         gardeningParty = GM.heroMgr.GetParty(Activities.garden);
 
+        gardenPlotBoxes = gardenPlotContainer.GetComponentsInChildren<GardenPlotBox>(true);
         int count = 0;
         foreach(GardenPlot p in GM.player.garden.gardenPlots)
         {
@@ -169,6 +170,8 @@ public class GardenMgr : MonoBehaviour
         {
             gardenPlotBoxes[count].gameObject.SetActive(false);
         }
+        // only the boxes that show a plot play and take its actions
+        System.Array.Resize(ref gardenPlotBoxes, GM.player.garden.gardenPlots.Count);
 
         // make sure the boxes are organized correctly and set the resources
         for (int a = 1; a <= 30; a++)
