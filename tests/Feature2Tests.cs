@@ -118,6 +118,14 @@ public class Feature2Tests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    // the quick plant of every plot, confirmed, then a full cycle of growing
+    static void PlantAllAndGrow(GameManager GM)
+    {
+        GM.gardenMgr.QuickPlantAll();
+        GM.gardenMgr.ConfirmAction();
+        Program.Play(GM, 5600f);
+    }
+
     [Fact]
     public void QuickActionsHarvestEveryGrownPlot()
     {
@@ -128,13 +136,18 @@ public class Feature2Tests : GameTest
         Resource corn = GM.player.GetResource(PlantData.GetPlantData(GM.player.garden.quickPlant).type);
 
         // both plots get corn and grow a full cycle: harvesting all brings in the two plots' corn
-        GM.gardenMgr.QuickPlantAll();
-        GM.gardenMgr.ConfirmAction();
-        Program.Play(GM, 5600f);
+        PlantAllAndGrow(GM);
         GM.gardenMgr.QuickHarvestAll();
         GM.gardenMgr.ConfirmAction();
         Assert.Equal(24, corn.amount);
         Assert.All(GM.player.garden.gardenPlots, plot => Assert.Equal(GardenPlotFunction.none, plot.currentActivity));
+
+        // planting all over grown plots harvests each of them first
+        PlantAllAndGrow(GM);
+        GM.gardenMgr.QuickPlantAll();
+        GM.gardenMgr.ConfirmAction();
+        Assert.Equal(48, corn.amount);
+        Assert.All(GM.player.garden.gardenPlots, plot => Assert.Equal(GardenPlotFunction.transition, plot.currentActivity));
         Assert.Empty(Engine.Exceptions);
     }
 

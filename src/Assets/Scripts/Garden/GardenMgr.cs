@@ -702,7 +702,7 @@ public class GardenMgr : MonoBehaviour
                 if (box.gardenPlot.currentlyGrowing == selectedPlant)
                     selectedPlot.Replant(GM);
                 else
-                    box.QuickHarvest();
+                    box.gardenPlot.Harvest(GM);
             }
             box.gardenPlot.currentlyGrowing = GM.player.garden.quickPlant;
             box.gardenPlot.currentActivity = GardenPlotFunction.transition;
