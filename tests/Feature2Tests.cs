@@ -148,6 +148,13 @@ public class Feature2Tests : GameTest
         GM.gardenMgr.ConfirmAction();
         Assert.Equal(48, corn.amount);
         Assert.All(GM.player.garden.gardenPlots, plot => Assert.Equal(GardenPlotFunction.transition, plot.currentActivity));
+
+        // a grown plot set to bioengineering from its box is harvested first
+        Program.Play(GM, 5600f);
+        GardenPlotBox first = GM.gardenMgr.gardenPlotContainer.GetComponentsInChildren<GardenPlotBox>()[0];
+        first.QuickEngineer();
+        Assert.Equal(60, corn.amount);
+        Assert.Equal(GardenPlotFunction.engineer, first.gardenPlot.currentActivity);
         Assert.Empty(Engine.Exceptions);
     }
 

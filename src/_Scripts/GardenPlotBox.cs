@@ -30,9 +30,7 @@ public class GardenPlotBox : MonoBehaviour
             return;
         }
         if(gardenPlot.currentActivity == GardenPlotFunction.grow){
-            GM.gardenMgr.selectedPlot = gardenPlot;
-            GM.gardenMgr.selectedPlantData = plantData;
-            GM.gardenMgr.HarvestSelectedPlot();
+            gardenPlot.Harvest(GM);
         }
         gardenPlot.StartEngineering();
         SwapOpenClosed();
