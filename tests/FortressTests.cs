@@ -307,16 +307,23 @@ public class FortressTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact]
-    public void QueueABuildForTheBusyForeman()
+    // Queued builds opened, the foreman building the tavern, and the farm found with the wood to build it.
+    static BuildingSlot FarmForTheBusyForeman(GameManager GM)
     {
-        GameManager GM = FortressGame("queue");
         GM.player.Unlock(Unlocks.queuedBuilds);
         GM.player.GainResource(ResourceType.mullets, 100, GM);
         BuildUpgrade(GM, GM.fortressMgr.GetBuildingSlot(13), 5, 1f);
         BuildingSlot farm = GM.fortressMgr.GetBuildingSlot(1);
         farm.UnlockBuilding();
         GM.player.GainResource(ResourceType.wood, 1000, GM);
+        return farm;
+    }
+
+    [Fact]
+    public void QueueABuildForTheBusyForeman()
+    {
+        GameManager GM = FortressGame("queue");
+        BuildingSlot farm = FarmForTheBusyForeman(GM);
         BuildUpgrade(GM, farm, 5, 1f);
         Assert.Single(GM.player.fortress.GetForeman(0).queuedBuilds);
 
@@ -325,6 +332,20 @@ public class FortressTests : GameTest
         Assert.False(GM.foremanMgr.queuedBuildImage[1].gameObject.activeSelf);
         Program.Play(GM, 1200f);
         Assert.Equal(1, farm.building.level);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void NoBuildIsQueuedWithoutTheSpaceForIt()
+    {
+        GameManager GM = FortressGame("cramped");
+        BuildingSlot farm = FarmForTheBusyForeman(GM);
+        // every bit of building space is taken
+        GM.fortressMgr.ConsumeBuildingSpace(GM.fortressMgr.fortressSpaceAvailable);
+
+        farm.PressManageButton();
+        Assert.False(GM.fortressMgr.upgradeButton.interactable);
+        Assert.Contains("lack space", GM.tooltipPopup.tooltips[GM.fortressMgr.upgradeButton.name]);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -2932,7 +2932,7 @@ public class FortressMgr : MonoBehaviour
 
         }
 
-        else if ((selectedForeman.foremanMode != ForemanMode.Training && fID < 0) && canAffordCosts && selectedForeman.HasQueueAvailable(GM))
+        else if ((selectedForeman.foremanMode != ForemanMode.Training && fID < 0) && canAffordCosts && hasBuildingSpace && selectedForeman.HasQueueAvailable(GM))
         {
             upgradeButton.interactable = true;
             upgradeButtonText.text = "Add to " + selectedForeman.GetData().name + "'s Queue";
