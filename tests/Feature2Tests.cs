@@ -118,6 +118,46 @@ public class Feature2Tests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    // the quick plant of every plot, confirmed, then a full cycle of growing
+    static void PlantAllAndGrow(GameManager GM)
+    {
+        GM.gardenMgr.QuickPlantAll();
+        GM.gardenMgr.ConfirmAction();
+        Program.Play(GM, 5600f);
+    }
+
+    [Fact]
+    public void QuickActionsHarvestEveryGrownPlot()
+    {
+        GameManager GM = NewGame();
+        GM.player.garden.UnlockGarden(GM);
+        GM.player.garden.UnlockNextPlot(GM);
+        GM.ChangeTabs(GM.gardenGroup);
+        Resource corn = GM.player.GetResource(PlantData.GetPlantData(GM.player.garden.quickPlant).type);
+
+        // both plots get corn and grow a full cycle: harvesting all brings in the two plots' corn
+        PlantAllAndGrow(GM);
+        GM.gardenMgr.QuickHarvestAll();
+        GM.gardenMgr.ConfirmAction();
+        Assert.Equal(24, corn.amount);
+        Assert.All(GM.player.garden.gardenPlots, plot => Assert.Equal(GardenPlotFunction.none, plot.currentActivity));
+
+        // planting all over grown plots harvests each of them first
+        PlantAllAndGrow(GM);
+        GM.gardenMgr.QuickPlantAll();
+        GM.gardenMgr.ConfirmAction();
+        Assert.Equal(48, corn.amount);
+        Assert.All(GM.player.garden.gardenPlots, plot => Assert.Equal(GardenPlotFunction.transition, plot.currentActivity));
+
+        // a grown plot set to bioengineering from its box is harvested first
+        Program.Play(GM, 5600f);
+        GardenPlotBox first = GM.gardenMgr.gardenPlotContainer.GetComponentsInChildren<GardenPlotBox>()[0];
+        first.QuickEngineer();
+        Assert.Equal(60, corn.amount);
+        Assert.Equal(GardenPlotFunction.engineer, first.gardenPlot.currentActivity);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Fact]
     public void DiverUpgradeSpendsDiveTokens()
     {
