@@ -139,6 +139,21 @@ public class MetaTests : GameTest
     }
 
     [Fact]
+    public void OfflineProgressRunsTheFoundriesOnceComputingIsOpen()
+    {
+        GameManager GM = NewGame("chipper");
+        GM.computingMgr.UnlockComputing();
+        FoundrySlot slot = GM.computingMgr.GetComponentsInChildren<FoundrySlot>()[0];
+        ResourceType chip = slot.foundry.currentlyProducing;
+        double chips = GM.player.GetResource(chip).amount;
+
+        GM.InstantOfflineProgress(CustomFunx.GetChipDuration(chip) * 3f);
+
+        Assert.True(GM.player.GetResource(chip).amount >= chips + 2);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void InstantOfflineProgressAwardsTimeAndGains()
     {
         GameManager GM = NewGame("offline");

@@ -1309,7 +1309,7 @@ public class OfflineProgress : MonoBehaviour
         }
 
         GM.borkIndexText.text = "44c";
-        if (GM.player.GetFeature(Feature.relics).unlocked)
+        if (GM.player.GetFeature(Feature.computing).unlocked)
         {
 
             double computeHeld = GM.player.GetResource(ResourceType.compute).amount;
