@@ -292,6 +292,14 @@ public class MarketTests : GameTest
         GM.questMgr.upgradeSlotBox.GetComponentsInChildren<QuestUpgradeSlot>()[0].Upgrade();
         Assert.Equal(1, quester.GetQuestUpgrade(1).level);
         Assert.Equal(4, quester.dailyQuests.Count);
+
+        // with only the first world reached, the quests of the days to come ask for its enemies and drops
+        for (int day = 0; day < 20; day++)
+        {
+            quester.ResetDailyQuests(GM);
+            foreach (Quest quest in quester.dailyQuests.Where(q => q.type == QuestType.kill || q.type == QuestType.usable || q.type == QuestType.equipment))
+                Assert.NotEqual(0, quest.typeID);
+        }
         Assert.Empty(Engine.Exceptions);
     }
 

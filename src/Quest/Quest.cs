@@ -332,7 +332,7 @@ public class Quest
                 if (modHighestOverWorld >= highestOverWorld)
                     modHighestOverWorld = highestOverWorld - 1;
 
-                int worldChoice = Random.Range(modHighestOverWorld, highestOverWorld + 1);
+                int worldChoice = Random.Range(System.Math.Max(modHighestOverWorld, 1), highestOverWorld + 1);
 
                 MapData m2 = new MapData(worldChoice, MapType.overworld);
 
@@ -550,7 +550,7 @@ public class Quest
                 if (modHighestOverWorld >= highestOverWorld)
                     modHighestOverWorld = highestOverWorld - 1;
 
-                worldChoice = Random.Range(modHighestOverWorld, highestOverWorld + 1);
+                worldChoice = Random.Range(System.Math.Max(modHighestOverWorld, 1), highestOverWorld + 1);
 
                 MapData m8 = new MapData(worldChoice, MapType.overworld);
 
@@ -633,7 +633,7 @@ public class Quest
                 if (modHighestOverWorld >= highestOverWorld)
                     modHighestOverWorld = highestOverWorld - 1;
 
-                worldChoice = Random.Range(modHighestOverWorld, highestOverWorld + 1);
+                worldChoice = Random.Range(System.Math.Max(modHighestOverWorld, 1), highestOverWorld + 1);
 
                 MapData m7 = new MapData(worldChoice, MapType.overworld);
 
