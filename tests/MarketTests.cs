@@ -293,6 +293,18 @@ public class MarketTests : GameTest
         Assert.Equal(1, quester.GetQuestUpgrade(1).level);
         Assert.Equal(4, quester.dailyQuests.Count);
 
+        // the upgrades that ease quest requirements and component costs raise what those are divided by
+        GM.computingMgr.UnlockComputing();
+        foreach ((int id, GlobalModTypes divisor) in new[] { (7, GlobalModTypes.questRequirements), (1055, GlobalModTypes.compComponentCost) })
+        {
+            while (!GM.questMgr.upgradeSlotBox.GetComponentsInChildren<QuestUpgradeSlot>().Any(s => s.questUpgrade.id == id))
+                GM.questMgr.ChangeUpgradePage(1);
+            double before = GM.GetGlobalModValue(divisor);
+            GM.questMgr.upgradeSlotBox.GetComponentsInChildren<QuestUpgradeSlot>().First(s => s.questUpgrade.id == id).Upgrade();
+            Assert.Equal(1, quester.GetQuestUpgrade(id).level);
+            Assert.True(GM.GetGlobalModValue(divisor) > before);
+        }
+
         // with only the first world reached, the quests of the days to come ask for its enemies and drops
         for (int day = 0; day < 20; day++)
         {

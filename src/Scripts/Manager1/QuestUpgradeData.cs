@@ -39,7 +39,7 @@ public class QuestUpgradeData
             case 6:
                 return new QuestUpgradeData { id = id, desc = "Quest Crest Rewards", icon = "Icons/Resources/QuestCrest", maxLevel = 20, baseValue = 1, valuePerLevel = 0.1 };
             case 7:
-                return new QuestUpgradeData { id = id, desc = "Easier Quest Requirements", icon = "Icons/Quests/requirements", maxLevel = 10, baseValue = 1, valuePerLevel = -0.02 };
+                return new QuestUpgradeData { id = id, desc = "Easier Quest Requirements", icon = "Icons/Quests/requirements", maxLevel = 10, baseValue = 1, valuePerLevel = 0.02 };
             case 20:
                 return new QuestUpgradeData { id = id, desc = "Quest Flush Recharge Speed", icon = "Icons/Quests/flush", maxLevel = 10, baseValue = 1, valuePerLevel = 0.1 };
             case 45:
@@ -85,7 +85,7 @@ public class QuestUpgradeData
             case 701:
                 return new QuestUpgradeData { id = id, desc = "Blessing Duration", icon = "Icons/UI/blessings", maxLevel = 10, baseValue = 1, valuePerLevel = 0.05, featureReq = Feature.blessings };
             case 702:
-                return new QuestUpgradeData { id = id, desc = "Blessing Cost", icon = "Icons/UI/blessings", maxLevel = 10, baseValue = 1, valuePerLevel = -0.02, featureReq = Feature.blessings };
+                return new QuestUpgradeData { id = id, desc = "Blessing Cost", icon = "Icons/UI/blessings", maxLevel = 10, baseValue = 1, valuePerLevel = 0.02, featureReq = Feature.blessings };
             case 703:
                 return new QuestUpgradeData { id = id, desc = "Blessing Power", icon = "Icons/UI/blessings", maxLevel = 10, baseValue = 1, valuePerLevel = 0.05, featureReq = Feature.blessings };
             case 750:
@@ -97,7 +97,7 @@ public class QuestUpgradeData
             case 1050:
                 return new QuestUpgradeData { id = id, desc = "Foundry Speed", icon = "Icons/UI/computing", maxLevel = 10, baseValue = 1, valuePerLevel = 0.05, featureReq = Feature.computing };
             case 1055:
-                return new QuestUpgradeData { id = id, desc = "Component Cost", icon = "Icons/UI/computing", maxLevel = 10, baseValue = 1, valuePerLevel = -0.02, featureReq = Feature.computing };
+                return new QuestUpgradeData { id = id, desc = "Component Cost", icon = "Icons/UI/computing", maxLevel = 10, baseValue = 1, valuePerLevel = 0.02, featureReq = Feature.computing };
             case 1060:
                 return new QuestUpgradeData { id = id, desc = "Heat Threshold", icon = "Icons/UI/computing", maxLevel = 10, baseValue = 0, valuePerLevel = 5, displayType = UpgradeDisplayType.flat, featureReq = Feature.computing };
             case 1065:
