@@ -216,6 +216,17 @@ public class FortressTests : GameTest
         Assert.True(types[(int)ExpedType.mullets].GetComponent<Button>().interactable);
         Assert.False(types[(int)ExpedType.joyride].GetComponent<Button>().interactable);
         Assert.False(types[(int)ExpedType.airshipParts].gameObject.activeSelf);
+
+        // a respec of the team's points costs platinum mullets, clearing the respec count 25 dragon mullets
+        GM.player.GainResource(ResourceType.mullets5, 5, GM);
+        GM.player.GainResource(ResourceType.mullets6, 30, GM);
+        Resource dragonMullets = GM.player.GetResource(ResourceType.mullets6);
+        double held = dragonMullets.amount;
+        GM.expeditionMgr.ResetTeamUpgrades();
+        Assert.Equal(1, GM.expeditionMgr.selectedTeam.numberOfPointResets);
+        GM.expeditionMgr.ResetTeamResets();
+        Assert.Equal(0, GM.expeditionMgr.selectedTeam.numberOfPointResets);
+        Assert.Equal(held - 25, dragonMullets.amount, 3);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -959,6 +959,7 @@ public class ExpeditionManager : MonoBehaviour
     public void ResetTeamResets()
     {
         if (GM.player.GetResource(ResourceType.mullets6).amount < 25d) return;
+        GM.player.SpendResource(ResourceType.mullets6, 25d);
         selectedTeam.numberOfPointResets = 0;
         ShowExpeditionTeamDetails(selectedTeam);
     }
