@@ -265,9 +265,6 @@ public class QuestMgr : MonoBehaviour
                 break;
         }
 
-        double rarityChance = GM.GetGlobalModValue(GlobalModTypes.questRarity);
-        double requirementDiff = GM.GetGlobalModValue(GlobalModTypes.questRequirements);
-
         GM.player.quester.GenerateQuest(selectedTier, GM);
         HideQuestDetails();
         ActivateTab();
@@ -580,9 +577,6 @@ public class QuestMgr : MonoBehaviour
         double genChance = 1 - (1 / GM.GetGlobalModValue(GlobalModTypes.questNewGenChance));
         if (CustomFunx.GetRandomNumberNonScum(GM, 0, 1) < genChance)
         {
-            double rarityChance = GM.GetGlobalModValue(GlobalModTypes.questRarity);
-            double requirementDiff = GM.GetGlobalModValue(GlobalModTypes.questRequirements);
-
             switch (selectedTier)
             {
                 case QuestTier.daily:

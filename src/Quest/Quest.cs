@@ -37,8 +37,7 @@ public class Quest
 
     public void ApplyResource(ResourceType res, double amount)
     {
-        int res2 = (int)res;
-        if (this.type == QuestType.resource && typeID == res2)
+        if (this.type == QuestType.resource && typeID == (int)res)
             this.currentProgress += amount;
     }
 

@@ -248,7 +248,7 @@ public partial class MapData
                 int totalItems = (int)Math.Floor(d.dropChance * consumeableDropBonus * numKills);
                 if (totalItems > 0)
                 {
-                    drops.Add(new Drop((int)d.itemID, 0, totalItems * d.quantity));
+                    drops.Add(new Drop(d.itemID, 0, totalItems * d.quantity));
                 }
             }
         return drops;
@@ -352,7 +352,7 @@ public partial class MapData
                 double roll = CustomFunx.GetRandomNumber(0, 1);
                 if (roll < d.dropChance * consumeableDropBonus)
                 {
-                    drops.Add(new Drop((int)d.itemID, 0, d.quantity));
+                    drops.Add(new Drop(d.itemID, 0, d.quantity));
                 }
             }
         }
