@@ -611,7 +611,7 @@ public class Expedition
                     for (int x = 1; x <= howMuch; x++)
                     {
                         double randomMax = CustomFunx.GetRandomNumber(0, 1);
-                        if (randomMax < 0.1 && unlockedId == 0)
+                        if (randomMax < 0.1 && unlockedId <= 1)
                         {
                             List<ComponentType> listOfTypes = new List<ComponentType>() { ComponentType.heat, ComponentType.production, ComponentType.storage, ComponentType.ram, ComponentType.power };
                             if (curFeatureLevel >= 8) listOfTypes.Add(ComponentType.utility);

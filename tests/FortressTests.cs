@@ -195,6 +195,26 @@ public class FortressTests : GameTest
         Assert.True(GM.expeditionMgr.expedFeature.XP > xp);
         GM.expeditionMgr.ShowFeatureOverlayPanel();
         Assert.Equal(1, GM.expeditionMgr.successCount + GM.expeditionMgr.failCount);
+
+        // a successful computing expedition now and then brings back a component for the computer
+        GM.computingMgr.UnlockComputing();
+        for (int i = 0; i < 10 && GM.player.computing.components.All(c => c.GetCreated() == 0); i++)
+        {
+            slot.ShowAvailableExpedition();
+            offer = GM.expeditionMgr.availStandardBox.GetComponentsInChildren<ExpedSlotAvail>(true)[0];
+            offer.expedition.expedType = ExpedType.computing;
+            offer.expedition.expedRarity = Rarity.awesome;
+            offer.expedition.failRoll = 0;
+            foreach (Resource cost in offer.expedition.costToUndertake)
+                GM.player.GainResource(cost.type, cost.amount, GM);
+            offer.ShowExpeditionDetails();
+            GM.expeditionMgr.StartExpedition();
+            GM.InstantOfflineProgress(offer.expedition.prepTimeLeft + offer.expedition.CalcTimeRemaining(GM, slot.expedTeam) + 60f);
+            GM.CloseOfflineProgress();
+            slot.ShowTeamDetails();
+            GM.expeditionMgr.ClaimRewardsFromTeamDetails();
+        }
+        Assert.Contains(GM.player.computing.components, c => c.GetCreated() > 0);
         Assert.Empty(Engine.Exceptions);
     }
 
