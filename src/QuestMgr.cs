@@ -616,9 +616,9 @@ public class QuestMgr : MonoBehaviour
 
     public void UpdateTimeUntilResets()
     {
-        DateTimeOffset gabe = DateTimeOffset.FromUnixTimeSeconds((long)GM.gameEpochTime);
-        daysUntilNextWeek = 6 - ((int)gabe.DayOfWeek);
-        daysUntilNextMonth = DateTime.DaysInMonth(gabe.Year, gabe.Month) - gabe.Day;
+        DateTimeOffset timeStamp = DateTimeOffset.FromUnixTimeSeconds((long)GM.gameEpochTime);
+        daysUntilNextWeek = 6 - ((int)timeStamp.DayOfWeek);
+        daysUntilNextMonth = DateTime.DaysInMonth(timeStamp.Year, timeStamp.Month) - timeStamp.Day;
     }
 
     public void UpdateXpBar()
