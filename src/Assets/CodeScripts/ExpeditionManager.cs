@@ -400,33 +400,33 @@ public class ExpeditionManager : MonoBehaviour
         {
             return; //you can't flip through teams if you dont have more than one
         }
-        int delta;
+        int newSlot;
         int currentSlot = selectedTeam.slot;
 
         if (direction == 1)
         {
             if (currentSlot == GM.player.expeditions.expeditionTeams.Count - 1)
             {
-                delta = 0;
+                newSlot = 0;
             }
             else
             {
-                delta = currentSlot + 1;
+                newSlot = currentSlot + 1;
             }
         }
         else
         {
             if (currentSlot == 0)
             {
-                delta = GM.player.expeditions.expeditionTeams.Count - 1;
+                newSlot = GM.player.expeditions.expeditionTeams.Count - 1;
             }
             else
             {
-                delta = currentSlot - 1;
+                newSlot = currentSlot - 1;
             }
         }
 
-        selectedSlot = expeditionSlots[delta];
+        selectedSlot = expeditionSlots[newSlot];
         ShowExpeditionTeamDetails(selectedSlot.expedTeam);
     }
 
