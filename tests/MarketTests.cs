@@ -318,6 +318,26 @@ public class MarketTests : GameTest
         GM.questMgr.upgradeSlotBox.GetComponentsInChildren<QuestUpgradeSlot>()[0].Upgrade();
         Assert.Equal(1, quester.GetQuestUpgrade(1).level);
         Assert.Equal(4, quester.dailyQuests.Count);
+
+        // the upgrades that ease quest requirements and component costs raise what those are divided by
+        GM.computingMgr.UnlockComputing();
+        foreach ((int id, GlobalModTypes divisor) in new[] { (7, GlobalModTypes.questRequirements), (1055, GlobalModTypes.compComponentCost) })
+        {
+            while (!GM.questMgr.upgradeSlotBox.GetComponentsInChildren<QuestUpgradeSlot>().Any(s => s.questUpgrade.id == id))
+                GM.questMgr.ChangeUpgradePage(1);
+            double before = GM.GetGlobalModValue(divisor);
+            GM.questMgr.upgradeSlotBox.GetComponentsInChildren<QuestUpgradeSlot>().First(s => s.questUpgrade.id == id).Upgrade();
+            Assert.Equal(1, quester.GetQuestUpgrade(id).level);
+            Assert.True(GM.GetGlobalModValue(divisor) > before);
+        }
+
+        // with only the first world reached, the quests of the days to come ask for its enemies and drops
+        for (int day = 0; day < 20; day++)
+        {
+            quester.ResetDailyQuests(GM);
+            foreach (Quest quest in quester.dailyQuests.Where(q => q.type == QuestType.kill || q.type == QuestType.usable || q.type == QuestType.equipment))
+                Assert.NotEqual(0, quest.typeID);
+        }
         Assert.Empty(Engine.Exceptions);
     }
 

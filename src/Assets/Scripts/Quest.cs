@@ -37,8 +37,7 @@ public class Quest
 
     public void ApplyResource(ResourceType res, double amount)
     {
-        int res2 = (int)res;
-        if (this.type == QuestType.resource && typeID == res2)
+        if (this.type == QuestType.resource && typeID == (int)res)
             this.currentProgress += amount;
     }
 
@@ -332,7 +331,7 @@ public class Quest
                 if (modHighestOverWorld >= highestOverWorld)
                     modHighestOverWorld = highestOverWorld - 1;
 
-                int worldChoice = Random.Range(modHighestOverWorld, highestOverWorld + 1);
+                int worldChoice = Random.Range(System.Math.Max(modHighestOverWorld, 1), highestOverWorld + 1);
 
                 MapData m2 = new MapData(worldChoice, MapType.overworld);
 
@@ -550,7 +549,7 @@ public class Quest
                 if (modHighestOverWorld >= highestOverWorld)
                     modHighestOverWorld = highestOverWorld - 1;
 
-                worldChoice = Random.Range(modHighestOverWorld, highestOverWorld + 1);
+                worldChoice = Random.Range(System.Math.Max(modHighestOverWorld, 1), highestOverWorld + 1);
 
                 MapData m8 = new MapData(worldChoice, MapType.overworld);
 
@@ -633,7 +632,7 @@ public class Quest
                 if (modHighestOverWorld >= highestOverWorld)
                     modHighestOverWorld = highestOverWorld - 1;
 
-                worldChoice = Random.Range(modHighestOverWorld, highestOverWorld + 1);
+                worldChoice = Random.Range(System.Math.Max(modHighestOverWorld, 1), highestOverWorld + 1);
 
                 MapData m7 = new MapData(worldChoice, MapType.overworld);
 

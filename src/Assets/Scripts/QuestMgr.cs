@@ -265,9 +265,6 @@ public class QuestMgr : MonoBehaviour
                 break;
         }
 
-        double rarityChance = GM.GetGlobalModValue(GlobalModTypes.questRarity);
-        double requirementDiff = GM.GetGlobalModValue(GlobalModTypes.questRequirements);
-
         GM.player.quester.GenerateQuest(selectedTier, GM);
         HideQuestDetails();
         ActivateTab();
@@ -580,9 +577,6 @@ public class QuestMgr : MonoBehaviour
         double genChance = 1 - (1 / GM.GetGlobalModValue(GlobalModTypes.questNewGenChance));
         if (CustomFunx.GetRandomNumberNonScum(GM, 0, 1) < genChance)
         {
-            double rarityChance = GM.GetGlobalModValue(GlobalModTypes.questRarity);
-            double requirementDiff = GM.GetGlobalModValue(GlobalModTypes.questRequirements);
-
             switch (selectedTier)
             {
                 case QuestTier.daily:
@@ -622,9 +616,9 @@ public class QuestMgr : MonoBehaviour
 
     public void UpdateTimeUntilResets()
     {
-        DateTimeOffset gabe = DateTimeOffset.FromUnixTimeSeconds((long)GM.gameEpochTime);
-        daysUntilNextWeek = 6 - ((int)gabe.DayOfWeek);
-        daysUntilNextMonth = DateTime.DaysInMonth(gabe.Year, gabe.Month) - gabe.Day;
+        DateTimeOffset timeStamp = DateTimeOffset.FromUnixTimeSeconds((long)GM.gameEpochTime);
+        daysUntilNextWeek = 6 - ((int)timeStamp.DayOfWeek);
+        daysUntilNextMonth = DateTime.DaysInMonth(timeStamp.Year, timeStamp.Month) - timeStamp.Day;
     }
 
     public void UpdateXpBar()
