@@ -1080,6 +1080,7 @@ public class HeroManager : MonoBehaviour
 
         //Remove hero from being employed
         GM.player.heroes.Remove(selectedHero);
+        GetParty(selectedHero.activity).RemovePartyMember(selectedHero, GM);
 
         GM.PopUpBox("Hero Fired", "You fired " + selectedHero.name + "!  They've gone back into the available pool for hiring if you change your mind.", 3, Feature.none, "Icons/UI/exclamation");
 

@@ -122,6 +122,7 @@ public class HeroesTests : GameTest
         GM.heroMgr.FireHero();
         Assert.Equal(new[] { first }, GM.player.heroes);
         Assert.Contains(recruit, GM.player.availableHeroes);
+        Assert.DoesNotContain(recruit, GM.heroMgr.GetParty(Activities.idle).heroes);
         Program.Play(GM, 5f);
         Assert.Empty(Engine.Exceptions);
     }
