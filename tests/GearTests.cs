@@ -164,16 +164,20 @@ public class GearTests : GameTest
         GM.ChangeTabs(GM.factionGroup);
         FactionSlot slot = GM.factionMgr.availableFactions.First(s => s.faction != null && s.faction.id == 2);
         Resource fee = slot.faction.GetData().joinCost;
+        // the player gets the amount of a faction's fee, then asks to join it
+        void PayAndJoin(FactionSlot joined, double amount)
+        {
+            GM.player.GainResource(joined.faction.GetData().joinCost.type, amount, GM, true);
+            joined.SelectFaction();
+            GM.factionMgr.ChangeFaction();
+        }
 
         // too poor: nothing changes
         GM.player.SpendResource(fee.type, GM.player.GetResource(fee.type).amount);
-        slot.SelectFaction();
-        GM.factionMgr.ChangeFaction();
+        PayAndJoin(slot, 0);
         Assert.Equal(0, GM.player.currentFactionID);
 
-        GM.player.GainResource(fee.type, fee.amount, GM, true);
-        slot.SelectFaction();
-        GM.factionMgr.ChangeFaction();
+        PayAndJoin(slot, fee.amount);
         Assert.Equal(2, GM.player.currentFactionID);
         Assert.Equal(0, GM.player.GetResource(fee.type).amount, 3);
         Assert.Same(slot.faction, GM.factionMgr.currentFaction);
@@ -182,6 +186,16 @@ public class GearTests : GameTest
         double exp = slot.faction.exp;
         Program.Play(GM, 310f);
         Assert.True(slot.faction.exp > exp);
+
+        // each time a faction is joined again, its fee grows
+        FactionSlot other = GM.factionMgr.availableFactions.First(s => s.faction != null && s.faction.id == 1);
+        PayAndJoin(other, other.faction.GetData().joinCost.amount);
+        Assert.Equal(1, GM.player.currentFactionID);
+        PayAndJoin(slot, fee.amount);
+        Assert.Equal(1, GM.player.currentFactionID);
+        PayAndJoin(slot, fee.amount);
+        Assert.Equal(2, GM.player.currentFactionID);
+        Assert.Equal(0, GM.player.GetResource(fee.type).amount, 3);
         Assert.Empty(Engine.Exceptions);
     }
 

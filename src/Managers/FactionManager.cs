@@ -72,6 +72,7 @@ public class FactionManager : MonoBehaviour
 		if (GM.player.CanAffordResource(res))
 		{
 			GM.player.SpendResource(res.type, res.amount);
+			selFaction.timesJoined++;
 			GM.player.currentFactionID = selFaction.id;
 			currentFaction = selFaction;
 			currentFaction.GetData().SetExpNextAndLastAmounts(currentFaction);
