@@ -166,6 +166,9 @@ public class HeroesTests : GameTest
             hero.GainExp(1e8, GM);
         // the hero won the trial, and the day a new hero waits to remulletate is over
         hero.metrics.SetMetricValue(MetricType.trialComplete, 1);
+        // and its class attack was used in fights until it reached level 22
+        LevelDunce(GM);
+        hero.equippedSkills[0].GainExp(GM, hero, 5000);
         hero.prestigeTimer = 0;
         OpenHero(GM, 0, "prestige");
         Assert.True(GM.presitgeMgr.remulletateButton.interactable);
@@ -183,6 +186,9 @@ public class HeroesTests : GameTest
         Assert.Equal(offered, hero.passiveAbility.passiveType);
         Assert.Equal(1, hero.level);
         Assert.Equal(1, hero.metrics.GetMetricValue(MetricType.timesPrestiged));
+        // the levels kept from this remulletation: 21 skill levels are below the first step of their bonus
+        Assert.Equal(21, hero.metrics.GetMetricValue(MetricType.storedSkillLevels));
+        Assert.Equal("1x", GM.presitgeMgr.skillLevelsBonusText.text);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -363,13 +363,13 @@ public class PresitgeMgr : MonoBehaviour
             default:
                 return 1;
 			case "hero":
-				return 1 + 0.05 * Math.Log((levels - 10) / 4, 2);
+				return 1 + 0.05 * Math.Log(Math.Max(1, (levels - 10) / 4), 2);
             case "class":
-				return 1 + 0.01 * Math.Log((levels - 10) / 2, 2);
+				return 1 + 0.01 * Math.Log(Math.Max(1, (levels - 10) / 2), 2);
             case "activity":
-				return 1 + 0.01 * Math.Log((levels - 10) / 2, 2);
+				return 1 + 0.01 * Math.Log(Math.Max(1, (levels - 10) / 2), 2);
             case "skill":
-				return 1 + 0.01 * Math.Log((levels - 50) / 8, 2);
+				return 1 + 0.01 * Math.Log(Math.Max(1, (levels - 50) / 8), 2);
 
         }
     }
