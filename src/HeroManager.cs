@@ -491,13 +491,16 @@ public class HeroManager : MonoBehaviour
             double lifeDeathBonus = 1;
 
             //First get total xp mult
-            int restless = 0;
             foreach (Hero hero in GM.player.heroes)
             {
                 //Handle death's life bonus here
                 if (hero.currentClassID == 0)
                     lifeDeathBonus += hero.currentClassData.passives[1].GetBonusValue(hero.currentClass, hero, 1) - 1;
+            }
 
+            int restless = 0;
+            foreach (Hero hero in GM.player.heroes)
+            {
                 //Waiting for Trial doesn't gain exp, since it resets trial on exp gain
                 if (hero.activity != Activities.waitingForTrial)
                     hero.GainActivityExp(hero.activity, superLongTickTime * lifeDeathBonus, GM, false);

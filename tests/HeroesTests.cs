@@ -119,6 +119,17 @@ public class HeroesTests : GameTest
 
         GM.heroMgr.heroPanel.GetComponentsInChildren<HeroManagerSlot>()[0].SwapMe();
         Assert.Same(recruit, GM.player.heroes[0]);
+
+        // two dunces past class level 3: the activity time bonus of every dunce reaches each hero alike, whatever their order
+        foreach (Hero hero in GM.player.heroes)
+            for (int i = 0; i < 200; i++)
+                hero.currentClass.GainClassExp(5, hero, GM);
+        double[] perMinute = GM.player.heroes.Select(h => h.GainActivityExp(h.activity, 60, GM, false, true)).ToArray();
+        double[] before = GM.player.heroes.Select(h => h.GetActivityProgress(h.activity).exp).ToArray();
+        Program.Play(GM, 60f);
+        double[] minutes = GM.player.heroes.Select((h, i) => (h.GetActivityProgress(h.activity).exp - before[i]) / perMinute[i]).ToArray();
+        Assert.True(minutes[0] > 1.01);
+        Assert.Equal(minutes[0], minutes[1], 6);
         GM.heroMgr.FireHero();
         Assert.Equal(new[] { first }, GM.player.heroes);
         Assert.Contains(recruit, GM.player.availableHeroes);
