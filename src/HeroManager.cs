@@ -1084,6 +1084,7 @@ public class HeroManager : MonoBehaviour
         //Remove hero from being employed
         GM.player.heroes.Remove(selectedHero);
         GetParty(selectedHero.activity).RemovePartyMember(selectedHero, GM);
+        selectedHero.CheckInCurrentBook(GM);
 
         GM.PopUpBox("Hero Fired", "You fired " + selectedHero.name + "!  They've gone back into the available pool for hiring if you change your mind.", 3, Feature.none, "Icons/UI/exclamation");
 

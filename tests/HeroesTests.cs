@@ -130,10 +130,22 @@ public class HeroesTests : GameTest
         double[] minutes = GM.player.heroes.Select((h, i) => (h.GetActivityProgress(h.activity).exp - before[i]) / perMinute[i]).ToArray();
         Assert.True(minutes[0] > 1.01);
         Assert.Equal(minutes[0], minutes[1], 6);
+        // the recruit reads a library book in spare time: fired, it puts the book back on the shelf
+        GM.player.library.UnlockLibrary(GM);
+        GM.ChangeTabs(GM.libraryGroup);
+        BookSlot shelf = GM.libraryMgr.GetComponentsInChildren<BookSlot>(true).First(s => s.accountLevelBook != null);
+        shelf.ShowBookDetails();
+        GM.libraryMgr.StudySelectedBook();
+        Assert.Equal(recruit.id, shelf.accountLevelBook.hero_reader_id);
+        GM.ChangeTabs(GM.heroesGroup);
+        GM.heroMgr.heroPanel.GetComponentsInChildren<HeroManagerSlot>()[0].ShowMyDetails();
+
         GM.heroMgr.FireHero();
         Assert.Equal(new[] { first }, GM.player.heroes);
         Assert.Contains(recruit, GM.player.availableHeroes);
         Assert.DoesNotContain(recruit, GM.heroMgr.GetParty(Activities.idle).heroes);
+        Assert.Equal(0, shelf.accountLevelBook.hero_reader_id);
+        GM.ChangeTabs(GM.libraryGroup);
         Program.Play(GM, 5f);
         Assert.Empty(Engine.Exceptions);
     }
