@@ -1085,6 +1085,9 @@ public class HeroManager : MonoBehaviour
         GM.player.heroes.Remove(selectedHero);
         GetParty(selectedHero.activity).RemovePartyMember(selectedHero, GM);
         selectedHero.CheckInCurrentBook(GM);
+        TrainingItem trainingItem = GM.player.dojo.GetHeroTrainingItem(selectedHero.id);
+        if (trainingItem != null)
+            trainingItem.RemoveHero();
 
         GM.PopUpBox("Hero Fired", "You fired " + selectedHero.name + "!  They've gone back into the available pool for hiring if you change your mind.", 3, Feature.none, "Icons/UI/exclamation");
 

@@ -137,6 +137,13 @@ public class HeroesTests : GameTest
         shelf.ShowBookDetails();
         GM.libraryMgr.StudySelectedBook();
         Assert.Equal(recruit.id, shelf.accountLevelBook.hero_reader_id);
+        // and trains at the dojo: fired, it leaves its training item
+        GM.dojoMgr.InitializeDojo();
+        GM.ChangeTabs(GM.dojoGroup);
+        DojoSlot dojoSlot = GM.dojoMgr.GetComponentsInChildren<DojoSlot>(true)[0];
+        dojoSlot.ShowSelectHeroPanel();
+        GM.dojoMgr.GetComponentsInChildren<DojoHeroSlot>(true).First(s => s.hero == recruit).SelectThisHero();
+        Assert.Equal(recruit.id, dojoSlot.trainingItem.assignedHeroId);
         GM.ChangeTabs(GM.heroesGroup);
         GM.heroMgr.heroPanel.GetComponentsInChildren<HeroManagerSlot>()[0].ShowMyDetails();
 
@@ -146,6 +153,11 @@ public class HeroesTests : GameTest
         Assert.DoesNotContain(recruit, GM.heroMgr.GetParty(Activities.idle).heroes);
         Assert.Equal(0, shelf.accountLevelBook.hero_reader_id);
         GM.ChangeTabs(GM.libraryGroup);
+        DojoProgress training = recruit.GetDojoProgress(dojoSlot.trainingItem.id);
+        float effortLeft = training.effortToNextLevelLeft[0];
+        Program.Play(GM, 30f);
+        Assert.Equal(0, dojoSlot.trainingItem.assignedHeroId);
+        Assert.Equal(effortLeft, training.effortToNextLevelLeft[0]);
         Program.Play(GM, 5f);
         Assert.Empty(Engine.Exceptions);
     }
