@@ -213,6 +213,16 @@ public class HeroesTests : GameTest
         PrestigeUpgradeBox strength = GM.presitgeMgr.statBoxContainer.GetComponentsInChildren<PrestigeUpgradeBox>().First(b => b.upgradeType == PrestigeUpgradeType.strength);
         strength.AddLevel();
         Assert.Equal(1, strength.currentLevelsSelected);
+        // two levels of a property cost the two prices shown
+        PrestigeUpgradeBox property = GM.presitgeMgr.propBoxContainer.GetComponentsInChildren<PrestigeUpgradeBox>().First();
+        int shown = 0;
+        for (int i = 0; i < 2; i++)
+        {
+            shown += int.Parse(property.upgCost.text);
+            property.AddLevel();
+        }
+        Assert.Equal(2, property.currentLevelsSelected);
+        Assert.Equal(shown, property.currentSpent);
         GM.presitgeMgr.ToggleNewPassiveSelection(0);
         GM.presitgeMgr.ShowPrestigeConfirmPanel();
         HeroPassiveType offered = GM.presitgeMgr.offeredPassives[0].passiveType;

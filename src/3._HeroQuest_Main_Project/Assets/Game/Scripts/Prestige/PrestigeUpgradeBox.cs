@@ -111,9 +111,7 @@ public class PrestigeUpgradeBox : MonoBehaviour
         double newTotal = baseLevelCost;
         for (int i = 0; i < currentLevelsSelected; i++)
         {
-            newTotal = newTotal + 25 * Math.Pow(1.1, upgrade.level + i);
-
-            Math.Ceiling(newTotal);
+            newTotal = newTotal + Math.Ceiling(25 * Math.Pow(1.1, upgrade.level + i));
         }
         nextCost = Convert.ToInt32(Math.Ceiling(25 * Math.Pow(1.1,  upgrade.level + currentLevelsSelected)));
         currentSpent = Convert.ToInt32(newTotal - baseLevelCost);
