@@ -152,7 +152,11 @@ public class HeroesTests : GameTest
         Assert.Contains(recruit, GM.player.availableHeroes);
         Assert.DoesNotContain(recruit, GM.heroMgr.GetParty(Activities.idle).heroes);
         Assert.Equal(0, shelf.accountLevelBook.hero_reader_id);
+        // the library's reader is now the hero who stayed
         GM.ChangeTabs(GM.libraryGroup);
+        shelf.ShowBookDetails();
+        GM.libraryMgr.StudySelectedBook();
+        Assert.Equal(first.id, shelf.accountLevelBook.hero_reader_id);
         DojoProgress training = recruit.GetDojoProgress(dojoSlot.trainingItem.id);
         float effortLeft = training.effortToNextLevelLeft[0];
         Program.Play(GM, 30f);

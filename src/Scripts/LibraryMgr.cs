@@ -64,7 +64,7 @@ public class LibraryMgr : MonoBehaviour
 
         libraryBldg = GM.player.fortress.GetBuilding(45);
         studyParty = GM.heroMgr.GetParty(Activities.study);
-        if (selectedHero == null && GM.player.heroes.Count > 0)
+        if (!GM.player.heroes.Contains(selectedHero) && GM.player.heroes.Count > 0)
             selectedHero = GM.player.heroes[0];
 
         UpdateBonuses();
