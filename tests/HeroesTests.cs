@@ -119,9 +119,49 @@ public class HeroesTests : GameTest
 
         GM.heroMgr.heroPanel.GetComponentsInChildren<HeroManagerSlot>()[0].SwapMe();
         Assert.Same(recruit, GM.player.heroes[0]);
+
+        // two dunces past class level 3: the activity time bonus of every dunce reaches each hero alike, whatever their order
+        foreach (Hero hero in GM.player.heroes)
+            for (int i = 0; i < 200; i++)
+                hero.currentClass.GainClassExp(5, hero, GM);
+        double[] perMinute = GM.player.heroes.Select(h => h.GainActivityExp(h.activity, 60, GM, false, true)).ToArray();
+        double[] before = GM.player.heroes.Select(h => h.GetActivityProgress(h.activity).exp).ToArray();
+        Program.Play(GM, 60f);
+        double[] minutes = GM.player.heroes.Select((h, i) => (h.GetActivityProgress(h.activity).exp - before[i]) / perMinute[i]).ToArray();
+        Assert.True(minutes[0] > 1.01);
+        Assert.Equal(minutes[0], minutes[1], 6);
+        // the recruit reads a library book in spare time: fired, it puts the book back on the shelf
+        GM.player.library.UnlockLibrary(GM);
+        GM.ChangeTabs(GM.libraryGroup);
+        BookSlot shelf = GM.libraryMgr.GetComponentsInChildren<BookSlot>(true).First(s => s.accountLevelBook != null);
+        shelf.ShowBookDetails();
+        GM.libraryMgr.StudySelectedBook();
+        Assert.Equal(recruit.id, shelf.accountLevelBook.hero_reader_id);
+        // and trains at the dojo: fired, it leaves its training item
+        GM.dojoMgr.InitializeDojo();
+        GM.ChangeTabs(GM.dojoGroup);
+        DojoSlot dojoSlot = GM.dojoMgr.GetComponentsInChildren<DojoSlot>(true)[0];
+        dojoSlot.ShowSelectHeroPanel();
+        GM.dojoMgr.GetComponentsInChildren<DojoHeroSlot>(true).First(s => s.hero == recruit).SelectThisHero();
+        Assert.Equal(recruit.id, dojoSlot.trainingItem.assignedHeroId);
+        GM.ChangeTabs(GM.heroesGroup);
+        GM.heroMgr.heroPanel.GetComponentsInChildren<HeroManagerSlot>()[0].ShowMyDetails();
+
         GM.heroMgr.FireHero();
         Assert.Equal(new[] { first }, GM.player.heroes);
         Assert.Contains(recruit, GM.player.availableHeroes);
+        Assert.DoesNotContain(recruit, GM.heroMgr.GetParty(Activities.idle).heroes);
+        Assert.Equal(0, shelf.accountLevelBook.hero_reader_id);
+        // the library's reader is now the hero who stayed
+        GM.ChangeTabs(GM.libraryGroup);
+        shelf.ShowBookDetails();
+        GM.libraryMgr.StudySelectedBook();
+        Assert.Equal(first.id, shelf.accountLevelBook.hero_reader_id);
+        DojoProgress training = recruit.GetDojoProgress(dojoSlot.trainingItem.id);
+        float effortLeft = training.effortToNextLevelLeft[0];
+        Program.Play(GM, 30f);
+        Assert.Equal(0, dojoSlot.trainingItem.assignedHeroId);
+        Assert.Equal(effortLeft, training.effortToNextLevelLeft[0]);
         Program.Play(GM, 5f);
         Assert.Empty(Engine.Exceptions);
     }
@@ -165,6 +205,9 @@ public class HeroesTests : GameTest
             hero.GainExp(1e8, GM);
         // the hero won the trial, and the day a new hero waits to remulletate is over
         hero.metrics.SetMetricValue(MetricType.trialComplete, 1);
+        // and its class attack was used in fights until it reached level 22
+        LevelDunce(GM);
+        hero.equippedSkills[0].GainExp(GM, hero, 5000);
         hero.prestigeTimer = 0;
         OpenHero(GM, 0, "prestige");
         Assert.True(GM.presitgeMgr.remulletateButton.interactable);
@@ -174,6 +217,16 @@ public class HeroesTests : GameTest
         PrestigeUpgradeBox strength = GM.presitgeMgr.statBoxContainer.GetComponentsInChildren<PrestigeUpgradeBox>().First(b => b.upgradeType == PrestigeUpgradeType.strength);
         strength.AddLevel();
         Assert.Equal(1, strength.currentLevelsSelected);
+        // two levels of a property cost the two prices shown
+        PrestigeUpgradeBox property = GM.presitgeMgr.propBoxContainer.GetComponentsInChildren<PrestigeUpgradeBox>().First();
+        int shown = 0;
+        for (int i = 0; i < 2; i++)
+        {
+            shown += int.Parse(property.upgCost.text);
+            property.AddLevel();
+        }
+        Assert.Equal(2, property.currentLevelsSelected);
+        Assert.Equal(shown, property.currentSpent);
         GM.presitgeMgr.ToggleNewPassiveSelection(0);
         GM.presitgeMgr.ShowPrestigeConfirmPanel();
         HeroPassiveType offered = GM.presitgeMgr.offeredPassives[0].passiveType;
@@ -182,6 +235,9 @@ public class HeroesTests : GameTest
         Assert.Equal(offered, hero.passiveAbility.passiveType);
         Assert.Equal(1, hero.level);
         Assert.Equal(1, hero.metrics.GetMetricValue(MetricType.timesPrestiged));
+        // the levels kept from this remulletation: 21 skill levels are below the first step of their bonus
+        Assert.Equal(21, hero.metrics.GetMetricValue(MetricType.storedSkillLevels));
+        Assert.Equal("1x", GM.presitgeMgr.skillLevelsBonusText.text);
         Assert.Empty(Engine.Exceptions);
     }
 
