@@ -118,6 +118,26 @@ public class AdventureTests : GameTest
     }
 
     [Fact]
+    public void BattleWhoseOnlyHeroWentIdleIsConcluded()
+    {
+        GameManager GM = NewGame();
+        Explore(GM, 1);
+        PlayUntil(GM, () => GM.combat.inCombat, 100f);
+        Assert.True(GM.combat.inCombat);
+        GM.player.Unlock(Unlocks.activities);
+        GM.ChangeTabs(GM.heroesGroup);
+        GM.heroMgr.heroPanel.GetComponentsInChildren<HeroManagerSlot>()[0].ShowMyDetails();
+        GM.heroMgr.SwitchHeroDetailsPanel("activity");
+        GM.heroMgr.activityBoxes.First(b => b.gameObject.activeSelf && b.activity.activity == Activities.idle).SelectActivity();
+        Assert.Empty(GM.adventureMgr.adventureParty.heroes);
+
+        // the hero fights the battle out; its rewards are taken with the adventure party empty
+        PlayUntil(GM, () => GM.adventureMgr.activeEvent == null, 100f);
+        Assert.Null(GM.adventureMgr.activeEvent);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void InterventionCostsPointsHealsAndGoesOnCooldown()
     {
         GameManager GM = NewGame();

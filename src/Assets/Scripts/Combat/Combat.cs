@@ -2646,9 +2646,10 @@ public class Combat : MonoBehaviour
         }
         GM.adventureMgr.fleeButton.interactable = true;
         plot = GM.player.GetPlotProgress(120);
-        if(!plot.unlocked)
+        Party party = GM.heroMgr.GetParty(Activities.adventure);
+        if(!plot.unlocked && party.heroes.Count > 0)
         {
-            Stat heroHP = GM.heroMgr.GetParty(Activities.adventure).heroes[0].GetStat(Stats.maxHP);
+            Stat heroHP = party.heroes[0].GetStat(Stats.maxHP);
             if(heroHP.amountLeft < heroHP.calculatedValue)
             {
                 GM.GeneratePlotBox(plot.id, true, false, true);
