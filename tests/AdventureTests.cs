@@ -135,6 +135,11 @@ public class AdventureTests : GameTest
         PlayUntil(GM, () => GM.adventureMgr.activeEvent == null, 100f);
         Assert.Null(GM.adventureMgr.activeEvent);
         Assert.Empty(Engine.Exceptions);
+        // the next battle, with no hero in it, ends at once
+        PlayUntil(GM, () => GM.adventureMgr.wipedOut, 100f);
+        Assert.True(GM.adventureMgr.wipedOut);
+        Program.Play(GM, 5f);
+        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]

@@ -193,6 +193,8 @@ public class Combat : MonoBehaviour
                 return;                
             }
             CheckForCombatEnd(); // check to see if combat is over
+            if (GM.adventureMgr.activeEvent == null)
+                return;
             if (attemptingToFlee)
             {
                 if (GM.adventureMgr.currentFleeTimer > 0)
