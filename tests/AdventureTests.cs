@@ -240,6 +240,13 @@ public class AdventureTests : GameTest
 
         Assert.True(GM.player.GetResource(ResourceType.mullets).amount > mullets);
         Assert.Equal(1, GM.player.metrics.GetMetricValue(MetricType.roamers));
+
+        // a summoning roamer, clicked before any skill has been cast, brings its helper into the fight
+        GM.player.Unlock(Unlocks.combatHelpers);
+        GM.exploreUI.PopulateCombatHelpers();
+        GM.adventureMgr.roamer.StartRoamer(RoamerType.banner);
+        GM.adventureMgr.roamer.ClickRoamer();
+        Assert.Single(GM.player.combatHelpers.OfType<Banner>());
         Assert.Empty(Engine.Exceptions);
     }
 

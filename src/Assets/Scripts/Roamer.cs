@@ -407,7 +407,7 @@ public class Roamer : MonoBehaviour
             case RoamerType.animal:
                 Hero animalMan = GM.adventureMgr.adventureParty.RandomPartyHero();
                 message = "An animal has come to fight at your side for a bit!  " + RandGen.GetExclamation();
-                CombatEffect animalSum = new CombatEffect(CombatEffectType.summonAnimal, TargetType.self, 0.6 * roamerMod, 0, 0, true, false);
+                CombatEffect animalSum = new CombatEffect(CombatEffectType.summonAnimal, TargetType.self, 0.6 * roamerMod, 0, 0, true, false){ effectSource = EffectSource.roamer };
                 GM.combat.combatEffects.ExececuteCombatEffect(animalMan, animalSum);
                 break;
             case RoamerType.artifactCharge:
@@ -428,7 +428,7 @@ public class Roamer : MonoBehaviour
             case RoamerType.banner:
                 message = "You found a banner just laying around!  Erect that thing and inspire your heroes!";
                 Hero bannerMan = GM.adventureMgr.adventureParty.RandomPartyHero();
-                CombatEffect bannerSum = new CombatEffect(CombatEffectType.summonBanner, TargetType.self, 0.6 * roamerMod, 0, 0, true, false);
+                CombatEffect bannerSum = new CombatEffect(CombatEffectType.summonBanner, TargetType.self, 0.6 * roamerMod, 0, 0, true, false){ effectSource = EffectSource.roamer };
                 GM.combat.combatEffects.ExececuteCombatEffect(bannerMan, bannerSum);
                 break;
             case RoamerType.blackmithMats:
@@ -742,7 +742,7 @@ public class Roamer : MonoBehaviour
                 message = "You found a medical tent just laying around!  " + RandGen.GetExclamation();
                 damageImage = medTent;
                 Hero medic = GM.adventureMgr.adventureParty.RandomPartyHero();
-                CombatEffect summonMed = new CombatEffect(CombatEffectType.summonMedical, TargetType.self, 0.1 * roamerMod, 0, 0, true, false);
+                CombatEffect summonMed = new CombatEffect(CombatEffectType.summonMedical, TargetType.self, 0.1 * roamerMod, 0, 0, true, false){ effectSource = EffectSource.roamer };
                 GM.combat.combatEffects.ExececuteCombatEffect(medic, summonMed);
                 break;
             case RoamerType.monster:
@@ -876,7 +876,7 @@ public class Roamer : MonoBehaviour
                 message = "You found a discarded totem!  Conjure a new spirit into that thing and make your enemies dispair!";
 
                 Hero totemeer = GM.adventureMgr.adventureParty.RandomPartyHero();
-                CombatEffect totemSum = new CombatEffect(CombatEffectType.summonTotem, TargetType.self, 0.6 * roamerMod, 0, 0, true, false);
+                CombatEffect totemSum = new CombatEffect(CombatEffectType.summonTotem, TargetType.self, 0.6 * roamerMod, 0, 0, true, false){ effectSource = EffectSource.roamer };
                 GM.combat.combatEffects.ExececuteCombatEffect(totemeer, totemSum);
                 break;
             case RoamerType.treasure:
@@ -890,7 +890,7 @@ public class Roamer : MonoBehaviour
                 damageImage = turret;
 
                 Hero snipah = GM.adventureMgr.adventureParty.RandomPartyHero();
-                CombatEffect turretSum = new CombatEffect(CombatEffectType.summonTurret, TargetType.self, 0.6 * roamerMod, 0, 0, true, false);
+                CombatEffect turretSum = new CombatEffect(CombatEffectType.summonTurret, TargetType.self, 0.6 * roamerMod, 0, 0, true, false){ effectSource = EffectSource.roamer };
                 GM.combat.combatEffects.ExececuteCombatEffect(snipah, turretSum);
                 break;
         }
