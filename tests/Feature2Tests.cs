@@ -165,6 +165,15 @@ public class Feature2Tests : GameTest
         Assert.NotSame(offering, slot.offering);
         Assert.True(GM.GetGlobalModValue(offering.bonusType) > bonus);
 
+        // saved and loaded, the blessing and the offerings are shown with a name
+        GM.SaveGame(1);
+        GM = Program.StartGame("tester");
+        GM.ChangeTabs(GM.blessingsGroup);
+        Assert.NotEmpty(GM.blessingMgr.offeringSlotContainer.GetComponentsInChildren<OfferingSlot>(true)[0].nameText.text);
+        GM.blessingMgr.blessingSlotContainer.GetComponentsInChildren<BlessingSlot>(true)[0].ShowBlessingDetails();
+        offering = Assert.Single(GM.player.blessings.activeBlessings);
+        Assert.NotEmpty(GM.blessingMgr.detailsNameText.text);
+
         Program.Play(GM, offering.totalDuration * GM.blessingMgr.blessingDurationBonus + 5f);
         Assert.Empty(GM.player.blessings.activeBlessings);
         Assert.Equal(bonus, GM.GetGlobalModValue(offering.bonusType), 6);

@@ -281,6 +281,14 @@ public class BlessingManager : MonoBehaviour
 
         if (GM.player.blessings.activeBlessings == null) GM.player.blessings.activeBlessings = new List<Blessing>();
         if (GM.player.blessings.availableBlessings == null) GM.player.blessings.availableBlessings = new List<Blessing>();
+        //a blessing's name is not saved: a loaded one gets a new name
+        foreach (List<Blessing> blessings in new[] { GM.player.blessings.activeBlessings, GM.player.blessings.availableBlessings })
+        {
+            foreach (Blessing blessing in blessings)
+            {
+                if (blessing.name == null) blessing.name = RandGen.GenerateBlessingName(blessing.bonusType);
+            }
+        }
 
         UpdateBonuses();
 
