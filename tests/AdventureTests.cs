@@ -246,7 +246,9 @@ public class AdventureTests : GameTest
         GM.exploreUI.PopulateCombatHelpers();
         GM.adventureMgr.roamer.StartRoamer(RoamerType.banner);
         GM.adventureMgr.roamer.ClickRoamer();
-        Assert.Single(GM.player.combatHelpers.OfType<Banner>());
+        Banner banner = Assert.Single(GM.player.combatHelpers.OfType<Banner>());
+        // the raised banner inspires the heroes
+        Assert.True(GM.player.GetGlobalHeroBuffValue(banner.bonusType) > 1);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -34,7 +34,7 @@ public class Banner : Character
         name = GetBannerName();
 
         double percent = CustomFunx.GetRandomNumber(5, 12 + classLevel) * bonus;
-        bonusAmount = 1.0 / (1 + percent / 100);
+        bonusAmount = 1 + percent / 100;
 
         durationMax = (float)CustomFunx.GetRandomNumber(60d, 90 + classLevel * 3);
         ResetDuration();
