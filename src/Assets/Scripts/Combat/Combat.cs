@@ -2741,7 +2741,6 @@ public class Combat : MonoBehaviour
                 {
                     GM.adventureMgr.activeEvent = null;
                     GM.adventureMgr.curMap = null;
-                    GM.adventureMgr.activeEvent = null;
                     GM.mapSelectionMgr.selectedMap = null;
                     GM.combat.ClearCombatBuffs();
                     GM.adventureMgr.adventureParty.heroes[0].deathCount--;
