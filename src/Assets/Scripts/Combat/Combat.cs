@@ -3259,19 +3259,18 @@ public class Combat : MonoBehaviour
             case 1:
                 foreach (Hero hero in GM.adventureMgr.adventureParty.heroes)
                 {
-                    Hero testHero = hero.ConvertToHero();
-                    if(testHero.deathCount > 0)
+                    if(hero.deathCount > 0)
                     {
-                        testHero.deathCount = System.Convert.ToInt32(System.Math.Floor(testHero.deathCount / 2.0));
+                        hero.deathCount = System.Convert.ToInt32(System.Math.Floor(hero.deathCount / 2.0));
                     }
-                    if (testHero.status == CombatStatus.dead)
+                    if (hero.status == CombatStatus.dead)
                     {
-                        testHero.Ressurect(GM, 1.5f);
+                        hero.Ressurect(GM, 1.5f);
                     }
                     else
                     {
-                        double restored = testHero.RestoreHP(9999999, GM);
-                        GM.exploreUI.HealCharacter(testHero, restored);
+                        double restored = hero.RestoreHP(9999999, GM);
+                        GM.exploreUI.HealCharacter(hero, restored);
                     }
                 }
                 break;
