@@ -118,6 +118,31 @@ public class AdventureTests : GameTest
     }
 
     [Fact]
+    public void BattleWhoseOnlyHeroWentIdleIsConcluded()
+    {
+        GameManager GM = NewGame();
+        Explore(GM, 1);
+        PlayUntil(GM, () => GM.combat.inCombat, 100f);
+        Assert.True(GM.combat.inCombat);
+        GM.player.Unlock(Unlocks.activities);
+        GM.ChangeTabs(GM.heroesGroup);
+        GM.heroMgr.heroPanel.GetComponentsInChildren<HeroManagerSlot>()[0].ShowMyDetails();
+        GM.heroMgr.SwitchHeroDetailsPanel("activity");
+        GM.heroMgr.activityBoxes.First(b => b.gameObject.activeSelf && b.activity.activity == Activities.idle).SelectActivity();
+        Assert.Empty(GM.adventureMgr.adventureParty.heroes);
+
+        // the hero fights the battle out; its rewards are taken with the adventure party empty
+        PlayUntil(GM, () => GM.adventureMgr.activeEvent == null, 100f);
+        Assert.Null(GM.adventureMgr.activeEvent);
+        Assert.Empty(Engine.Exceptions);
+        // the next battle, with no hero in it, ends at once
+        PlayUntil(GM, () => GM.adventureMgr.wipedOut, 100f);
+        Assert.True(GM.adventureMgr.wipedOut);
+        Program.Play(GM, 5f);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void InterventionCostsPointsHealsAndGoesOnCooldown()
     {
         GameManager GM = NewGame();
@@ -215,6 +240,15 @@ public class AdventureTests : GameTest
 
         Assert.True(GM.player.GetResource(ResourceType.mullets).amount > mullets);
         Assert.Equal(1, GM.player.metrics.GetMetricValue(MetricType.roamers));
+
+        // a summoning roamer, clicked before any skill has been cast, brings its helper into the fight
+        GM.player.Unlock(Unlocks.combatHelpers);
+        GM.exploreUI.PopulateCombatHelpers();
+        GM.adventureMgr.roamer.StartRoamer(RoamerType.banner);
+        GM.adventureMgr.roamer.ClickRoamer();
+        Banner banner = Assert.Single(GM.player.combatHelpers.OfType<Banner>());
+        // the raised banner inspires the heroes
+        Assert.True(GM.player.GetGlobalHeroBuffValue(banner.bonusType) > 1);
         Assert.Empty(Engine.Exceptions);
     }
 

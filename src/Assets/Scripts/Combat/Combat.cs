@@ -193,6 +193,8 @@ public class Combat : MonoBehaviour
                 return;                
             }
             CheckForCombatEnd(); // check to see if combat is over
+            if (GM.adventureMgr.activeEvent == null)
+                return;
             if (attemptingToFlee)
             {
                 if (GM.adventureMgr.currentFleeTimer > 0)
@@ -2646,9 +2648,10 @@ public class Combat : MonoBehaviour
         }
         GM.adventureMgr.fleeButton.interactable = true;
         plot = GM.player.GetPlotProgress(120);
-        if(!plot.unlocked)
+        Party party = GM.heroMgr.GetParty(Activities.adventure);
+        if(!plot.unlocked && party.heroes.Count > 0)
         {
-            Stat heroHP = GM.heroMgr.GetParty(Activities.adventure).heroes[0].GetStat(Stats.maxHP);
+            Stat heroHP = party.heroes[0].GetStat(Stats.maxHP);
             if(heroHP.amountLeft < heroHP.calculatedValue)
             {
                 GM.GeneratePlotBox(plot.id, true, false, true);
@@ -2738,7 +2741,6 @@ public class Combat : MonoBehaviour
                 {
                     GM.adventureMgr.activeEvent = null;
                     GM.adventureMgr.curMap = null;
-                    GM.adventureMgr.activeEvent = null;
                     GM.mapSelectionMgr.selectedMap = null;
                     GM.combat.ClearCombatBuffs();
                     GM.adventureMgr.adventureParty.heroes[0].deathCount--;
@@ -3257,19 +3259,18 @@ public class Combat : MonoBehaviour
             case 1:
                 foreach (Hero hero in GM.adventureMgr.adventureParty.heroes)
                 {
-                    Hero testHero = hero.ConvertToHero();
-                    if(testHero.deathCount > 0)
+                    if(hero.deathCount > 0)
                     {
-                        testHero.deathCount = System.Convert.ToInt32(System.Math.Floor(testHero.deathCount / 2.0));
+                        hero.deathCount = System.Convert.ToInt32(System.Math.Floor(hero.deathCount / 2.0));
                     }
-                    if (testHero.status == CombatStatus.dead)
+                    if (hero.status == CombatStatus.dead)
                     {
-                        testHero.Ressurect(GM, 1.5f);
+                        hero.Ressurect(GM, 1.5f);
                     }
                     else
                     {
-                        double restored = testHero.RestoreHP(9999999, GM);
-                        GM.exploreUI.HealCharacter(testHero, restored);
+                        double restored = hero.RestoreHP(9999999, GM);
+                        GM.exploreUI.HealCharacter(hero, restored);
                     }
                 }
                 break;
