@@ -58,6 +58,18 @@ public class AdventureTests : GameTest
         // a completed world can be made the default
         GM.mapSelectionMgr.mapNode.SetAsDefault();
         Assert.Equal(1, GM.player.maps.defaultOverworld);
+
+        // offline, each completion of the world counts once toward a quest for world completions
+        GM.marketplaceMgr.UnlockMarket();
+        Quester quester = GM.player.quester;
+        for (int i = 0; i < 50 && !quester.dailyQuests.Any(q => q.type == QuestType.overworldCompletions); i++)
+            quester.ResetDailyQuests(GM);
+        Quest quest = quester.dailyQuests.First(q => q.type == QuestType.overworldCompletions);
+        double progress = quest.currentProgress;
+        double completions = world1.metrics.GetMetricValue(MetricType.completions);
+        GM.InstantOfflineProgress(10800f);
+        Assert.True(world1.metrics.GetMetricValue(MetricType.completions) > completions);
+        Assert.Equal(world1.metrics.GetMetricValue(MetricType.completions) - completions, quest.currentProgress - progress);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -219,8 +219,6 @@ public class OfflineProgress : MonoBehaviour
 
             GM.cheevMgr.CheckCheevProgress(1050, 0);
 
-            GM.player.quester.ApplyQuestProgress(QuestType.overworldCompletions, completionsInt);
-
 
         }
         else

@@ -543,7 +543,7 @@ public class Map
                 case MapType.overworld:
                     UpdateCombinedCompletionLevelMetrics(GM);
                     GM.cheevMgr.CheckCheevProgress(1050, 0);
-                    GM.player.quester.ApplyQuestProgress(QuestType.overworldCompletions, 1);
+                    GM.player.quester.ApplyQuestProgress(QuestType.overworldCompletions, times);
 
                     ResetMapToInitialWave(); //Return map to its start & reset proress on completion
                     SetCurrentWaveEvents(GM);
