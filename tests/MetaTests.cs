@@ -154,6 +154,25 @@ public class MetaTests : GameTest
     }
 
     [Fact]
+    public void OldSaveHandsItsQueuedBuildsToTheFirstForeman()
+    {
+        GameManager GM = NewGame("veteran");
+        GM.player.fortress.UnlockFortress(GM);
+        // before 0.12.11 the builds were queued on the fortress
+        GM.player.fortress.queuedBuilds.Add(new QueuedBuild(1, 5));
+        GM.SaveGame(1);
+        Save old = SaveLoadController.LoadSave("veteran", 1);
+        old.versionNumber = "0.12.10";
+        ES3.Save(SaveLoadController.saveKey, old, SaveLoadController.GetSavePath("veteran", 1));
+
+        GameManager loaded = Program.StartGame("veteran");
+
+        QueuedBuild build = Assert.Single(loaded.player.fortress.foremen[0].queuedBuilds);
+        Assert.Equal(1, build.buildingID);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void InstantOfflineProgressAwardsTimeAndGains()
     {
         GameManager GM = NewGame("offline");

@@ -2311,7 +2311,7 @@ public class GameManager : MonoBehaviour
             }
             player.fortress.foremen[0].queuedBuilds = new List<QueuedBuild>();
             player.fortress.foremen[0].queuedBuilds = player.fortress.queuedBuilds;
-            player.fortress.queuedBuilds.Clear();
+            player.fortress.queuedBuilds = new List<QueuedBuild>();
         }
 
         if (major < 12 || (major == 12 && minor <= 8))
