@@ -270,6 +270,31 @@ public class MarketTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    // The six tiers of mullets the player holds, common to dragon.
+    static double[] Wallet(GameManager GM)
+    {
+        return new[] { ResourceType.mullets, ResourceType.mullets2, ResourceType.mullets3, ResourceType.mullets4, ResourceType.mullets5, ResourceType.mullets6 }.Select(t => GM.player.GetResource(t).amount).ToArray();
+    }
+
+    // The banker has up-rates as far as anime mullets (mullets4); a target above that pays nothing and takes nothing.
+    [Fact]
+    public void BankerExchangesNothingUpPastAnimeMullets()
+    {
+        GameManager GM = OpenBanker("upward");
+        GM.player.GainResource(ResourceType.mullets, 1000, GM);
+        double[] wallet = Wallet(GM);
+
+        GM.bankerMgr.SelectSourceMullet(0);
+        GM.bankerMgr.SelectTargetMullet(1);
+        GM.bankerMgr.ChangeAmount(10);
+        GM.bankerMgr.ChangeAmount(10);
+        GM.bankerMgr.SelectTargetMullet(5);
+        GM.bankerMgr.ConfirmConversion();
+
+        Assert.Equal(wallet, Wallet(GM));
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Fact]
     public void QuestsAreClaimedFlushedAndUpgraded()
     {

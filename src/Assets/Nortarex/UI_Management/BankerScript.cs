@@ -57,7 +57,8 @@ public class BankerMgr : MonoBehaviour
     }
     public void CalculateExchangeAmount()
     {
-        if (amountToConvert <= 0) { outputAmount = 0; return; }
+        outputAmount = 0;
+        if (amountToConvert <= 0) { return; }
         if (selSourceMullet < selTargetMullet)
         {
             switch (selSourceMullet)
@@ -204,7 +205,7 @@ public class BankerMgr : MonoBehaviour
     public void ExecuteConversion()
     {
         ChangeAmount(0);
-        if (selSourceMullet == ResourceType.none || selTargetMullet == ResourceType.none || amountToConvert <= 0)
+        if (selSourceMullet == ResourceType.none || selTargetMullet == ResourceType.none || amountToConvert <= 0 || outputAmount <= 0)
         {
             convertBtn.interactable = false;
             GM.PopUpMessage("Source or Target mullet type isn't set, or input amount is zero - cannot convert!");
