@@ -290,6 +290,15 @@ public class MarketTests : GameTest
         GM.bankerMgr.ChangeAmount(10);
         GM.bankerMgr.SelectTargetMullet(5);
         GM.bankerMgr.ConfirmConversion();
+        Assert.Equal(wallet, Wallet(GM));
+
+        // anime mullets into platinum
+        GM.player.GainResource(ResourceType.mullets4, 5, GM);
+        wallet = Wallet(GM);
+        GM.bankerMgr.SelectSourceMullet(3);
+        GM.bankerMgr.SelectTargetMullet(4);
+        GM.bankerMgr.ChangeAmount(1);
+        GM.bankerMgr.ConfirmConversion();
 
         Assert.Equal(wallet, Wallet(GM));
         Assert.Empty(Engine.Exceptions);

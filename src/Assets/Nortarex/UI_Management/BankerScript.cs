@@ -88,11 +88,6 @@ public class BankerMgr : MonoBehaviour
                         if (selTargetMullet == ResourceType.mullets4) { outputAmount = amountToConvert / upRateValue[2]; }
                     }
                     return;
-                case ResourceType.mullets4:
-                    {
-                        if (selTargetMullet == ResourceType.mullets5) { outputAmount = amountToConvert / upRateValue[3]; }
-                    }
-                    return;
             }
         }
         switch (selSourceMullet)
