@@ -349,6 +349,27 @@ public class MarketTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    // A reset that isn't needed (the tavern's eviction count is still zero) is turned down and not counted as bought.
+    [Fact]
+    public void MulleteriaCountsNoResetItTurnsDown()
+    {
+        GameManager GM = OpenMarket("resets");
+        GM.player.GetFeature(Feature.tavern).Unlock(GM, false);
+        GM.player.GainResource(ResourceType.mullets6, 100, GM);
+        GM.ChangeTabs(GM.marketplaceGroup);
+        GM.purchaseMgr.ShowDragonMulletStore();
+        GM.purchaseMgr.SwitchTab(1);
+        PurchaseBox box = GM.purchaseMgr.resetBoxContainer.GetComponentsInChildren<PurchaseBox>().First(b => b.purchaseData.id == 1050);
+        Assert.True(box.purchaseBtn.interactable);
+
+        box.OneTimePurchase();
+        GM.purchaseMgr.ConfirmPurchaseButtonPressed();
+
+        Assert.Equal(0, box.purchase.purchased);
+        Assert.Equal(101, GM.player.GetResource(ResourceType.mullets6).amount, 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Fact]
     public void ConvertingTenThousandMulletsEarnsACheeseMint()
     {

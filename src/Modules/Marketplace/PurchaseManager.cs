@@ -478,6 +478,7 @@ public class PurchaseManager : MonoBehaviour
 				Metric tavernMetric = GM.tavern.tavernFeature.metrics.GetMetric(MetricType.count);
 				if (tavernMetric.value < .1)
 				{
+					purchase.UndoBuy();
 					GM.PopUpMessage("The value is already zero - there is no need to buy this!");
 					return;
 				}
@@ -496,6 +497,7 @@ public class PurchaseManager : MonoBehaviour
 				}
 				if (!isChangeable)
 				{
+					purchase.UndoBuy();
 					GM.PopUpMessage("All heroes can already change classes - there is no need to buy this!");
 					return;
 				}
@@ -517,6 +519,7 @@ public class PurchaseManager : MonoBehaviour
 				}
 				if (!isChangeable)
 				{
+					purchase.UndoBuy();
 					GM.PopUpMessage("All heroes can already reset their talents - there is no need to buy this!");
 					return;
 				}
@@ -529,6 +532,7 @@ public class PurchaseManager : MonoBehaviour
 			case 1200:
 				if (GM.player.upgResetTimer <= 0f)
 				{
+					purchase.UndoBuy();
 					GM.PopUpMessage("The timer is already zero - there is no need to buy this!");
 					return;
 				}
