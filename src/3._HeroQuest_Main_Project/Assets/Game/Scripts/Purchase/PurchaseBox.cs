@@ -92,17 +92,17 @@ public class PurchaseBox : MonoBehaviour
         gameObject.SetActive(true);
 
         
-        bool locked = true;
+        bool unlocked = true;
 
-        if (data.requiredPurchase > 0 && GM.player.GetPurchase(data.requiredPurchase).purchased == 0) locked = false;
-        if (locked && data.requiredFeature != Feature.none) locked = GM.player.GetFeature(data.requiredFeature).unlocked;
-        if (locked && data.reqdUnlock != Unlocks.none) locked = GM.player.IsUnlocked(data.reqdUnlock);
+        if (data.requiredPurchase > 0 && GM.player.GetPurchase(data.requiredPurchase).purchased == 0) unlocked = false;
+        if (unlocked && data.requiredFeature != Feature.none) unlocked = GM.player.GetFeature(data.requiredFeature).unlocked;
+        if (unlocked && data.reqdUnlock != Unlocks.none) unlocked = GM.player.IsUnlocked(data.reqdUnlock);
 
         purchaseData = data;
         purchase = purch;
         UpdateCost();
         costImage.sprite = CustomFunx.GetResourceSprite(data.costType);
-        if (!locked)
+        if (!unlocked)
         {
             purchaseName.text = "??????";
             purchaseImage.sprite = Resources.Load<Sprite>("Icons/UI/questionMark");
