@@ -22,13 +22,19 @@ public class MarketTests : GameTest
         GM.marketplaceMgr.SetupOnStartup();
     }
 
-    // The player loads an alchemizer: transmute wood into wood2.
-    static void LoadWoodIntoVat(GameManager GM, AlchemizerSlot vat, string amount)
+    // The player picks an alchemizer and the wood to transmute in it.
+    static void PickWoodForVat(GameManager GM, AlchemizerSlot vat)
     {
         vat.SelectVat();
         GM.alchemyMgr.SelectAlchemyMode(0);
         GM.alchemyMgr.SelectSourceResType(0);
         GM.alchemyMgr.SelectSourceRes(0);
+    }
+
+    // The player loads an alchemizer: transmute wood into wood2.
+    static void LoadWoodIntoVat(GameManager GM, AlchemizerSlot vat, string amount)
+    {
+        PickWoodForVat(GM, vat);
         GM.alchemyMgr.resLoadInputText.text = amount;
         GM.alchemyMgr.ChangeAmountToLoadButton(0);
         GM.alchemyMgr.SelectOutputRes(0);
@@ -67,6 +73,11 @@ public class MarketTests : GameTest
         GM.player.GainResource(ResourceType.wood, 1000, GM);
         GM.player.GainResource(ResourceType.mullets, 1e6, GM);
         AlchemizerSlot vat = GM.alchemyMgr.alchemizerSlot[0];
+
+        // x10 on an empty amount loads 10
+        PickWoodForVat(GM, vat);
+        GM.alchemyMgr.ChangeAmountToLoadButton(10);
+        Assert.Equal(10, GM.alchemyMgr.enteredValue);
 
         LoadWoodIntoVat(GM, vat, "100");
         Assert.Equal(900, GM.player.GetResource(ResourceType.wood).amount, 3);

@@ -348,7 +348,7 @@ public class AlchemyManager : MonoBehaviour
 
                 if(playerGreater && maxVatGreater)
                 {
-                    enteredValue *= 10;
+                    enteredValue = compVal;
                 }
                 else if(playerGreater && !maxVatGreater)
                 {
