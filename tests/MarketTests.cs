@@ -78,6 +78,10 @@ public class MarketTests : GameTest
         PickWoodForVat(GM, vat);
         GM.alchemyMgr.ChangeAmountToLoadButton(10);
         Assert.Equal(10, GM.alchemyMgr.enteredValue);
+        // an amount typed past the vat's size, with less wood than that held, loads the wood held
+        GM.alchemyMgr.resLoadInputText.text = "100000";
+        GM.alchemyMgr.ChangeAmountToLoadButton(0);
+        Assert.Equal(1000, GM.alchemyMgr.enteredValue);
 
         LoadWoodIntoVat(GM, vat, "100");
         Assert.Equal(900, GM.player.GetResource(ResourceType.wood).amount, 3);

@@ -299,7 +299,7 @@ public class AlchemyManager : MonoBehaviour
                 {
                     enteredValue = currentMaxVatSize;
                 }
-                else if (enteredValue > playerResourceAmount)
+                if (enteredValue > playerResourceAmount)
                 {
                     enteredValue = playerResourceAmount;
                 }
