@@ -898,7 +898,7 @@ public class AlchemyManager : MonoBehaviour
     public void UpdateResourcesBox()
     {
         double consumed = 0;
-        double killed = 0;
+        double created = 0;
 
         //sort the resource lists in desc. order
         GM.player.alchemist.resourcesConvertedFrom = GM.player.alchemist.resourcesConvertedFrom.OrderByDescending(res => res.amount).ToList();
@@ -942,7 +942,7 @@ public class AlchemyManager : MonoBehaviour
                     resourcesCreated[i].gameObject.SetActive(true);
                     resourcesCreated[i].AddResource(res);
                 }
-                killed += res.amount;
+                created += res.amount;
                 i++;
             }       
         }
@@ -952,7 +952,7 @@ public class AlchemyManager : MonoBehaviour
         }
 
         totalResConsumed.text = "Total Resources Consumed: " + DisplayConversions.Display_KMBT(consumed);
-        totalResCreated.text = "Total Resources Created: " + DisplayConversions.Display_KMBT(killed);
+        totalResCreated.text = "Total Resources Created: " + DisplayConversions.Display_KMBT(created);
     }
 
     public void UpdateVats(float duration)
