@@ -238,6 +238,19 @@ public class MarketTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    // A trade for a material of a higher rarity and at least the same level asks more than one of the cheaper material.
+    [Fact]
+    public void BazaarTradesAskMoreOfACheaperMaterial()
+    {
+        GameManager GM = OpenBazaar("trader");
+        GM.bazaarMgr.NavButtonPress("trade");
+
+        TradeOption[] upward = GM.player.bazaar.tradeOptions.Where(t => t.itemReceived.GetData().rarity > t.itemGiven.GetData().rarity && t.itemReceived.GetData().level >= t.itemGiven.GetData().level).ToArray();
+        Assert.NotEmpty(upward);
+        Assert.All(upward, t => Assert.True(t.itemGiven.quantity > 1));
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Fact]
     public void BazaarExchangesEmblemsUp()
     {

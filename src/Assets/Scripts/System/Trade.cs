@@ -100,7 +100,7 @@ public class TradeOption
         }
         else
         {
-            itemGiven.quantity = Convert.ToInt32(itemGiven.quantity * (Math.Pow(valueRatio, .89)) / Math.Pow(GM.bazaarMgr.bazaarExchangeRate, .89));
+            itemGiven.quantity = Convert.ToInt32(itemGiven.quantity / (Math.Pow(valueRatio, .89)) / Math.Pow(GM.bazaarMgr.bazaarExchangeRate, .89));
             if (itemGiven.quantity < 1)
             {
                 itemGiven.quantity = 1;
