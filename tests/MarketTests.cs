@@ -22,13 +22,19 @@ public class MarketTests : GameTest
         GM.marketplaceMgr.SetupOnStartup();
     }
 
-    // The player loads an alchemizer: transmute wood into wood2.
-    static void LoadWoodIntoVat(GameManager GM, AlchemizerSlot vat, string amount)
+    // The player picks an alchemizer and the wood to transmute in it.
+    static void PickWoodForVat(GameManager GM, AlchemizerSlot vat)
     {
         vat.SelectVat();
         GM.alchemyMgr.SelectAlchemyMode(0);
         GM.alchemyMgr.SelectSourceResType(0);
         GM.alchemyMgr.SelectSourceRes(0);
+    }
+
+    // The player loads an alchemizer: transmute wood into wood2.
+    static void LoadWoodIntoVat(GameManager GM, AlchemizerSlot vat, string amount)
+    {
+        PickWoodForVat(GM, vat);
         GM.alchemyMgr.resLoadInputText.text = amount;
         GM.alchemyMgr.ChangeAmountToLoadButton(0);
         GM.alchemyMgr.SelectOutputRes(0);
@@ -67,6 +73,15 @@ public class MarketTests : GameTest
         GM.player.GainResource(ResourceType.wood, 1000, GM);
         GM.player.GainResource(ResourceType.mullets, 1e6, GM);
         AlchemizerSlot vat = GM.alchemyMgr.alchemizerSlot[0];
+
+        // x10 on an empty amount loads 10
+        PickWoodForVat(GM, vat);
+        GM.alchemyMgr.ChangeAmountToLoadButton(10);
+        Assert.Equal(10, GM.alchemyMgr.enteredValue);
+        // an amount typed past the vat's size, with less wood than that held, loads the wood held
+        GM.alchemyMgr.resLoadInputText.text = "100000";
+        GM.alchemyMgr.ChangeAmountToLoadButton(0);
+        Assert.Equal(1000, GM.alchemyMgr.enteredValue);
 
         LoadWoodIntoVat(GM, vat, "100");
         Assert.Equal(900, GM.player.GetResource(ResourceType.wood).amount, 3);
@@ -249,6 +264,19 @@ public class MarketTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    // A trade for a material of a higher rarity and at least the same level asks more than one of the cheaper material.
+    [Fact]
+    public void BazaarTradesAskMoreOfACheaperMaterial()
+    {
+        GameManager GM = OpenBazaar("trader");
+        GM.bazaarMgr.NavButtonPress("trade");
+
+        TradeOption[] upward = GM.player.bazaar.tradeOptions.Where(t => t.itemReceived.GetData().rarity > t.itemGiven.GetData().rarity && t.itemReceived.GetData().level >= t.itemGiven.GetData().level).ToArray();
+        Assert.NotEmpty(upward);
+        Assert.All(upward, t => Assert.True(t.itemGiven.quantity > 1));
+        Assert.Empty(Engine.Exceptions);
+    }
+
     [Fact]
     public void BazaarExchangesEmblemsUp()
     {
@@ -293,6 +321,40 @@ public class MarketTests : GameTest
 
         Assert.Equal(mullets - 100, GM.player.GetResource(ResourceType.mullets).amount, 3);
         Assert.Equal(5, GM.player.GetResource(ResourceType.mullets2).amount, 3);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // The six tiers of mullets the player holds, common to dragon.
+    static double[] Wallet(GameManager GM)
+    {
+        return new[] { ResourceType.mullets, ResourceType.mullets2, ResourceType.mullets3, ResourceType.mullets4, ResourceType.mullets5, ResourceType.mullets6 }.Select(t => GM.player.GetResource(t).amount).ToArray();
+    }
+
+    // The banker has up-rates as far as anime mullets (mullets4); a target above that pays nothing and takes nothing.
+    [Fact]
+    public void BankerExchangesNothingUpPastAnimeMullets()
+    {
+        GameManager GM = OpenBanker("upward");
+        GM.player.GainResource(ResourceType.mullets, 1000, GM);
+        double[] wallet = Wallet(GM);
+
+        GM.bankerMgr.SelectSourceMullet(0);
+        GM.bankerMgr.SelectTargetMullet(1);
+        GM.bankerMgr.ChangeAmount(10);
+        GM.bankerMgr.ChangeAmount(10);
+        GM.bankerMgr.SelectTargetMullet(5);
+        GM.bankerMgr.ConfirmConversion();
+        Assert.Equal(wallet, Wallet(GM));
+
+        // anime mullets into platinum
+        GM.player.GainResource(ResourceType.mullets4, 5, GM);
+        wallet = Wallet(GM);
+        GM.bankerMgr.SelectSourceMullet(3);
+        GM.bankerMgr.SelectTargetMullet(4);
+        GM.bankerMgr.ChangeAmount(1);
+        GM.bankerMgr.ConfirmConversion();
+
+        Assert.Equal(wallet, Wallet(GM));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -358,6 +420,27 @@ public class MarketTests : GameTest
         Assert.Equal(box.itemData.id, GM.player.inv.consumables.Single().id);
         Assert.Equal(dragonMullets - box.itemData.baseValue, GM.player.GetResource(ResourceType.mullets6).amount, 3);
         Assert.Equal(stock - 1, GM.player.purchase.stock[0]);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // A reset that isn't needed (the tavern's eviction count is still zero) is turned down and not counted as bought.
+    [Fact]
+    public void MulleteriaCountsNoResetItTurnsDown()
+    {
+        GameManager GM = OpenMarket("resets");
+        GM.player.GetFeature(Feature.tavern).Unlock(GM, false);
+        GM.player.GainResource(ResourceType.mullets6, 100, GM);
+        GM.ChangeTabs(GM.marketplaceGroup);
+        GM.purchaseMgr.ShowDragonMulletStore();
+        GM.purchaseMgr.SwitchTab(1);
+        PurchaseBox box = GM.purchaseMgr.resetBoxContainer.GetComponentsInChildren<PurchaseBox>().First(b => b.purchaseData.id == 1050);
+        Assert.True(box.purchaseBtn.interactable);
+
+        box.OneTimePurchase();
+        GM.purchaseMgr.ConfirmPurchaseButtonPressed();
+
+        Assert.Equal(0, box.purchase.purchased);
+        Assert.Equal(101, GM.player.GetResource(ResourceType.mullets6).amount, 3);
         Assert.Empty(Engine.Exceptions);
     }
 

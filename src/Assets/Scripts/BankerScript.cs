@@ -57,7 +57,8 @@ public class BankerMgr : MonoBehaviour
     }
     public void CalculateExchangeAmount()
     {
-        if (amountToConvert <= 0) { outputAmount = 0; return; }
+        outputAmount = 0;
+        if (amountToConvert <= 0) { return; }
         if (selSourceMullet < selTargetMullet)
         {
             switch (selSourceMullet)
@@ -85,11 +86,6 @@ public class BankerMgr : MonoBehaviour
                 case ResourceType.mullets3:
                     {
                         if (selTargetMullet == ResourceType.mullets4) { outputAmount = amountToConvert / upRateValue[2]; }
-                    }
-                    return;
-                case ResourceType.mullets4:
-                    {
-                        if (selTargetMullet == ResourceType.mullets5) { outputAmount = amountToConvert / upRateValue[3]; }
                     }
                     return;
             }
@@ -204,7 +200,7 @@ public class BankerMgr : MonoBehaviour
     public void ExecuteConversion()
     {
         ChangeAmount(0);
-        if (selSourceMullet == ResourceType.none || selTargetMullet == ResourceType.none || amountToConvert <= 0)
+        if (selSourceMullet == ResourceType.none || selTargetMullet == ResourceType.none || amountToConvert <= 0 || outputAmount <= 0)
         {
             convertBtn.interactable = false;
             GM.PopUpMessage("Source or Target mullet type isn't set, or input amount is zero - cannot convert!");
