@@ -364,6 +364,8 @@ public class MetaTests : GameTest
         GM.HideDebugPanel();
 
         Assert.True(GM.player.GetResource(ResourceType.mullets).amount >= mullets + 100000);
+        // the gains go past the storage caps but are kept whole: no storage is called full
+        Assert.DoesNotContain("storage is full", GM.savedMessage.fadingText.text);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -417,9 +417,10 @@ public class Resource
                 {
                     cap = CustomFunx.DetermineResCap(type, GM.resourceCap);
                 }
+                double gainedOver = 0;
                 if (amount < cap && amount + gainAmount > cap)
                 {
-                    double gainedOver = cap - amount;
+                    gainedOver = cap - amount;
                     amount = cap;
                     gainAmount -= gainedOver;
                 }
@@ -431,6 +432,7 @@ public class Resource
                     gainAmount = newGain;
                 }
                 amount = amount + gainAmount;
+                gainAmount += gainedOver;
                 gainedAllTime += gainAmount;
                 return gainAmount;
             case ResourceSuperType.salvage:
