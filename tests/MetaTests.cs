@@ -318,6 +318,22 @@ public class MetaTests : GameTest
     }
 
     [Fact]
+    public void AchievementRewardGoesToTheBonusItNames()
+    {
+        GameManager GM = NewGame("achiever");
+        GM.marketplaceMgr.UnlockMarket(); // opens Quester's Fest and the Cheese Mintery
+        GameFeature quests = GM.player.GetFeature(Feature.quests);
+        double requirements = GM.GetGlobalModValue(GlobalModTypes.questRequirements, true, ModType.mult);
+
+        // "Reach Quester's Fest level 15" rewards easier quest requirements
+        for (int i = 0; i < 1000 && quests.level < 15; i++)
+            quests.GainXP(1000, GM);
+        Assert.True(GM.player.IsAchievementComplete(GM.GetAchievementData(4000), 2));
+        Assert.Equal(requirements * 1.02, GM.GetGlobalModValue(GlobalModTypes.questRequirements, true, ModType.mult), 6);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void OverviewShowsAlertsAndAtPages()
     {
         GameManager GM = NewGame("reader");

@@ -1852,7 +1852,7 @@ public class GlobalModifier
                     {
                         AddMultValue(group.GetTierBonus(7), Feature.achievements, group.groupName);
                     }
-                    group = GM.GetAchievementData(3800);
+                    group = GM.GetAchievementData(4000);
                     if (GM.player.IsAchievementComplete(group, 2))
                     {
                         AddMultValue(group.GetTierBonus(2), Feature.achievements, group.groupName);
