@@ -783,7 +783,7 @@ public class GlobalModifier
                 }
             case GlobalModTypes.apothCreditBonus:
                 {
-                    AchievementGroupData group = GM.GetAchievementData(5130);
+                    AchievementGroupData group = GM.GetAchievementData(5135);
                     if (GM.player.IsAchievementComplete(group, 2))
                     {
                         AddMultValue(group.GetTierBonus(2), Feature.achievements, group.groupName);
