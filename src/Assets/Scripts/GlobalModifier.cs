@@ -837,7 +837,7 @@ public class GlobalModifier
                 }
             case GlobalModTypes.apothStorageCost:
                 {
-                    AchievementGroupData group = GM.GetAchievementData(5160);
+                    AchievementGroupData group = GM.GetAchievementData(5190);
                     if (GM.player.IsAchievementComplete(group, 6))
                     {
                         AddMultValue(group.GetTierBonus(6), Feature.achievements, group.groupName);
