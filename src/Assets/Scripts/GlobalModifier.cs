@@ -1031,18 +1031,18 @@ public class GlobalModifier
             case GlobalModTypes.bazaarPurchQuality:
                 {
                     AchievementGroupData group = GM.GetAchievementData(5240);
-                    if (GM.player.IsAchievementComplete(group, 3))
+                    if (GM.player.IsAchievementComplete(group, 5))
                     {
-                        AddMultValue(group.GetTierBonus(3), Feature.achievements, group.groupName);
+                        AddMultValue(group.GetTierBonus(5), Feature.achievements, group.groupName);
                     }
                     break;
                 }
             case GlobalModTypes.bazaarPurchQuantity:
                 {
                     AchievementGroupData group = GM.GetAchievementData(5240);
-                    if (GM.player.IsAchievementComplete(group, 5))
+                    if (GM.player.IsAchievementComplete(group, 3))
                     {
-                        AddMultValue(group.GetTierBonus(5), Feature.achievements, group.groupName);
+                        AddMultValue(group.GetTierBonus(3), Feature.achievements, group.groupName);
                     }
                     break;
                 }
