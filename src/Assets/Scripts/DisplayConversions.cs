@@ -254,19 +254,19 @@ public static class DisplayConversions
         if(max < 10) { return min.ToString("n2") + " - " + max.ToString("n2"); }
         else if(max < 100) { return min.ToString("n1") + " - " + max.ToString("n1"); }
         else if(max < 1000) { return min.ToString("n0") + " - " + max.ToString("n0"); }
-        else if(max < 10000) { return ((double)(min / 1000)).ToString("n2") + "K - " + ((double)(max / 1000)).ToString("n2") + "K"; }
-        else if (max < 100000) { return ((double)(min / 1000)).ToString("n1") + "K - " + ((double)(max/1000)).ToString("n1") + "K"; }
-        else if (max < 1000000) { return ((double)(min / 1000)).ToString("n0") + "K - " + ((double)(max / 1000)).ToString("n0") + "K"; }
-        else { return ((double)(min / 1000000)).ToString("n1") + "M - " + ((double)(max / 1000000)).ToString("n1") + "M"; }
+        else if(max < 10000) { return (min / 1000).ToString("n2") + "K - " + (max / 1000).ToString("n2") + "K"; }
+        else if (max < 100000) { return (min / 1000).ToString("n1") + "K - " + (max / 1000).ToString("n1") + "K"; }
+        else if (max < 1000000) { return (min / 1000).ToString("n0") + "K - " + (max / 1000).ToString("n0") + "K"; }
+        else { return (min / 1000000).ToString("n1") + "M - " + (max / 1000000).ToString("n1") + "M"; }
     }
 
     public static string FormatDamageAverage(float average)
     {
         if(average < 100f) { return average.ToString("n1"); }
         else if(average < 1000) { return average.ToString("n0"); }
-        else if(average < 100000) { return ((float)(average / 1000)).ToString("n1") + "K"; }
-        else if(average < 1000000) { return ((float)(average / 1000)).ToString("n0") + "K"; }
-        else { return ((float)(average / 1000000)).ToString("n1") + "M";  }
+        else if(average < 100000) { return (average / 1000).ToString("n1") + "K"; }
+        else if(average < 1000000) { return (average / 1000).ToString("n0") + "K"; }
+        else { return (average / 1000000).ToString("n1") + "M";  }
     }
 
     public static string FormatComputeValue(float value, ComponentType type)

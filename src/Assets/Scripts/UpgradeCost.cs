@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class UpgradeCost
 {
-	public int level = new int();
+	public int level;
 	public List<ResourceCost> resourceCost = new List<ResourceCost>();
 	public List<Item> itemCost = new List<Item>();
 	public double spaceUsed;
