@@ -198,9 +198,16 @@ public class MetaTests : GameTest
         node.UpgradeConfirmation();
         Assert.Equal(1, node.upgrade.level);
 
+        // time mullets held up to the raised cap are kept after the reset lowers it, also when more come in
+        Resource timeMullets = GM.player.GetResource(ResourceType.mulletsTime);
+        GM.player.GainResource(ResourceType.mulletsTime, GM.GetTimeMulletCap(), GM);
+        double held = timeMullets.amount;
         GM.ResetPlayerUpgrades();
         Assert.Equal(0, node.upgrade.level);
         Assert.Equal(0, GM.pointsUsed);
+        Assert.True(held > GM.GetTimeMulletCap());
+        GM.player.GainResource(ResourceType.mulletsTime, 1, GM);
+        Assert.Equal(held, timeMullets.amount);
 
         // the next reset waits a day
         node.UpgradeConfirmation();

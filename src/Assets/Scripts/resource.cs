@@ -462,9 +462,9 @@ public class Resource
                 double over = 0;
                 if (amount + gainAmount > cap && !ignoreCap)
                 {
-                    over = (amount + gainAmount) - cap;
+                    over = System.Math.Min(gainAmount, (amount + gainAmount) - cap);
                     discarded += over;
-                    amount = cap;
+                    amount += gainAmount - over;
                 }
                 else
                 {
