@@ -857,15 +857,15 @@ public static class CustomFunx
 
     public static Color GetArtifactColor(ArtifactColor color)
     {
-        switch (color.ToString())
+        switch (color)
         {
-            case "red": return Color.red;
-            case "blue": return Color.blue;
-            case "green": return Color.green;
-            case "yellow": return Color.yellow;
-            case "orange": return Color.orange;
-            case "purple": return Color.mediumPurple;
-            case "black": return Color.black;
+            case ArtifactColor.red: return Color.red;
+            case ArtifactColor.blue: return Color.blue;
+            case ArtifactColor.green: return Color.green;
+            case ArtifactColor.yellow: return Color.yellow;
+            case ArtifactColor.orange: return Color.orange;
+            case ArtifactColor.purple: return Color.mediumPurple;
+            case ArtifactColor.black: return Color.black;
             default: return Color.white;
         }
     }
