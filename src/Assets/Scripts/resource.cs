@@ -417,12 +417,12 @@ public class Resource
                 {
                     cap = CustomFunx.DetermineResCap(type, GM.resourceCap);
                 }
-                double gainedOver = 0;
+                double gainedToCap = 0;
                 if (amount < cap && amount + gainAmount > cap)
                 {
-                    gainedOver = cap - amount;
+                    gainedToCap = cap - amount;
                     amount = cap;
-                    gainAmount -= gainedOver;
+                    gainAmount -= gainedToCap;
                 }
                 if (amount >= cap && ignoreCap == false)
                 {
@@ -432,7 +432,7 @@ public class Resource
                     gainAmount = newGain;
                 }
                 amount = amount + gainAmount;
-                gainAmount += gainedOver;
+                gainAmount += gainedToCap;
                 gainedAllTime += gainAmount;
                 return gainAmount;
             case ResourceSuperType.salvage:
