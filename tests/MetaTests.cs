@@ -232,9 +232,16 @@ public class MetaTests : GameTest
         node.UpgradeConfirmation();
         Assert.Equal(1, node.upgrade.level);
 
+        // time mullets held up to the raised cap are kept after the reset lowers it, also when more come in
+        Resource timeMullets = GM.player.GetResource(ResourceType.mulletsTime);
+        GM.player.GainResource(ResourceType.mulletsTime, GM.GetTimeMulletCap(), GM);
+        double held = timeMullets.amount;
         GM.ResetPlayerUpgrades();
         Assert.Equal(0, node.upgrade.level);
         Assert.Equal(0, GM.pointsUsed);
+        Assert.True(held > GM.GetTimeMulletCap());
+        GM.player.GainResource(ResourceType.mulletsTime, 1, GM);
+        Assert.Equal(held, timeMullets.amount);
 
         // the next reset waits a day
         node.UpgradeConfirmation();
@@ -352,6 +359,22 @@ public class MetaTests : GameTest
     }
 
     [Fact]
+    public void AchievementRewardGoesToTheBonusItNames()
+    {
+        GameManager GM = NewGame("achiever");
+        GM.marketplaceMgr.UnlockMarket(); // opens Quester's Fest and the Cheese Mintery
+        GameFeature quests = GM.player.GetFeature(Feature.quests);
+        double requirements = GM.GetGlobalModValue(GlobalModTypes.questRequirements, true, ModType.mult);
+
+        // "Reach Quester's Fest level 15" rewards easier quest requirements
+        for (int i = 0; i < 1000 && quests.level < 15; i++)
+            quests.GainXP(1000, GM);
+        Assert.True(GM.player.IsAchievementComplete(GM.GetAchievementData(4000), 2));
+        Assert.Equal(requirements * 1.02, GM.GetGlobalModValue(GlobalModTypes.questRequirements, true, ModType.mult), 6);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void OverviewShowsAlertsAndAtPages()
     {
         GameManager GM = NewGame("reader");
@@ -398,6 +421,8 @@ public class MetaTests : GameTest
         GM.HideDebugPanel();
 
         Assert.True(GM.player.GetResource(ResourceType.mullets).amount >= mullets + 100000);
+        // the gains go past the storage caps but are kept whole: no storage is called full
+        Assert.DoesNotContain("storage is full", GM.savedMessage.fadingText.text);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -783,7 +783,7 @@ public class GlobalModifier
                 }
             case GlobalModTypes.apothCreditBonus:
                 {
-                    AchievementGroupData group = GM.GetAchievementData(5130);
+                    AchievementGroupData group = GM.GetAchievementData(5135);
                     if (GM.player.IsAchievementComplete(group, 2))
                     {
                         AddMultValue(group.GetTierBonus(2), Feature.achievements, group.groupName);
@@ -837,7 +837,7 @@ public class GlobalModifier
                 }
             case GlobalModTypes.apothStorageCost:
                 {
-                    AchievementGroupData group = GM.GetAchievementData(5160);
+                    AchievementGroupData group = GM.GetAchievementData(5190);
                     if (GM.player.IsAchievementComplete(group, 6))
                     {
                         AddMultValue(group.GetTierBonus(6), Feature.achievements, group.groupName);
@@ -1031,18 +1031,18 @@ public class GlobalModifier
             case GlobalModTypes.bazaarPurchQuality:
                 {
                     AchievementGroupData group = GM.GetAchievementData(5240);
-                    if (GM.player.IsAchievementComplete(group, 3))
+                    if (GM.player.IsAchievementComplete(group, 5))
                     {
-                        AddMultValue(group.GetTierBonus(3), Feature.achievements, group.groupName);
+                        AddMultValue(group.GetTierBonus(5), Feature.achievements, group.groupName);
                     }
                     break;
                 }
             case GlobalModTypes.bazaarPurchQuantity:
                 {
                     AchievementGroupData group = GM.GetAchievementData(5240);
-                    if (GM.player.IsAchievementComplete(group, 5))
+                    if (GM.player.IsAchievementComplete(group, 3))
                     {
-                        AddMultValue(group.GetTierBonus(5), Feature.achievements, group.groupName);
+                        AddMultValue(group.GetTierBonus(3), Feature.achievements, group.groupName);
                     }
                     break;
                 }
@@ -1852,7 +1852,7 @@ public class GlobalModifier
                     {
                         AddMultValue(group.GetTierBonus(7), Feature.achievements, group.groupName);
                     }
-                    group = GM.GetAchievementData(3800);
+                    group = GM.GetAchievementData(4000);
                     if (GM.player.IsAchievementComplete(group, 2))
                     {
                         AddMultValue(group.GetTierBonus(2), Feature.achievements, group.groupName);

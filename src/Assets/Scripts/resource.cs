@@ -417,11 +417,12 @@ public class Resource
                 {
                     cap = CustomFunx.DetermineResCap(type, GM.resourceCap);
                 }
+                double gainedToCap = 0;
                 if (amount < cap && amount + gainAmount > cap)
                 {
-                    double gainedOver = cap - amount;
+                    gainedToCap = cap - amount;
                     amount = cap;
-                    gainAmount -= gainedOver;
+                    gainAmount -= gainedToCap;
                 }
                 if (amount >= cap && ignoreCap == false)
                 {
@@ -431,6 +432,7 @@ public class Resource
                     gainAmount = newGain;
                 }
                 amount = amount + gainAmount;
+                gainAmount += gainedToCap;
                 gainedAllTime += gainAmount;
                 return gainAmount;
             case ResourceSuperType.salvage:
@@ -460,9 +462,9 @@ public class Resource
                 double over = 0;
                 if (amount + gainAmount > cap && !ignoreCap)
                 {
-                    over = (amount + gainAmount) - cap;
+                    over = System.Math.Min(gainAmount, (amount + gainAmount) - cap);
                     discarded += over;
-                    amount = cap;
+                    amount += gainAmount - over;
                 }
                 else
                 {
