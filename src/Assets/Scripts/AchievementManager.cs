@@ -106,7 +106,7 @@ public partial class AchievementManager : MonoBehaviour
             case 1062: // Expand Lands
             case 1063: // Dig Treasure
             case 1510: // RunaroundWraith
-            case 5240: // Create Chips
+            case 5240: // Bazaar Things
             case 100050: // Coop Stored Fort Resources
                 playerCheev.completionProgress += manualCheckValue;
 
