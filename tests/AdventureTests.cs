@@ -276,6 +276,31 @@ public class AdventureTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void SpaceHeldOnTheStairsTakesThemOnce()
+    {
+        GameManager GM = NewGame();
+        Veteran(GM);
+        GM.player.maps.GetMap(MapType.dungeon, 1).Unlock(GM);
+        Explore(GM, 1, MapType.dungeon);
+        DungeonMgr dungeon = GM.dungeonMgr;
+
+        // the automation walks to the stairs down, where it is stopped
+        dungeon.ToggleAutomation(1);
+        for (float t = 0; t < 1800f && !(dungeon.currentRoom.stairs == 1 && dungeon.confirmButton.IsActive()); t += 0.25f)
+            Program.Play(GM, 0.25f);
+        dungeon.ToggleAutomation(1);
+        Assert.Equal(0, dungeon.currentDungeon.cur_floor);
+        Assert.True(dungeon.confirmButton.IsActive());
+
+        // space held for a few frames takes the stairs down, and not back up again
+        UnityEngine.InputSystem.Keyboard.current.spaceKey.isPressed = true;
+        Program.Play(GM, 0.1f);
+        UnityEngine.InputSystem.Keyboard.current.spaceKey.isPressed = false;
+        Assert.Equal(1, dungeon.currentDungeon.cur_floor);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // the portal master's first upgrade opens the first infinity portal
     static Map OpenPortal(GameManager GM)
     {

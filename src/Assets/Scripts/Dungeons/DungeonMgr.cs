@@ -210,6 +210,8 @@ public class DungeonMgr : MonoBehaviour
 
     private float tentTimeLeft = 0;
 
+    private bool spaceHeld = false;
+
     [Header("Cheaty Stuff")]
     public Button teleportToBossButton;
 
@@ -331,12 +333,13 @@ public class DungeonMgr : MonoBehaviour
             {
                 GM.dungeonEventMgr.MakeDungeonChoice(2);
             }
-            else if (Keyboard.current.spaceKey.isPressed && confirmButton.interactable && confirmButton.IsActive())
+            else if (Keyboard.current.spaceKey.isPressed && !spaceHeld && confirmButton.interactable && confirmButton.IsActive())
             {
                 GM.dungeonEventMgr.ExecuteEventChoice();
                 if (currentDungeon.autoExplore)
                     ToggleAutomation(1);
             }
+            spaceHeld = Keyboard.current.spaceKey.isPressed;
         }
 
         // handle automation ticks
