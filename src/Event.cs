@@ -347,35 +347,35 @@ public class Event
                 }
                 if (GM.player.GetFeature(Feature.artifacts).unlocked == true)
                 {
-                    listOfFeaturesBoost.Add(Feature.blacksmith);
+                    listOfFeaturesBoost.Add(Feature.artifacts);
                 }
                 if (GM.player.GetFeature(Feature.expedition).unlocked == true)
                 {
-                    listOfFeaturesBoost.Add(Feature.blacksmith);
+                    listOfFeaturesBoost.Add(Feature.expedition);
                 }
                 if (GM.player.GetFeature(Feature.research).unlocked == true)
                 {
-                    listOfFeaturesBoost.Add(Feature.blacksmith);
+                    listOfFeaturesBoost.Add(Feature.research);
                 }
                 if (GM.player.GetFeature(Feature.blessings).unlocked == true)
                 {
-                    listOfFeaturesBoost.Add(Feature.blacksmith);
+                    listOfFeaturesBoost.Add(Feature.blessings);
                 }
                 if (GM.player.GetFeature(Feature.dungeonDiving).unlocked == true)
                 {
-                    listOfFeaturesBoost.Add(Feature.blacksmith);
+                    listOfFeaturesBoost.Add(Feature.dungeonDiving);
                 }
                 if (GM.player.GetFeature(Feature.library).unlocked == true)
                 {
-                    listOfFeaturesBoost.Add(Feature.blacksmith);
+                    listOfFeaturesBoost.Add(Feature.library);
                 }
                 if (GM.player.GetFeature(Feature.garden).unlocked == true)
                 {
-                    listOfFeaturesBoost.Add(Feature.blacksmith);
+                    listOfFeaturesBoost.Add(Feature.garden);
                 }
                 if (GM.player.GetFeature(Feature.dojo).unlocked == true)
                 {
-                    listOfFeaturesBoost.Add(Feature.blacksmith);
+                    listOfFeaturesBoost.Add(Feature.dojo);
                 }
                 Feature whatFeatureTocheck = CustomFunx.GetRandomItemInList<Feature>(listOfFeaturesBoost);
                 switch (whatFeatureTocheck)

@@ -301,6 +301,25 @@ public class AdventureTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void RogueAIBoostsAnUnlockedFeature()
+    {
+        GameManager GM = NewGame();
+        GM.dojoMgr.InitializeDojo();
+        DojoProgress progress = GM.player.heroes[0].GetDojoProgress(GM.player.dojo.trainingItems[0].id);
+        GM.player.maps.GetMap(MapType.dungeon, 1).Unlock(GM);
+        Explore(GM, 1, MapType.dungeon);
+
+        // the rogue AI boosts the fortress or the dojo, where it trains a hero of the party
+        for (int i = 0; i < 10 && progress.effortToNextLevelLeft[0] == progress.effortToNextLevel[0]; i++)
+        {
+            GM.adventureMgr.StartEvent(EventType.activityBoost);
+            PlayUntil(GM, () => GM.adventureMgr.activeEvent == null, 300f);
+        }
+        Assert.True(progress.effortToNextLevelLeft[0] < progress.effortToNextLevel[0] || progress.level[0] > 0);
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // the portal master's first upgrade opens the first infinity portal
     static Map OpenPortal(GameManager GM)
     {
