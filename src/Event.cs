@@ -597,8 +597,7 @@ public class Event
                     bmAirshipQnty = CustomFunx.GetRandomNumber(1, eventLevel);
                 }
                 Resource bmAirshipResource = new Resource(bmAirshipResType, bmAirshipQnty * eventBoost);
-                AddResourceToRewards(bmAirshipResType, bmAirshipQnty);
-                GM.player.GainResource(bmAirshipResType, bmAirshipQnty, GM);
+                AddResourceToRewards(bmAirshipResType, bmAirshipResource.amount);
                 exploreMessage = combatHeroes.RandomHeroName() + " went to find a napping nook and found " + DisplayConversions.Display_KMBT(bmAirshipResource.amount) + " " + bmAirshipResource.DisplayName() + " in a corner!  Lucky!";
                 exploreMessageSprite = "Icons/Resources/" + bmAirshipResType.ToString();
                 break;

@@ -302,7 +302,7 @@ public class AdventureTests : GameTest
     }
 
     [Fact]
-    public void RogueAIBoostsAnUnlockedFeature()
+    public void MapEventsGiveTheirRewards()
     {
         GameManager GM = NewGame();
         GM.dojoMgr.InitializeDojo();
@@ -317,6 +317,14 @@ public class AdventureTests : GameTest
             PlayUntil(GM, () => GM.adventureMgr.activeEvent == null, 300f);
         }
         Assert.True(progress.effortToNextLevelLeft[0] < progress.effortToNextLevel[0] || progress.level[0] > 0);
+
+        // the airship's parts are gained once, as many as its reward lists
+        GM.adventureMgr.StartEvent(EventType.airship);
+        Event airship = GM.adventureMgr.activeEvent;
+        PlayUntil(GM, () => GM.adventureMgr.activeEvent == null, 300f);
+        Resource parts = Assert.Single(airship.rewardResources);
+        Assert.True(parts.amount > 0);
+        Assert.Equal(parts.amount, GM.player.GetResource(parts.type).amount, 6);
         Assert.Empty(Engine.Exceptions);
     }
 
