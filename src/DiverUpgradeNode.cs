@@ -86,7 +86,7 @@ public class DiverUpgradeNode : MonoBehaviour
     {
         string tooltipString = "<smallcaps>" + data.name + "</smallcaps>\n\n";
         tooltipString += data.desc + "\n\nCurrent value: ";
-        if (data.modType == ModType.add)
+        if (data.modType != ModType.mult)
         {
             tooltipString += upgrade.GetValue().ToString("n0");
         }

@@ -134,6 +134,8 @@ public class Feature2Tests : GameTest
         GM.dungeonDiverMgr.ConfirmUpgrade();
         Assert.Equal(1, node.upgrade.level);
         Assert.Equal(tokens - 1, GM.dungeonDiverMgr.availableUpgPoints);
+        // its tooltip gives the space gained, not a percentage
+        Assert.Contains("Current value: 5\n", GM.tooltipPopup.tooltips[node.gameObject.name]);
         Assert.Empty(Engine.Exceptions);
     }
 
