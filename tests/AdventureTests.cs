@@ -260,9 +260,15 @@ public class AdventureTests : GameTest
             Program.Play(GM, 5f);
         }
         Assert.NotSame(start, dungeon.currentRoom);
+        DungeonMapCell cell = dungeon.currentRoom.dungeonMapCell;
+        dungeon.ShowBigMapWindow();
+        dungeon.HideBigMapWindow();
         GM.dungeonEventMgr.MakeDungeonChoice(0);
         PlayUntil(GM, () => dungeon.currentDungeon.totalEvents > 0, 60f);
         Assert.Equal(1, dungeon.currentDungeon.totalEvents);
+
+        // the event's outcome is drawn on the room's cell of the map, the big map looked at or not
+        Assert.Same(cell, dungeon.currentCell);
 
         // the automation explores the rest, fights the boss and leaves (no default world: to the map selection)
         dungeon.ToggleAutomation(1);

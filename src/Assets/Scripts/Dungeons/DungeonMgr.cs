@@ -1211,11 +1211,6 @@ public class DungeonMgr : MonoBehaviour
                     continue;
                 }
 
-                if (cur == currentRoom)
-                {
-                    currentCell = bigMapGrid[ix, iy];
-                }
-
                 bigMapGrid[ix, iy].AssignRoom(cur);
                 if (cur.stairs != 0)
                 {
