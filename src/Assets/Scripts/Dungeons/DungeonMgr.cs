@@ -2218,8 +2218,8 @@ public class DungeonMgr : MonoBehaviour
 
     public void UpdateEventMetrics()
     {
-        int failures = currentDungeon.totalEvents - currentDungeon.eventSuccesses - currentDungeon.eventFailures;
-        eventMetricsFlatText.text = currentDungeon.eventSuccesses.ToString() + "\n" + failures.ToString() + "\n" + currentDungeon.eventFailures + "\n" + currentDungeon.totalEvents;
+        int neutrals = currentDungeon.totalEvents - currentDungeon.eventSuccesses - currentDungeon.eventFailures;
+        eventMetricsFlatText.text = currentDungeon.eventSuccesses.ToString() + "\n" + neutrals.ToString() + "\n" + currentDungeon.eventFailures + "\n" + currentDungeon.totalEvents;
         if (currentDungeon.totalEvents <= 0)
         {
             eventMetricsPercentText.text = "";
@@ -2227,7 +2227,7 @@ public class DungeonMgr : MonoBehaviour
         else
         {
             eventMetricsPercentText.text = DisplayConversions.Percentage((float)currentDungeon.eventSuccesses / (float)currentDungeon.totalEvents, 0)
-                + "\n" + DisplayConversions.Percentage((float)failures / (float)currentDungeon.totalEvents, 0)
+                + "\n" + DisplayConversions.Percentage((float)neutrals / (float)currentDungeon.totalEvents, 0)
                 + "\n" + DisplayConversions.Percentage((float)currentDungeon.eventFailures / (float)currentDungeon.totalEvents, 0);
         }
     }
