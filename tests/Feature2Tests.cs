@@ -136,6 +136,18 @@ public class Feature2Tests : GameTest
         Assert.Equal(tokens - 1, GM.dungeonDiverMgr.availableUpgPoints);
         // its tooltip gives the space gained, not a percentage
         Assert.Contains("Current value: 5\n", GM.tooltipPopup.tooltips[node.gameObject.name]);
+
+        // a dive brings back the dungeon's unique rewards, raised by the special rewards bonus (the cheese mint achievement's)
+        GM.player.GetAchievement(GM.GetAchievementData(999999)).GetCheevTier(10).completed = 1;
+        double bonus = GM.GetGlobalModValue(GlobalModTypes.diveSpecialRewards);
+        Assert.True(bonus > 1);
+        double held = GM.player.GetResource(ResourceType.diving1).amount;
+        Map dungeon = GM.player.maps.GetMap(MapType.dungeon, 1);
+        Assert.True(GM.heroMgr.SetHeroActivity(GM.player.heroes[0], Activities.dungeonDive));
+        for (float t = 0; t < 86400f && dungeon.metrics.GetMetricValue(MetricType.diveCompletions) == 0; t += 600f)
+            Program.Play(GM, 600f);
+        Assert.Equal(1, dungeon.metrics.GetMetricValue(MetricType.diveCompletions));
+        Assert.Equal(held + 50 * bonus, GM.player.GetResource(ResourceType.diving1).amount, 6);
         Assert.Empty(Engine.Exceptions);
     }
 

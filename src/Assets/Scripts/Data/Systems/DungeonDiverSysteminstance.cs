@@ -117,6 +117,8 @@ public class DiveInstance
         {
             Resource back = new Resource(resource.type, resource.amount);
 
+            back.amount *= GM.dungeonDiverMgr.diveSpecialRewardBonus;
+
             GM.player.GainResource(back.type, back.amount, GM);
         }
 
