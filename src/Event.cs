@@ -489,7 +489,7 @@ public class Event
                         int activeBlessingsAmt = GM.player.blessings.activeBlessings.Count;
                         if (activeBlessingsAmt > 0)
                         {
-                            Blessing bmBless = GM.player.blessings.activeBlessings[UnityEngine.Random.Range(0, activeBlessingsAmt - 1)];
+                            Blessing bmBless = GM.player.blessings.activeBlessings[UnityEngine.Random.Range(0, activeBlessingsAmt)];
                             float bmSpeedUp = bmBless.totalDuration * 0.1f * (float)eventBoost;
                             bmBless.durationRemaining = bmBless.durationRemaining + bmSpeedUp;
                             exploreMessageSprite = "Icons/Activities/blessings";

@@ -324,6 +324,31 @@ public class AdventureTests : GameTest
         }
         Assert.True(progress.effortToNextLevelLeft[0] < progress.effortToNextLevel[0] || progress.level[0] > 0);
 
+        // with two blessings offered for, the rogue AI extends the second one too
+        GM.player.GetPurchase(190).purchased = 1;
+        GM.player.blessings.UnlockBlessings(GM);
+        GM.ChangeTabs(GM.blessingsGroup);
+        foreach (OfferingSlot slot in GM.blessingMgr.offeringSlotContainer.GetComponentsInChildren<OfferingSlot>(true).Take(2))
+        {
+            Blessing offering = slot.offering;
+            if (offering.itemCost != null)
+                GM.inventoryMgr.GainItem(new Item(offering.itemCost.id, offering.itemCost.quantity), false, Feature.none);
+            else
+                GM.player.GainResource(offering.resCost.type, offering.resCost.amount, GM);
+            slot.ConfirmOferring();
+            GM.blessingMgr.ConfirmAction();
+        }
+        Assert.Equal(2, GM.player.blessings.activeBlessings.Count);
+        Blessing first = GM.player.blessings.activeBlessings[0];
+        Blessing last = GM.player.blessings.activeBlessings[1];
+        float lead = last.durationRemaining - first.durationRemaining;
+        for (int i = 0; i < 20 && last.durationRemaining - first.durationRemaining <= lead + 1f; i++)
+        {
+            GM.adventureMgr.StartEvent(EventType.activityBoost);
+            PlayUntil(GM, () => GM.adventureMgr.activeEvent == null, 300f);
+        }
+        Assert.True(last.durationRemaining - first.durationRemaining > lead + 1f);
+
         // the airship's parts are gained once, as many as its reward lists
         GM.adventureMgr.StartEvent(EventType.airship);
         Event airship = GM.adventureMgr.activeEvent;
