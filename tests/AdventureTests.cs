@@ -270,6 +270,13 @@ public class AdventureTests : GameTest
         // the event's outcome is drawn on the room's cell of the map, the big map looked at or not
         Assert.Same(cell, dungeon.currentCell);
 
+        // a rest bought with tickets closes the ticket box while the heroes sleep
+        dungeon.GainTickets(dungeon.GetTicketCost(6));
+        dungeon.ShowTicketBox();
+        Assert.Equal(1f, dungeon.spendTicektBox.localScale.x);
+        dungeon.PurchaseTicketItem(6);
+        Assert.Equal(0f, dungeon.spendTicektBox.localScale.x);
+
         // the automation explores the rest, fights the boss and leaves (no default world: to the map selection)
         dungeon.ToggleAutomation(1);
         dungeon.ToggleAutomation(0);

@@ -1444,6 +1444,7 @@ public class DungeonMgr : MonoBehaviour
                     coverFade.StartFade(GM, true, FadeMode.none, 3f, 3f);
                     CloseTicketBox();
                     currentDungeon.numberOfRests++;
+                    return;
                 }
                 break;
 
