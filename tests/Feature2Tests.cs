@@ -148,6 +148,8 @@ public class Feature2Tests : GameTest
             Program.Play(GM, 600f);
         Assert.Equal(1, dungeon.metrics.GetMetricValue(MetricType.diveCompletions));
         Assert.Equal(held + 50 * bonus, GM.player.GetResource(ResourceType.diving1).amount, 6);
+        // and the dungeon's point per completion, as its panel says
+        Assert.Equal(1, GM.dungeonDiverMgr.pointsFromCompletions);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -56,7 +56,7 @@ public class DungeonDivers
         {
             completionPoints += dungeon.metrics.GetMetricValue(MetricType.diveCompletions) * dungeon.GetData().pointsPerCompletion;
         }
-        mgr.pointsFromCompletions = Convert.ToInt32(Math.Floor(completionPoints / 10));
+        mgr.pointsFromCompletions = Convert.ToInt32(Math.Floor(completionPoints));
         mgr.pointsFromBuilding = Math.Max(0, mgr.GetDiverBuilding().level);
 
         int basePoints = mgr.pointsFromFeature + mgr.pointsFromHeroes + mgr.pointsFromCompletions + mgr.pointsFromBuilding;
