@@ -315,6 +315,24 @@ public class AdventureTests : GameTest
     }
 
     [Fact]
+    public void DungeonRunOffersTheMapEventsOfItsLevel()
+    {
+        GameManager GM = NewGame();
+        GM.player.maps.GetMap(MapType.dungeon, 3).Unlock(GM);
+        GM.player.maps.GetMap(MapType.dungeon, 1).Unlock(GM);
+        Explore(GM, 3, MapType.dungeon);
+        Assert.Contains(EventType.consumables, GM.dungeonEventMgr.possibleEventTypes);
+
+        // left by the stairs it was entered by, then the first dungeon: none of the third's events
+        GM.dungeonEventMgr.ExecuteEventChoice();
+        Assert.Null(GM.adventureMgr.curMap);
+        Explore(GM, 1, MapType.dungeon);
+        Assert.Equal(10, GM.dungeonEventMgr.possibleEventTypes.Count);
+        Assert.DoesNotContain(EventType.consumables, GM.dungeonEventMgr.possibleEventTypes);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void MapEventsGiveTheirRewards()
     {
         GameManager GM = NewGame();

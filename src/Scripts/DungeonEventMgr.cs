@@ -50,6 +50,7 @@ public class DungeonEventMgr : MonoBehaviour
         
         eventSuccessUpg = GM.player.fortress.GetBuilding(65).GetBuildingUpgrade(4);
         
+        possibleEventTypes.Clear();
         possibleEventTypes.Add(EventType.boost);
         possibleEventTypes.Add(EventType.breakpots);
         possibleEventTypes.Add(EventType.enemyDebuff);
