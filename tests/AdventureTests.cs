@@ -306,9 +306,22 @@ public class AdventureTests : GameTest
             Program.Play(GM, 5f);
         }
         Assert.NotSame(start, dungeon.currentRoom);
+        DungeonMapCell cell = dungeon.currentRoom.dungeonMapCell;
+        dungeon.ShowBigMapWindow();
+        dungeon.HideBigMapWindow();
         GM.dungeonEventMgr.MakeDungeonChoice(0);
         PlayUntil(GM, () => dungeon.currentDungeon.totalEvents > 0, 60f);
         Assert.Equal(1, dungeon.currentDungeon.totalEvents);
+
+        // the event's outcome is drawn on the room's cell of the map, the big map looked at or not
+        Assert.Same(cell, dungeon.currentCell);
+
+        // a rest bought with tickets closes the ticket box while the heroes sleep
+        dungeon.GainTickets(dungeon.GetTicketCost(6));
+        dungeon.ShowTicketBox();
+        Assert.Equal(1f, dungeon.spendTicektBox.localScale.x);
+        dungeon.PurchaseTicketItem(6);
+        Assert.Equal(0f, dungeon.spendTicektBox.localScale.x);
 
         // the automation explores the rest, fights the boss and leaves (no default world: to the map selection)
         dungeon.ToggleAutomation(1);
@@ -319,6 +332,101 @@ public class AdventureTests : GameTest
         Assert.Equal(0, GM.player.fortress.GetBuilding(15).level);
         Assert.Null(GM.adventureMgr.curMap);
         Assert.False(GM.adventureMgr.resupplyActive);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SpaceHeldOnTheStairsTakesThemOnce()
+    {
+        GameManager GM = NewGame();
+        Veteran(GM);
+        GM.player.maps.GetMap(MapType.dungeon, 1).Unlock(GM);
+        Explore(GM, 1, MapType.dungeon);
+        DungeonMgr dungeon = GM.dungeonMgr;
+
+        // the automation walks to the stairs down, where it is stopped
+        dungeon.ToggleAutomation(1);
+        for (float t = 0; t < 1800f && !(dungeon.currentRoom.stairs == 1 && dungeon.confirmButton.IsActive()); t += 0.25f)
+            Program.Play(GM, 0.25f);
+        dungeon.ToggleAutomation(1);
+        Assert.Equal(0, dungeon.currentDungeon.cur_floor);
+        Assert.True(dungeon.confirmButton.IsActive());
+
+        // space held for a few frames takes the stairs down, and not back up again
+        UnityEngine.InputSystem.Keyboard.current.spaceKey.isPressed = true;
+        Program.Play(GM, 0.1f);
+        UnityEngine.InputSystem.Keyboard.current.spaceKey.isPressed = false;
+        Assert.Equal(1, dungeon.currentDungeon.cur_floor);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void DungeonRunOffersTheMapEventsOfItsLevel()
+    {
+        GameManager GM = NewGame();
+        GM.player.maps.GetMap(MapType.dungeon, 3).Unlock(GM);
+        GM.player.maps.GetMap(MapType.dungeon, 1).Unlock(GM);
+        Explore(GM, 3, MapType.dungeon);
+        Assert.Contains(EventType.consumables, GM.dungeonEventMgr.possibleEventTypes);
+
+        // left by the stairs it was entered by, then the first dungeon: none of the third's events
+        GM.dungeonEventMgr.ExecuteEventChoice();
+        Assert.Null(GM.adventureMgr.curMap);
+        Explore(GM, 1, MapType.dungeon);
+        Assert.Equal(10, GM.dungeonEventMgr.possibleEventTypes.Count);
+        Assert.DoesNotContain(EventType.consumables, GM.dungeonEventMgr.possibleEventTypes);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void MapEventsGiveTheirRewards()
+    {
+        GameManager GM = NewGame();
+        GM.dojoMgr.InitializeDojo();
+        DojoProgress progress = GM.player.heroes[0].GetDojoProgress(GM.player.dojo.trainingItems[0].id);
+        GM.player.maps.GetMap(MapType.dungeon, 1).Unlock(GM);
+        Explore(GM, 1, MapType.dungeon);
+
+        // the rogue AI boosts the fortress or the dojo, where it trains a hero of the party
+        for (int i = 0; i < 10 && progress.effortToNextLevelLeft[0] == progress.effortToNextLevel[0]; i++)
+        {
+            GM.adventureMgr.StartEvent(EventType.activityBoost);
+            PlayUntil(GM, () => GM.adventureMgr.activeEvent == null, 300f);
+        }
+        Assert.True(progress.effortToNextLevelLeft[0] < progress.effortToNextLevel[0] || progress.level[0] > 0);
+
+        // with two blessings offered for, the rogue AI extends the second one too
+        GM.player.GetPurchase(190).purchased = 1;
+        GM.player.blessings.UnlockBlessings(GM);
+        GM.ChangeTabs(GM.blessingsGroup);
+        foreach (OfferingSlot slot in GM.blessingMgr.offeringSlotContainer.GetComponentsInChildren<OfferingSlot>(true).Take(2))
+        {
+            Blessing offering = slot.offering;
+            if (offering.itemCost != null)
+                GM.inventoryMgr.GainItem(new Item(offering.itemCost.id, offering.itemCost.quantity), false, Feature.none);
+            else
+                GM.player.GainResource(offering.resCost.type, offering.resCost.amount, GM);
+            slot.ConfirmOferring();
+            GM.blessingMgr.ConfirmAction();
+        }
+        Assert.Equal(2, GM.player.blessings.activeBlessings.Count);
+        Blessing first = GM.player.blessings.activeBlessings[0];
+        Blessing last = GM.player.blessings.activeBlessings[1];
+        float lead = last.durationRemaining - first.durationRemaining;
+        for (int i = 0; i < 20 && last.durationRemaining - first.durationRemaining <= lead + 1f; i++)
+        {
+            GM.adventureMgr.StartEvent(EventType.activityBoost);
+            PlayUntil(GM, () => GM.adventureMgr.activeEvent == null, 300f);
+        }
+        Assert.True(last.durationRemaining - first.durationRemaining > lead + 1f);
+
+        // the airship's parts are gained once, as many as its reward lists
+        GM.adventureMgr.StartEvent(EventType.airship);
+        Event airship = GM.adventureMgr.activeEvent;
+        PlayUntil(GM, () => GM.adventureMgr.activeEvent == null, 300f);
+        Resource parts = Assert.Single(airship.rewardResources);
+        Assert.True(parts.amount > 0);
+        Assert.Equal(parts.amount, GM.player.GetResource(parts.type).amount, 6);
         Assert.Empty(Engine.Exceptions);
     }
 

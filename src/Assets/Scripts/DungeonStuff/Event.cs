@@ -347,35 +347,35 @@ public class Event
                 }
                 if (GM.player.GetFeature(Feature.artifacts).unlocked == true)
                 {
-                    listOfFeaturesBoost.Add(Feature.blacksmith);
+                    listOfFeaturesBoost.Add(Feature.artifacts);
                 }
                 if (GM.player.GetFeature(Feature.expedition).unlocked == true)
                 {
-                    listOfFeaturesBoost.Add(Feature.blacksmith);
+                    listOfFeaturesBoost.Add(Feature.expedition);
                 }
                 if (GM.player.GetFeature(Feature.research).unlocked == true)
                 {
-                    listOfFeaturesBoost.Add(Feature.blacksmith);
+                    listOfFeaturesBoost.Add(Feature.research);
                 }
                 if (GM.player.GetFeature(Feature.blessings).unlocked == true)
                 {
-                    listOfFeaturesBoost.Add(Feature.blacksmith);
+                    listOfFeaturesBoost.Add(Feature.blessings);
                 }
                 if (GM.player.GetFeature(Feature.dungeonDiving).unlocked == true)
                 {
-                    listOfFeaturesBoost.Add(Feature.blacksmith);
+                    listOfFeaturesBoost.Add(Feature.dungeonDiving);
                 }
                 if (GM.player.GetFeature(Feature.library).unlocked == true)
                 {
-                    listOfFeaturesBoost.Add(Feature.blacksmith);
+                    listOfFeaturesBoost.Add(Feature.library);
                 }
                 if (GM.player.GetFeature(Feature.garden).unlocked == true)
                 {
-                    listOfFeaturesBoost.Add(Feature.blacksmith);
+                    listOfFeaturesBoost.Add(Feature.garden);
                 }
                 if (GM.player.GetFeature(Feature.dojo).unlocked == true)
                 {
-                    listOfFeaturesBoost.Add(Feature.blacksmith);
+                    listOfFeaturesBoost.Add(Feature.dojo);
                 }
                 Feature whatFeatureTocheck = CustomFunx.GetRandomItemInList<Feature>(listOfFeaturesBoost);
                 switch (whatFeatureTocheck)
@@ -489,7 +489,7 @@ public class Event
                         int activeBlessingsAmt = GM.player.blessings.activeBlessings.Count;
                         if (activeBlessingsAmt > 0)
                         {
-                            Blessing bmBless = GM.player.blessings.activeBlessings[UnityEngine.Random.Range(0, activeBlessingsAmt - 1)];
+                            Blessing bmBless = GM.player.blessings.activeBlessings[UnityEngine.Random.Range(0, activeBlessingsAmt)];
                             float bmSpeedUp = bmBless.totalDuration * 0.1f * (float)eventBoost;
                             bmBless.durationRemaining = bmBless.durationRemaining + bmSpeedUp;
                             exploreMessageSprite = "Icons/Activities/blessings";
@@ -597,8 +597,7 @@ public class Event
                     bmAirshipQnty = CustomFunx.GetRandomNumber(1, eventLevel);
                 }
                 Resource bmAirshipResource = new Resource(bmAirshipResType, bmAirshipQnty * eventBoost);
-                AddResourceToRewards(bmAirshipResType, bmAirshipQnty);
-                GM.player.GainResource(bmAirshipResType, bmAirshipQnty, GM);
+                AddResourceToRewards(bmAirshipResType, bmAirshipResource.amount);
                 exploreMessage = combatHeroes.RandomHeroName() + " went to find a napping nook and found " + DisplayConversions.Display_KMBT(bmAirshipResource.amount) + " " + bmAirshipResource.DisplayName() + " in a corner!  Lucky!";
                 exploreMessageSprite = "Icons/Resources/" + bmAirshipResType.ToString();
                 break;

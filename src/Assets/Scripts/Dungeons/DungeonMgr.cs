@@ -210,6 +210,8 @@ public class DungeonMgr : MonoBehaviour
 
     private float tentTimeLeft = 0;
 
+    private bool spaceHeld = false;
+
     [Header("Cheaty Stuff")]
     public Button teleportToBossButton;
 
@@ -331,12 +333,13 @@ public class DungeonMgr : MonoBehaviour
             {
                 GM.dungeonEventMgr.MakeDungeonChoice(2);
             }
-            else if (Keyboard.current.spaceKey.isPressed && confirmButton.interactable && confirmButton.IsActive())
+            else if (Keyboard.current.spaceKey.isPressed && !spaceHeld && confirmButton.interactable && confirmButton.IsActive())
             {
                 GM.dungeonEventMgr.ExecuteEventChoice();
                 if (currentDungeon.autoExplore)
                     ToggleAutomation(1);
             }
+            spaceHeld = Keyboard.current.spaceKey.isPressed;
         }
 
         // handle automation ticks
@@ -1208,11 +1211,6 @@ public class DungeonMgr : MonoBehaviour
                     continue;
                 }
 
-                if (cur == currentRoom)
-                {
-                    currentCell = bigMapGrid[ix, iy];
-                }
-
                 bigMapGrid[ix, iy].AssignRoom(cur);
                 if (cur.stairs != 0)
                 {
@@ -1446,6 +1444,7 @@ public class DungeonMgr : MonoBehaviour
                     coverFade.StartFade(GM, true, FadeMode.none, 3f, 3f);
                     CloseTicketBox();
                     currentDungeon.numberOfRests++;
+                    return;
                 }
                 break;
 
@@ -2220,8 +2219,8 @@ public class DungeonMgr : MonoBehaviour
 
     public void UpdateEventMetrics()
     {
-        int failures = currentDungeon.totalEvents - currentDungeon.eventSuccesses - currentDungeon.eventFailures;
-        eventMetricsFlatText.text = currentDungeon.eventSuccesses.ToString() + "\n" + failures.ToString() + "\n" + currentDungeon.eventFailures + "\n" + currentDungeon.totalEvents;
+        int neutrals = currentDungeon.totalEvents - currentDungeon.eventSuccesses - currentDungeon.eventFailures;
+        eventMetricsFlatText.text = currentDungeon.eventSuccesses.ToString() + "\n" + neutrals.ToString() + "\n" + currentDungeon.eventFailures + "\n" + currentDungeon.totalEvents;
         if (currentDungeon.totalEvents <= 0)
         {
             eventMetricsPercentText.text = "";
@@ -2229,7 +2228,7 @@ public class DungeonMgr : MonoBehaviour
         else
         {
             eventMetricsPercentText.text = DisplayConversions.Percentage((float)currentDungeon.eventSuccesses / (float)currentDungeon.totalEvents, 0)
-                + "\n" + DisplayConversions.Percentage((float)failures / (float)currentDungeon.totalEvents, 0)
+                + "\n" + DisplayConversions.Percentage((float)neutrals / (float)currentDungeon.totalEvents, 0)
                 + "\n" + DisplayConversions.Percentage((float)currentDungeon.eventFailures / (float)currentDungeon.totalEvents, 0);
         }
     }
